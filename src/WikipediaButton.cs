@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/// <summary>
+/// Shown only when the target has a non-empty information link; null is not treated as empty.
+/// </summary>
+public class WikipediaButton : MonoBehaviour
+{
+    private GameObject buttonObject;
+    
+    // Start is called before the first frame update
+    void Start()
+    {
+        this.buttonObject = this.transform.GetChild(0).gameObject;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        bool activeButton = false;
+
+        if(Universe.spaceCameraComponent.targetComponent != null)
+        {
+            if(Universe.spaceCameraComponent.targetComponent.infoUrl != "")
+            {
+                activeButton = true;
+            }
+        }
+
+        this.buttonObject.SetActive(activeButton);
+    }
+}
