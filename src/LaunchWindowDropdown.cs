@@ -46,11 +46,11 @@ public class LaunchWindowDropdown : MonoBehaviour
 				{
 					if (i < Globals.launchWindowOrigin.planetIndex)
 					{
-						launchWindowList.Add ("From L1 to " + Universe.solarSystems [Globals.launchWindowOrigin.solarSystemIndex].getObject(i).name);
+						launchWindowList.Add ("From L1 to " + Universe.solarSystems [Globals.launchWindowOrigin.solarSystemIndex].getObject(i, -1).name);
 					}
 					else if (i > Globals.launchWindowOrigin.planetIndex)
 					{
-						launchWindowList.Add ("From L2 to " + Universe.solarSystems [Globals.launchWindowOrigin.solarSystemIndex].getObject(i).name);
+						launchWindowList.Add ("From L2 to " + Universe.solarSystems [Globals.launchWindowOrigin.solarSystemIndex].getObject(i, -1).name);
 					}
 				}
 				// Other object types leave the list empty, with no options added.
@@ -97,11 +97,11 @@ public class LaunchWindowDropdown : MonoBehaviour
 			{
 				if (index < Globals.launchWindowOrigin.planetIndex)
 				{
-					Globals.launchWindowDestination = Universe.solarSystems[Globals.launchWindowOrigin.solarSystemIndex].getObject(index);
+					Globals.launchWindowDestination = Universe.solarSystems[Globals.launchWindowOrigin.solarSystemIndex].getObject(index, -1);
 				}
 				else
 				{
-					Globals.launchWindowDestination = Universe.solarSystems[Globals.launchWindowOrigin.solarSystemIndex].getObject(index + 1);
+					Globals.launchWindowDestination = Universe.solarSystems[Globals.launchWindowOrigin.solarSystemIndex].getObject(index + 1, -1);
 				}
 			}
 			else if(Globals.launchWindowOrigin.objectType == spaceObjectType.SATELLITE)

@@ -27,7 +27,7 @@ public class ObjectInfoScreenTexts : MonoBehaviour
             textObjectInfo.text = "";
 
             //Star
-            if (targetObject.objectType == ObjectTypes.STAR)
+            if (targetObject.objectType == spaceObjectType.STAR)
             {
                 textObjectInfo.text += "Spectral Class: " + targetObject.starClass + "\n";
 

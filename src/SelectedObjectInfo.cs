@@ -191,7 +191,7 @@ public class SelectedObjectInfo : MonoBehaviour {
 					}
 					textSelectedObjectInfo.text += "\n" + Utils.getSpaceshipStatus(target.spaceshipObject);
 					if(target.spaceshipObject.flightPhase == FlightPhase.Landing) {
-						if(target.spaceshipObject.mission != SpaceshipMission.Survey) {
+						if(target.spaceshipObject.mission != MissionType.Orbit) {
 							textSelectedObjectInfo.text += "\nArrival in " + Utils.timeToString(timeToArrival);
 						} else {
 							lineBreaks ++;

@@ -114,7 +114,7 @@ public class SpaceCamera : MonoBehaviour
             bool showArrow = false;
             bool showArtificialHori = false;
 
-            if (targetComponent.objectType == spaceObjectType.SPACESHIP && Globals.cinematicModeStatus == CinematicMode.Normal &&
+            if (targetComponent.objectType == spaceObjectType.SPACESHIP && Globals.cinematicModeStatus == CinematicModeStatus.Inactive &&
                 targetComponent.spaceshipObject.freeFlightMode)
             {
                 Vector3 arrow = Vector3.zero;

@@ -60,7 +60,7 @@ public class SpaceSurface : MonoBehaviour {
 			tidalLockedSurface = true;
 		}
 
-		if (parentObject.objectType == SpaceObject.spaceObjectType.STAR) {
+		if (parentObject.objectType == spaceObjectType.STAR) {
 
 			SgtProminence prominence = GetComponent<SgtProminence> ();
 			prominence.Color = parentObject.color; 
@@ -255,7 +255,7 @@ public class SpaceSurface : MonoBehaviour {
 
 	public void updateMaterials() {
 
-		if (parentObject.objectType == SpaceObject.spaceObjectType.STAR) {
+		if (parentObject.objectType == spaceObjectType.STAR) {
 
 			SgtProminence prominence = GetComponent<SgtProminence> ();
 			SgtCorona corona = GetComponent<SgtCorona> ();
@@ -293,7 +293,7 @@ public class SpaceSurface : MonoBehaviour {
 
 		Light starLight = parentStar.GetComponent<Light> ();
 
-		if (parentObject.objectType == SpaceObject.spaceObjectType.STAR) {
+		if (parentObject.objectType == spaceObjectType.STAR) {
 			transform.localScale = 0.9f * Vector3.one;
 			starLight.color = parentObject.color;
 
@@ -346,7 +346,7 @@ public class SpaceSurface : MonoBehaviour {
 			// A very large range keeps the star light reaching the preview however large the
 			// distances are.
 			starLight.range = 1.496E+14f;
-			if (parentObject.objectType == SpaceObject.spaceObjectType.SATELLITE) {
+			if (parentObject.objectType == spaceObjectType.SATELLITE) {
 				// A satellite is lit by its host planet's distance from the star, not its own
 				// orbit around the planet.
 				starLight.intensity = parentObject.parentStar.getStarLightIntesity ((float)parentObject.parentSpaceObject.semimajorAxis);

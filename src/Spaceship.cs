@@ -212,20 +212,20 @@ public class Spaceship {
 				// a ratio of 1.0078393 gives about 0.5, and 0.25 after squaring.
 				if(relativeDist < 1.0156786f) {
 					float pressureFactor = 1f;
-					float vel = Mathf.Sqrt((float)(Vx * Vx + Vy * Vy + Vz * Vz));
+					float speed = Mathf.Sqrt((float)(Vx * Vx + Vy * Vy + Vz * Vz));
 					if(spaceshipObject.parentSpaceObject.atmosphericPressure > 0f) {
 						pressureFactor = Mathf.Sqrt(spaceshipObject.parentSpaceObject.atmosphericPressure);
 					}
 					relativeDist = 1 - ((relativeDist - 1) / 0.015678644f);
 					pressureFactor *= relativeDist * relativeDist;
-					atmosphericDrag =  pressureFactor * vel * 2e-5f;
+					atmosphericDrag =  pressureFactor * speed * 2e-5f;
 					// The damping factor 1/(1 + dt·k) stays in (0, 1] for any positive drag, so a
 					// large step can slow the ship but never reverse it. The explicit form 1 −
 					// dt·k could go negative.
 					double velocityF = 1f / (1f + deltaTime * atmosphericDrag);
 					// After damping, atmosphericDrag is rescaled by the speed again. Below, any
 					// value above zero forces the orbit elements to be recomputed.
-					atmosphericDrag *= vel * 0.01f;
+					atmosphericDrag *= speed * 0.01f;
 					Vx *= velocityF;
 					Vy *= velocityF;
 					Vz *= velocityF;
@@ -357,9 +357,9 @@ public class Spaceship {
 		vMag = vel.magnitude;
 
 		// Speed limit below the speed of light
-		if(vMag > 0.99f * Physics.speedOfLightFromUlyss) {
-			vel *= 0.99f * Physics.speedOfLightFromUlyss / vMag;
-			vMag = 0.99f * Physics.speedOfLightFromUlyss;
+		if(vMag > 0.99f * Constants.c) {
+			vel *= 0.99f * Constants.c / vMag;
+			vMag = 0.99f * Constants.c;
 			Vx = vel.x;
 			Vy = vel.y;
 			Vz = vel.z;
@@ -367,7 +367,7 @@ public class Spaceship {
 
 		// In changing trajectory?
 		if(inStableTrajectory == false) {
-			lorentzFactor = 1.0 / Math.Sqrt(1 - (vMag * vMag) / Physics.speedOfLightFromUlyssSqr);
+			lorentzFactor = 1.0 / Math.Sqrt(1 - (vMag * vMag) / Constants.c2);
 			positionFromParent.x += (float)Vx * deltaTime;
 			positionFromParent.y += (float)Vy * deltaTime;
 			positionFromParent.z += (float)Vz * deltaTime;
@@ -440,7 +440,7 @@ public class Spaceship {
 				// h = r × v. With Unity's y axis as up, up × h points along the ascending node.
 				Vector3 momentum = Vector3.Cross(positionFromParent, vel);
 				Vector3 r0 = Vector3.Cross(Vector3.up, momentum);
-				mu = Physics.GravitationalConstant * spaceshipObject.parentSpaceObject.mass;
+				mu = Constants.G * spaceshipObject.parentSpaceObject.mass;
 				// Eccentricity vector: e = (v × h)/mu − r̂.
 				Vector3 eVec = Vector3.Cross(vel, momentum) * (float)(1.0f / mu) - directionFromParent;
 				semiLatusRectum = Vector3.Dot(momentum,momentum)/mu;
@@ -1029,7 +1029,7 @@ public class Spaceship {
 					// never for warp ships.
 					if(currentTrajectory == transitTrajectory && transitTrajectory.isLinearTrajectory() == true && transitTrajectory.getVr() > 3.0e6 && spaceshipModelType != SpaceshipModelType.WarpShip) {
 						double velocity = transitTrajectory.getVr();
-						Globals.lorentzFactor = 1.0 / Math.Sqrt(1 - (velocity * velocity) / Physics.speedOfLightFromUlyssSqr);
+						Globals.lorentzFactor = 1.0 / Math.Sqrt(1 - (velocity * velocity) / Constants.c2);
 						Globals.lengthContraction = 1 - (float)(1.0 / Globals.lorentzFactor);
 						Globals.spaceshipDirection = destinationObject.transform.localPosition - originObject.transform.localPosition;
 						Globals.spaceshipDirection /= Globals.spaceshipDirection.magnitude;
@@ -1185,22 +1185,22 @@ public class Spaceship {
 
 			if(t < transitTrajectory.T_acc) {
 				// Proper time under constant 1 g grows as asinh(g·t/c), not linearly.
-				starshipElapsedTime = (long)(30570321920.0 * Utils.asinh(dt * 9.80665016174316406 / Physics.speedOfLightFromUlyss));
+				starshipElapsedTime = (long)(30570321920.0 * Utils.asinh(dt * 9.80665016174316406 / Constants.c));
 			} else if(t < transitTrajectory.T_acc + transitTrajectory.T_vmax) {
 				double dt2 = transitTrajectory.T_acc / 1000.0;
-				long t3 = (long)(30570321920.0 * Utils.asinh(dt2 * 9.80665016174316406 / Physics.speedOfLightFromUlyss));
+				long t3 = (long)(30570321920.0 * Utils.asinh(dt2 * 9.80665016174316406 / Constants.c));
 				dt -= dt2;
 				// While coasting at Vmax, ship time runs at sqrt(1 − v²/c²) of coordinate time.
-				starshipElapsedTime = t3 + (long)(1000.0 * dt * Math.Sqrt(1 - transitTrajectory.Vmax * transitTrajectory.Vmax / Physics.speedOfLightFromUlyssSqr));
+				starshipElapsedTime = t3 + (long)(1000.0 * dt * Math.Sqrt(1 - transitTrajectory.Vmax * transitTrajectory.Vmax / Constants.c2));
 			} else if(elapsedTicks < transitTrajectory.endDate.Ticks - transitTrajectory.startDate.Ticks) {
 				double dt2 = transitTrajectory.T_acc / 1000.0;
-				long t3 = (long)(30570321920.0 * Utils.asinh(dt2 * 9.80665016174316406 / Physics.speedOfLightFromUlyss));
+				long t3 = (long)(30570321920.0 * Utils.asinh(dt2 * 9.80665016174316406 / Constants.c));
 				double dt3 = transitTrajectory.T_vmax / 1000.0;
-				long t4 = (long)(1000.0 * dt3 * Math.Sqrt(1 - transitTrajectory.Vmax * transitTrajectory.Vmax / Physics.speedOfLightFromUlyssSqr));
+				long t4 = (long)(1000.0 * dt3 * Math.Sqrt(1 - transitTrajectory.Vmax * transitTrajectory.Vmax / Constants.c2));
 				dt -= (dt2 + dt3);
 				// Deceleration mirrors acceleration: a full acceleration's proper time, minus what
 				// remains of it.
-				starshipElapsedTime = t3 + t4 + t3 - (long)(30570321920.0 * Utils.asinh((dt2 - dt) * 9.80665016174316406 / Physics.speedOfLightFromUlyss));
+				starshipElapsedTime = t3 + t4 + t3 - (long)(30570321920.0 * Utils.asinh((dt2 - dt) * 9.80665016174316406 / Constants.c));
 			} else {
 				// After arrival, the ship clock resumes at coordinate rate. Dividing by 10000
 				// turns ticks into ms, to match the other branches.
@@ -1211,7 +1211,7 @@ public class Spaceship {
 		starshipElapsedTime *= 10000L;
 		// The light delay from Earth is cast to whole seconds before conversion to ticks, so
 		// fractions of a second drop.
-		t2 = (long)((originObject.transform.localPosition - Universe.earth.transform.localPosition).magnitude / Physics.speedOfLightFromUlyss) * 10000000L;
+		t2 = (long)((originObject.transform.localPosition - Universe.earth.transform.localPosition).magnitude / Constants.c) * 10000000L;
 		spaceshipDate = transitTrajectory.startDate.AddTicks(starshipElapsedTime - t2); 
 	}
 
@@ -1327,7 +1327,7 @@ public class Spaceship {
 		destinationObject = parentSpaceObject;
 		// With no period given, it is derived from Kepler's third law, in seconds.
 		if(trajectoryPeriod == 0) {
-			double mu = Physics.GravitationalConstant * originObject.mass;
+			double mu = Constants.G * originObject.mass;
 			trajectoryPeriod = 2 * Math.PI * Math.Sqrt(semimajorAxis * semimajorAxis * semimajorAxis / mu);
 		}
 		// Angles arrive in degrees. Inclination is made relative to the parent's axial tilt.
@@ -1428,7 +1428,7 @@ public class Spaceship {
 
 					phaseStartingp1p2 -= longAscendingNode0;
 					launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, originObject.radius + SpaceshipDesignScreen.orbitAltitude, inclinationFromTarget, phaseStartingp1p2, longAscendingNode0, 1, false);
-					double mu = Physics.GravitationalConstant * originObject.mass;
+					double mu = Constants.G * originObject.mass;
 					double orbitRadius0 = originObject.radius + SpaceshipDesignScreen.orbitAltitude;
 					double P0 = 2.0 * Math.PI * Math.Sqrt(orbitRadius0 * orbitRadius0 * orbitRadius0 / mu);
 
@@ -1498,7 +1498,7 @@ public class Spaceship {
 							landingTrajectory.stopAccelerationV1 = landingTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLandingDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
 							landingTrajectory.startAccelerationV2 = landingTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLandingDeltaV2/9.80665016174316f/1e-7/*nanoseconds*/));
 						} else { // Orbit Insertion
-							double mu = Physics.GravitationalConstant * destinationObject.mass;
+							double mu = Constants.G * destinationObject.mass;
 							double orbitRadius = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
 							double P = 2.0 * Math.PI * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
 							landingTrajectory.createStableTrajectory(spaceshipObject, destinationObject, orbitRadius, 0, inclinationFromTarget, phaseStartingp1p2, longAscendingNode0, landingDate, P, true);
@@ -1551,7 +1551,7 @@ public class Spaceship {
 							landingTrajectory.stopAccelerationV1 = landingTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLandingDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
 							landingTrajectory.startAccelerationV2 = landingTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLandingDeltaV2/9.80665016174316f/1e-7/*nanoseconds*/));
 						} else {
-							double mu = Physics.GravitationalConstant * destinationObject.mass;
+							double mu = Constants.G * destinationObject.mass;
 							double orbitRadius = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
 							double P = 2.0 * Math.PI * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
 							landingTrajectory.createStableTrajectory(spaceshipObject, destinationObject, orbitRadius, 0, inclinationFromTarget, phaseStartingp1p2, longAscendingNode0, landingDate, P, true);
@@ -1569,22 +1569,22 @@ public class Spaceship {
 						bool changeSignRoll = false;
 						bool changeSignYaw = false;
 						double hillSpherePlanet1OrbitPlanet2 = Utils.calculateHillSphere(originObject.parentSpaceObject, originObject);
-						Vector3 pos1 = originObject.calculatePosition(transitDate);
-						Vector3 pos2 = destinationObject.calculatePosition(captureDate);
+						Vector3 startPos = originObject.calculatePosition(transitDate);
+						Vector3 endPos = destinationObject.calculatePosition(captureDate);
 
 						phaseStartingp1p2 = originObject.calculateTrueAnomaly(transitDate);
-						double dist1 = pos1.magnitude;
-						double dist2 = pos2.magnitude;
+						double dist1 = startPos.magnitude;
+						double dist2 = endPos.magnitude;
 						// Outbound endpoints are pulled in and out by the Hill radii, so the
-						// transfer joins the sphere edges. For example, pos1 at 1e11 m with a 1e9
+						// transfer joins the sphere edges. For example, startPos at 1e11 m with a 1e9
 						// m Hill radius scales by 0.99.
 						if(dist1 > dist2) {						
-							double dist1Scale = 1.0 - hillSpherePlanet1OrbitPlanet2 / pos1.magnitude;
-							pos1 *= (float)dist1Scale;
-							double dist2Scale = 1.0 + hillSphere3 / pos2.magnitude;
-							pos2 *= (float)dist2Scale;
+							double dist1Scale = 1.0 - hillSpherePlanet1OrbitPlanet2 / startPos.magnitude;
+							startPos *= (float)dist1Scale;
+							double dist2Scale = 1.0 + hillSphere3 / endPos.magnitude;
+							endPos *= (float)dist2Scale;
 
-							transitTrajectory.createTrajectory(orbitCenter, pos1, pos2, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
+							transitTrajectory.createTrajectory(orbitCenter, startPos, endPos, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
 							argPeriapsis0 = transitTrajectory.argPeriapsis;
 							transitTrajectory.destinationName = destinationObject.name;
 							transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
@@ -1608,12 +1608,12 @@ public class Spaceship {
 							launchTrajectory.invertedStartingRoll = true;
 							argPeriapsis0 = transitTrajectory.phaseEnd + transitTrajectory.argPeriapsis;
 						} else {							
-							double dist1Scale = 1.0 + hillSpherePlanet1OrbitPlanet2 / pos1.magnitude;
-							pos1 *= (float)dist1Scale;
-							double dist2Scale = 1.0 - hillSphere3 / pos2.magnitude;
-							pos2 *= (float)dist2Scale;
+							double dist1Scale = 1.0 + hillSpherePlanet1OrbitPlanet2 / startPos.magnitude;
+							startPos *= (float)dist1Scale;
+							double dist2Scale = 1.0 - hillSphere3 / endPos.magnitude;
+							endPos *= (float)dist2Scale;
 
-							transitTrajectory.createTrajectory(orbitCenter, pos1, pos2, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
+							transitTrajectory.createTrajectory(orbitCenter, startPos, endPos, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
 							argPeriapsis0 = transitTrajectory.argPeriapsis;
 							transitTrajectory.destinationName = destinationObject.name;
 							transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
@@ -1661,7 +1661,7 @@ public class Spaceship {
 							landingTrajectory.stopAccelerationV1 = landingTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLandingDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
 							landingTrajectory.startAccelerationV2 = landingTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLandingDeltaV2/9.80665016174316f/1e-7/*nanoseconds*/));
 						} else {
-							double mu = Physics.GravitationalConstant * destinationObject.mass;
+							double mu = Constants.G * destinationObject.mass;
 							double orbitRadius = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
 							double P = 2.0 * Math.PI * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
 							landingTrajectory.createStableTrajectory(spaceshipObject, destinationObject, orbitRadius, 0, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, landingDate, P, false);
@@ -1684,20 +1684,20 @@ public class Spaceship {
 					}
 					double planet2HillSphere = Utils.calculateHillSphere(star, planet2);
 					double hillSpherePlanet1OrbitPlanet2 = Utils.calculateHillSphere(originObject.parentSpaceObject, originObject);
-					Vector3 pos1 = planet1.calculatePosition(transitDate);
-					Vector3 pos2 = planet2.calculatePosition(captureDate);
+					Vector3 startPos = planet1.calculatePosition(transitDate);
+					Vector3 endPos = planet2.calculatePosition(captureDate);
 					phaseStartingp1p2 = planet1.calculateTrueAnomaly(transitDate);
-					double dist1 = pos1.magnitude;
-					double dist2 = pos2.magnitude;
+					double dist1 = startPos.magnitude;
+					double dist2 = endPos.magnitude;
 					// The same sphere-edge scaling applies between planets; the branch picks the
 					// inner or outer direction.
 					if(dist1 > dist2) {
-						double dist1Scale = 1.0 - hillSpherePlanet1OrbitPlanet2 / pos1.magnitude;
-						pos1 *= (float)dist1Scale;
-						double dist2Scale = 1.0 + planet2HillSphere / pos2.magnitude;
-						pos2 *= (float)dist2Scale;
+						double dist1Scale = 1.0 - hillSpherePlanet1OrbitPlanet2 / startPos.magnitude;
+						startPos *= (float)dist1Scale;
+						double dist2Scale = 1.0 + planet2HillSphere / endPos.magnitude;
+						endPos *= (float)dist2Scale;
 
-						transitTrajectory.createTrajectory(star, pos1, pos2, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
+						transitTrajectory.createTrajectory(star, startPos, endPos, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
 						argPeriapsis0 = transitTrajectory.argPeriapsis;
 						transitTrajectory.destinationName = destinationObject.name;
 						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
@@ -1720,12 +1720,12 @@ public class Spaceship {
 						argPeriapsis0 = transitTrajectory.phaseEnd + transitTrajectory.argPeriapsis;
 					} else {
 						// Use same orbit as the transition
-						double dist1Scale = 1.0 + hillSpherePlanet1OrbitPlanet2 / pos1.magnitude;
-						pos1 *= (float)dist1Scale;
-						double dist2Scale = 1.0 - planet2HillSphere / pos2.magnitude;
-						pos2 *= (float)dist2Scale;
+						double dist1Scale = 1.0 + hillSpherePlanet1OrbitPlanet2 / startPos.magnitude;
+						startPos *= (float)dist1Scale;
+						double dist2Scale = 1.0 - planet2HillSphere / endPos.magnitude;
+						endPos *= (float)dist2Scale;
 
-						transitTrajectory.createTrajectory(star, pos1, pos2, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
+						transitTrajectory.createTrajectory(star, startPos, endPos, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
 						argPeriapsis0 = transitTrajectory.argPeriapsis;
 						transitTrajectory.destinationName = destinationObject.name;
 						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
@@ -1770,7 +1770,7 @@ public class Spaceship {
 						landingTrajectory.stopAccelerationV1 = landingTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLandingDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
 						landingTrajectory.startAccelerationV2 = landingTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLandingDeltaV2/9.80665016174316f/1e-7/*nanoseconds*/));
 					} else {
-						double mu = Physics.GravitationalConstant * destinationObject.mass;
+						double mu = Constants.G * destinationObject.mass;
 						double orbitRadius = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
 						double P = 2.0 * Math.PI * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
 						landingTrajectory.createStableTrajectory(spaceshipObject, destinationObject, orbitRadius, 0, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, landingDate, P, false);
@@ -1791,20 +1791,20 @@ public class Spaceship {
 					bool changeSignRoll = false;
 					bool changeSignYaw = false;
 					double hillSpherePlanet1OrbitPlanet2 = Utils.calculateHillSphere(originObject.parentSpaceObject, originObject);
-					Vector3 pos1 = planet1.calculatePosition(transitDate);
-					Vector3 pos2 = planet2.calculatePosition(captureDate);
+					Vector3 startPos = planet1.calculatePosition(transitDate);
+					Vector3 endPos = planet2.calculatePosition(captureDate);
 					Vector3 pos3 = moon.calculatePosition(landingDate);
 					// Points from the moon back toward the planet, at the planet's Hill radius, so
 					// transit ends where capture begins.
 					pos3 *= (float)(-hillSphere3 / pos3.magnitude);
-					double dist1 = pos1.magnitude;
-					double dist2 = pos2.magnitude;
+					double dist1 = startPos.magnitude;
+					double dist2 = endPos.magnitude;
 					if(dist1 > dist2) {
-						double dist1Scale = 1.0 - hillSpherePlanet1OrbitPlanet2 / pos1.magnitude;
-						pos1 = pos1 * (float)dist1Scale;
-						pos2 = pos2 + pos3;
+						double dist1Scale = 1.0 - hillSpherePlanet1OrbitPlanet2 / startPos.magnitude;
+						startPos = startPos * (float)dist1Scale;
+						endPos = endPos + pos3;
 
-						transitTrajectory.createTrajectory(orbitCenter, pos1, pos2, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
+						transitTrajectory.createTrajectory(orbitCenter, startPos, endPos, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
 						argPeriapsis0 = transitTrajectory.argPeriapsis;
 						transitTrajectory.destinationName = destinationObject.parentSpaceObject.name;
 						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
@@ -1825,11 +1825,11 @@ public class Spaceship {
 						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/19.61330032348633f/1e-7/*nanoseconds*/));
 						launchTrajectory.invertedStartingRoll = true;
 					} else {
-						double dist1Scale = 1.0 + hillSpherePlanet1OrbitPlanet2 / pos1.magnitude;
-						pos1 = pos1 * (float)dist1Scale;
-						pos2 = pos2 + pos3;
+						double dist1Scale = 1.0 + hillSpherePlanet1OrbitPlanet2 / startPos.magnitude;
+						startPos = startPos * (float)dist1Scale;
+						endPos = endPos + pos3;
 
-						transitTrajectory.createTrajectory(orbitCenter, pos1, pos2, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
+						transitTrajectory.createTrajectory(orbitCenter, startPos, endPos, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
 						argPeriapsis0 = transitTrajectory.argPeriapsis;
 						transitTrajectory.destinationName = destinationObject.parentSpaceObject.name;
 						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
@@ -1875,7 +1875,7 @@ public class Spaceship {
 						landingTrajectory.stopAccelerationV1 = landingTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLandingDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
 						landingTrajectory.startAccelerationV2 = landingTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLandingDeltaV2/9.80665016174316f/1e-7/*nanoseconds*/));
 					} else {
-						double mu = Physics.GravitationalConstant * destinationObject.mass;
+						double mu = Constants.G * destinationObject.mass;
 						double orbitRadius = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
 						double P = 2.0 * Math.PI * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
 						argPeriapsis0 += Math.PI;
@@ -1924,7 +1924,7 @@ public class Spaceship {
 			positionFromDestination.z = (float)(hillSphereCentauri * captureTrajectory.sinAscendingNode);
 			// The start speed is the circular speed at the origin's Hill radius, with the distance
 			// taken out of scene scale.
-			double speed = Math.Sqrt(Physics.GravitationalConstant * originObject.mass / (hillSphereOrbitStar1/ Globals.Scale));
+			double speed = Math.Sqrt(Constants.G * originObject.mass / (hillSphereOrbitStar1/ Globals.Scale));
 			transitTrajectory.createInterstellarTrajectory(positionFromDepartment, originObject, positionFromDestination, destinationObject, transitDate, captureDate, speed, finalTransitDeltaV, 9.80665016174316f, true);
 			if(spaceshipModelType != SpaceshipModelType.BussardRamjet && spaceshipModelType != SpaceshipModelType.WarpShip) {
 				transitTrajectory.invertYaw = true;
@@ -1936,7 +1936,7 @@ public class Spaceship {
 				landingTrajectory.stopAccelerationV1 = landingTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLandingDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
 				landingTrajectory.startAccelerationV2 = landingTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLandingDeltaV2/9.80665016174316f/1e-7/*nanoseconds*/));
 			} else { // Orbit Insertion
-				double mu = Physics.GravitationalConstant * destinationObject.mass;
+				double mu = Constants.G * destinationObject.mass;
 				double orbitRadius = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
 				double P = 2.0 * Math.PI * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
 				double orbitRadius5 = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
@@ -1951,8 +1951,8 @@ public class Spaceship {
 			double deltaTimeMaximumVelocitySeconds = transitTrajectory.T_vmax / 1000.0;
 			// Ship proper time is acceleration plus deceleration (a doubled asinh term) plus the
 			// dilated coast, in ticks.
-			starshipTravelTime = (long)((6.1140644e7 * Utils.asinh(deltaTimeAccelerationSeconds * 9.80665016174316406 / Physics.speedOfLightFromUlyss) + deltaTimeMaximumVelocitySeconds * Math.Sqrt(1 - maximumVelocity * maximumVelocity / Physics.speedOfLightFromUlyssSqr)) * 10000000);
-			starshipAccelerationTime = (long)(3.0570322e7 * Utils.asinh(deltaTimeAccelerationSeconds * 9.80665016174316406 / Physics.speedOfLightFromUlyss) * 10000000);
+			starshipTravelTime = (long)((6.1140644e7 * Utils.asinh(deltaTimeAccelerationSeconds * 9.80665016174316406 / Constants.c) + deltaTimeMaximumVelocitySeconds * Math.Sqrt(1 - maximumVelocity * maximumVelocity / Constants.c2)) * 10000000);
+			starshipAccelerationTime = (long)(3.0570322e7 * Utils.asinh(deltaTimeAccelerationSeconds * 9.80665016174316406 / Constants.c) * 10000000);
 		}
 
 		// Create lift-off trajectory
@@ -1966,7 +1966,7 @@ public class Spaceship {
 		} else {
 			pos2 = originObject.parentStar.transform.localPosition + originObject.calculatePosition(liftOffTrajectory.startDate) - pos1;
 		}
-		initialOffsetTime = (long)(-(10000000 * (pos2.magnitude) / Physics.speedOfLightFromUlyss));
+		initialOffsetTime = (long)(-(10000000 * (pos2.magnitude) / Constants.c));
 
 		spaceshipLaunched = true;
 	}

@@ -386,7 +386,7 @@ public class SpaceshipDesignManager : MonoBehaviour
         }
 
         //Altitude only applies to orbit missions
-        if (SpaceshipDesignScreen.mission == TripType.ONE_ORBIT_TRIP)
+        if (SpaceshipDesignScreen.mission == MissionType.Orbit)
         {
             textAltitudeObject.SetActive(true);
             textAltitude.text = "Altitude:\n " + Utils.distanceToString(SpaceshipDesignScreen.orbitAltitude);

@@ -71,7 +71,7 @@ public class TimeManager : MonoBehaviour
                     }
                     else if (sc.currentTrajectory.isLinearTrajectory())//Up/Down trip
                     {
-                        if (sc.originObject.solarSystemIndex == (int)SolarSystemEnum.SOLAR_SYSTEM) //From Earth
+                        if (sc.originObject.solarSystemIndex == 0) //From Earth
                         {
                             if (sc.currentTrajectory.getParentGameObject() == sc.originObject.gameObject)//On its way to the destination
                             {
@@ -88,7 +88,7 @@ public class TimeManager : MonoBehaviour
                                 distance -= sc.currentTrajectory.R;
                             }
                         }
-                        else if (sc.destinationObject.solarSystemIndex == (int)SolarSystemEnum.SOLAR_SYSTEM) //To Earth
+                        else if (sc.destinationObject.solarSystemIndex == 0) //To Earth
                         {
                             if (sc.currentTrajectory.getParentGameObject() == sc.destinationObject.gameObject)//On its way to Earth
                             {

@@ -671,7 +671,7 @@ public class Universe
                                 check = true;
                             }
                         }
-                        else if (Globals.cinematicModeStatus == cinematicModeStatusEnum.disabled || spaceCameraComponent.targetComponent == spaceshipList.spaceships[i].spaceshipObject)
+                        else if (Globals.cinematicModeStatus == CinematicModeStatus.Inactive || spaceCameraComponent.targetComponent == spaceshipList.spaceships[i].spaceshipObject)
                         {
                             int originPlanetID = spaceshipList.spaceships[i].spaceshipObject.spaceshipObject.originObject.planetIndex;
                             int destinationPlanetID = spaceshipList.spaceships[i].spaceshipObject.spaceshipObject.destinationObject.planetIndex;

@@ -78,7 +78,7 @@ public class UniverseManager : MonoBehaviour {
 			}
 			// Doppler factor is 1/(gamma*(1 - v*cos/c)). For example gamma=1 and v=0 give 1, so
 			// the background keeps its base colour.
-			float dopplerFactor = (float)(1.0/(Globals.lorentzFactor * (1 - Globals.spaceshipSpeed * spaceshipAlignment / Globals.SpeedOfLight)));
+			float dopplerFactor = (float)(1.0/(Globals.lorentzFactor * (1 - Globals.spaceshipSpeed * spaceshipAlignment / Constants.c)));
 			Globals.backgroundDopplerColor = Utils.getStarColor(6000f, dopplerFactor);
 		} else {
 			Universe.relativisticSpace.transform.localScale = Vector3.one;

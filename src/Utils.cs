@@ -91,7 +91,7 @@ public class Utils {
 		double angularSpeed = 2*Math.PI/(spaceObject.rotationPeriod*24.0*3600.0);
 		// Synchronous orbit radius r = cbrt(G*M/w^2) minus the body radius. rotationPeriod is in
 		// days, and the float cast drops precision on purpose.
-		return (double)(float)Math.Pow(Globals.G*spaceObject.mass/(angularSpeed*angularSpeed),1.0/3.0) - spaceObject.radius;
+		return (double)(float)Math.Pow(Constants.G*spaceObject.mass/(angularSpeed*angularSpeed),1.0/3.0) - spaceObject.radius;
 	}
 
 	public static double maxOrbitAltitude(SpaceObject spaceObject) {
@@ -188,7 +188,7 @@ public class Utils {
 		string text = null;
 		double abs = Math.Abs(seconds);
 		// Anything above the speed-of-light constant is shown as N/A.
-		if (abs > Globals.SpeedOfLight) {
+		if (abs > Constants.c) {
 			text = "N/A";
 		} else if (abs > 10000000) {
 			text = string.Format ("{0:f0} million s", seconds/1000000);
@@ -226,10 +226,10 @@ public class Utils {
 	public static string speedToString(double metersPerSeconds) {
 		string text = null;
 		double abs = Math.Abs(metersPerSeconds);
-		if (abs >= Globals.SpeedOfLight) {
-			text = string.Format ("{0:f2} c", metersPerSeconds/Globals.SpeedOfLight);
-		} else if (abs > Globals.SpeedOfLight/10.0) {
-			text = string.Format ("{0:f6} c", metersPerSeconds/Globals.SpeedOfLight);
+		if (abs >= Constants.c) {
+			text = string.Format ("{0:f2} c", metersPerSeconds/Constants.c);
+		} else if (abs > Constants.c/10.0) {
+			text = string.Format ("{0:f6} c", metersPerSeconds/Constants.c);
 		} else if (abs > 1000000) {
 			text = string.Format ("{0:f0} km/s", metersPerSeconds/1000);
 		} else if (abs > 100000) {
@@ -438,7 +438,7 @@ public class Utils {
 	/// el espacio recorrido en el tiempo "launchWindow" será igual a PI que es exactamente la separación del tránsito
 	/// </summary>
 	public static double calculateHohmannTransferTime(SpaceObject parent, SpaceObject origin, SpaceObject destination) {
-		double mu = (double)Globals.G*parent.mass;
+		double mu = (double)Constants.G*parent.mass;
 		// Hohmann transfer time is half the period of an ellipse with semi-major axis (a1+a2)/2,
 		// that is pi*sqrt((a1+a2)^3/(8*mu)), in seconds.
 		return Math.PI*Math.Sqrt( (double)Math.Pow(origin.semimajorAxis + destination.semimajorAxis, 3.0) / (8.0*mu) );
@@ -511,7 +511,7 @@ public class Utils {
 		long launchWaitTimeInMilis;
 		
 		// Despite its name, this holds the parent's gravitational parameter G*M.
-		double safeRadius = originObject.parentSpaceObject.mass*(double)Globals.G;
+		double safeRadius = originObject.parentSpaceObject.mass*(double)Constants.G;
 		double distance, transferTime;
 		DateTime auxDate = Globals.date;
 		double synodicPeriod;
@@ -616,7 +616,7 @@ public class Utils {
 				long totalWarpTick = Globals.date.Ticks - Globals.warpDate.Ticks;
 				// Warp ramps last ln(2.997924352e9) seconds of sim time; warpDate is set back by
 				// the time left in that ramp.
-				long remainingWarpTicks = (long)(Math.Log(2.997924352e9)*Globals.TICKS_PER_SECOND) - totalWarpTick;
+				long remainingWarpTicks = (long)(Math.Log(2.997924352e9)*Constants.secondsToTicks) - totalWarpTick;
 				if (remainingWarpTicks < 0) {
 					remainingWarpTicks = 0;
 				}

@@ -1,0 +1,255 @@
+// The host's side of Unity: it loads the scenes that SceneBuilder builds, runs frames of the
+// player loop, turns commands into input and button presses and prints the screen (the active
+// Texts). Program feeds it standard input; the tests drive it directly.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Host
+{
+    public const float FrameSeconds = 1f / 30f;
+    public static readonly string DefaultUniverseFile = Path.Combine(AppContext.BaseDirectory, "universe.txt");
+    public bool quit;
+    private readonly bool realTime;
+    private readonly Stopwatch clock = new Stopwatch();
+
+    /// <summary>realTime paces frames to 30 a second; without it frames run back to back.</summary>
+    public Host(string universeFile, bool realTime)
+    {
+        this.realTime = realTime;
+        PlayerLoop.sceneLoader = index => index == 0 ? new[] { SceneBuilder.BuildLoadingScene() } : SceneBuilder.BuildMainScene(universeFile);
+        // Unity's script execution order: the universe is loaded and moved before anything reads it.
+        PlayerLoop.executionOrder[typeof(UniverseManager)] = -100;
+        Application.quitHandler = () => quit = true;
+    }
+
+    /// <summary>Loads scene 0, as the player does at start.</summary>
+    public void Start()
+    {
+        PlayerLoop.LoadScene(0);
+    }
+
+    public void RunFrames(int count)
+    {
+        for (int i = 0; i < count && !quit; i++)
+        {
+            clock.Restart();
+            PlayerLoop.RunFrame();
+            Input.mouseButtonDown[0] = false;
+            Input.mouseButtonUp[0] = false;
+            Input.mouseScrollDelta = Vector2.zero;
+            Input.keysDown.Clear();
+            double left = FrameSeconds - clock.Elapsed.TotalSeconds;
+            if (realTime && left > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(left));
+        }
+    }
+
+    public void RunSeconds(double seconds)
+    {
+        var watch = Stopwatch.StartNew();
+        while (watch.Elapsed.TotalSeconds < seconds && !quit)
+        {
+            if (realTime) RunFrames(1);
+            else
+            {
+                RunFrames(1);
+                System.Threading.Thread.Sleep(5);
+            }
+        }
+    }
+
+    /// <summary>Runs one command line; returns what it printed.</summary>
+    public string Execute(string line)
+    {
+        string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0 || w[0].StartsWith("#")) return "";
+        string output = "";
+        try
+        {
+            switch (w[0])
+            {
+                case "wait":
+                    if (w[1].EndsWith("s")) RunSeconds(Num(w[1].TrimEnd('s')));
+                    else RunFrames(int.Parse(w[1]));
+                    break;
+                case "call":
+                    output = Call(w[1], w.Length > 2 ? string.Join(" ", w, 2, w.Length - 2) : null);
+                    break;
+                case "active":
+                    Find(w[1]).SetActive(w[2] == "true" || w[2] == "on");
+                    RunFrames(1);
+                    break;
+                case "tap":
+                    Tap(Num(w[1]), Num(w[2]));
+                    break;
+                case "drag":
+                    Drag(Num(w[1]), Num(w[2]), Num(w[3]), Num(w[4]));
+                    break;
+                case "scroll":
+                    Input.mouseScrollDelta = new Vector2(0, Num(w[1]));
+                    RunFrames(1);
+                    break;
+                case "key":
+                    Input.keysDown.Add((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
+                    RunFrames(1);
+                    break;
+                case "where":
+                    Vector3 p = Camera.main.WorldToScreenPoint(Find(w[1]).transform.position);
+                    output = string.Format(CultureInfo.InvariantCulture, "{0} at {1:F0} {2:F0} (depth {3:G3})", w[1], p.x, p.y, p.z);
+                    break;
+                case "show":
+                    output = ShowScreen();
+                    break;
+                case "quit":
+                    quit = true;
+                    break;
+                default:
+                    output = "unknown command: " + w[0];
+                    break;
+            }
+        }
+        catch (Exception e)
+        {
+            output = "error: " + (e is TargetInvocationException ? e.InnerException : e).Message;
+        }
+        if (output.Length > 0) Console.WriteLine(output);
+        return output;
+    }
+
+    /// <summary>Presses a button: calls Type.method(arg) on the scene's component of that type,
+    /// as the button's persistent listener would.</summary>
+    private string Call(string target, string arg)
+    {
+        int dot = target.LastIndexOf('.');
+        string typeName = target.Substring(0, dot);
+        string methodName = target.Substring(dot + 1);
+        Component component = FindComponent(typeName);
+        if (component == null) return "no " + typeName + " in the scene";
+        MethodInfo method = null;
+        foreach (MethodInfo m in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public))
+            if (m.Name == methodName && m.GetParameters().Length == (arg == null ? 0 : 1)) method = m;
+        if (method == null) return "no " + target + (arg == null ? "()" : "(arg)");
+        object[] args = arg == null ? null : new[] { Convert.ChangeType(arg, method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+        method.Invoke(method.IsStatic ? null : component, args);
+        RunFrames(1);
+        return "";
+    }
+
+    private void Tap(float x, float y)
+    {
+        Input.mousePosition = new Vector3(x, y, 0);
+        Input.mouseButton[0] = true;
+        Input.mouseButtonDown[0] = true;
+        RunFrames(1);
+        Input.mouseButton[0] = false;
+        Input.mouseButtonUp[0] = true;
+        RunFrames(1);
+    }
+
+    private void Drag(float x1, float y1, float x2, float y2)
+    {
+        Input.mousePosition = new Vector3(x1, y1, 0);
+        Input.mouseButton[0] = true;
+        Input.mouseButtonDown[0] = true;
+        RunFrames(1);
+        RunSeconds(0.25);
+        for (int i = 1; i <= 10; i++)
+        {
+            Input.mousePosition = new Vector3(x1 + (x2 - x1) * i / 10f, y1 + (y2 - y1) * i / 10f, 0);
+            RunFrames(1);
+        }
+        Input.mouseButton[0] = false;
+        Input.mouseButtonUp[0] = true;
+        RunFrames(1);
+    }
+
+    /// <summary>The screen as text: every active, non-empty Text with its object's path.</summary>
+    public string ShowScreen()
+    {
+        var sb = new StringBuilder();
+        foreach (GameObject root in PlayerLoop.Roots) ShowTexts(root, root.name, sb);
+        return sb.ToString().TrimEnd();
+    }
+
+    private static void ShowTexts(GameObject go, string path, StringBuilder sb)
+    {
+        if (!go.activeSelf) return;
+        Text text = go.GetComponent<Text>();
+        if (text != null && text.enabled && !string.IsNullOrWhiteSpace(text.text))
+            sb.AppendLine(path + ": " + text.text.Replace("\n", " | "));
+        for (int i = 0; i < go.transform.childCount; i++)
+        {
+            GameObject child = go.transform.GetChild(i).gameObject;
+            ShowTexts(child, path + "/" + child.name, sb);
+        }
+    }
+
+    /// <summary>The object at a path of names from a root, such as Canvas/mainMenu.</summary>
+    public static GameObject Find(string path)
+    {
+        string[] names = path.Split('/');
+        foreach (GameObject root in PlayerLoop.Roots)
+        {
+            if (root.name != names[0]) continue;
+            Transform t = root.transform;
+            for (int i = 1; i < names.Length && t != null; i++) t = Child(t, names[i]);
+            if (t != null) return t.gameObject;
+        }
+        GameObject found = null;
+        foreach (GameObject root in PlayerLoop.Roots) found = found ?? Search(root, path);
+        if (found == null) throw new ArgumentException("no object " + path);
+        return found;
+    }
+
+    private static Transform Child(Transform t, string name)
+    {
+        for (int i = 0; i < t.childCount; i++)
+            if (t.GetChild(i).name == name) return t.GetChild(i);
+        return null;
+    }
+
+    private static GameObject Search(GameObject go, string name)
+    {
+        if (go.name == name) return go;
+        for (int i = 0; i < go.transform.childCount; i++)
+        {
+            GameObject found = Search(go.transform.GetChild(i).gameObject, name);
+            if (found != null) return found;
+        }
+        return null;
+    }
+
+    /// <summary>The scene's first component of the named type, active or not.</summary>
+    public static Component FindComponent(string typeName)
+    {
+        foreach (GameObject root in PlayerLoop.Roots)
+        {
+            Component found = SearchComponent(root, typeName);
+            if (found != null) return found;
+        }
+        return null;
+    }
+
+    private static Component SearchComponent(GameObject go, string typeName)
+    {
+        foreach (Component c in go.GetComponents<Component>())
+            if (c.GetType().Name == typeName) return c;
+        for (int i = 0; i < go.transform.childCount; i++)
+        {
+            Component found = SearchComponent(go.transform.GetChild(i).gameObject, typeName);
+            if (found != null) return found;
+        }
+        return null;
+    }
+
+    private static float Num(string s)
+    {
+        return float.Parse(s, CultureInfo.InvariantCulture);
+    }
+}

@@ -1,0 +1,8 @@
+public enum CinematicModeStatus {
+	Inactive,
+	Active,
+	Full,
+	Off = Inactive,
+	OFF = Inactive,
+	CinematicCamera = Full
+}

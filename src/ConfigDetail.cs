@@ -1,0 +1,5 @@
+public enum ConfigDetail {
+	Low,
+	Medium,
+	High
+}

@@ -1,0 +1,9 @@
+public enum FlightPhase {
+	NotFlying,
+	LiftOff,
+	EnterOrbit,
+	Transit,
+	Capture,
+	Landing,
+	Cruise
+}

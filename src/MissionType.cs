@@ -1,0 +1,5 @@
+public enum MissionType {
+	Orbit,
+	Landing,
+	MAX_MISSION_TYPE
+}

@@ -1,0 +1,5 @@
+public enum SelectedMission {
+	LAUNCH_TO_ORBIT,
+	TRANSIT_TO_ORBIT,
+	TRANSIT_TO_LANDING
+}

@@ -1,0 +1,5 @@
+public enum TrajectoryType {
+	liftOffTrajectory,
+	orbitTrajectory,
+	landingTrajectory
+}

@@ -1,0 +1,7 @@
+public enum WarpState {
+	Warp_Off,
+	Warp_Starting,
+	Warp_On,
+	Warp_Stopping,
+	Normal = Warp_Off
+}

@@ -1,0 +1,11 @@
+// Stand-in for Space Graphics Toolkit's SgtRingShadow (the package is not on this machine): plain fields,
+// and Update methods that do nothing, since nothing is drawn.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SgtRingShadow : MonoBehaviour
+{
+	public void CalculateShadow()
+	{
+	}
+}

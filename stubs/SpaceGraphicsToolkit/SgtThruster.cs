@@ -1,0 +1,9 @@
+// Stand-in for Space Graphics Toolkit's SgtThruster (the package is not on this machine): plain fields,
+// and Update methods that do nothing, since nothing is drawn.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SgtThruster : MonoBehaviour
+{
+	public float Throttle;
+}

@@ -1,0 +1,8 @@
+// Stand-in for the UnityEngine.SocialPlatforms namespace (Unity is not on this machine): the scripts import
+// it and use nothing in it, so it only needs to exist.
+namespace UnityEngine.SocialPlatforms
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for UnityEngine.Debug (Unity is not on this machine): messages go to standard error.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static bool enabled = true;
+
+        public static void Log(object message)
+        {
+            if (enabled) Console.Error.WriteLine(message);
+        }
+    }
+}
