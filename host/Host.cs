@@ -100,8 +100,9 @@ public class Host
                     RunFrames(1);
                     break;
                 case "where":
-                    Vector3 p = Camera.main.WorldToScreenPoint(Find(w[1]).transform.position);
-                    output = string.Format(CultureInfo.InvariantCulture, "{0} at {1:F0} {2:F0} (depth {3:G3})", w[1], p.x, p.y, p.z);
+                    string name = string.Join(" ", w, 1, w.Length - 1);
+                    Vector3 p = Camera.main.WorldToScreenPoint(Find(name).transform.position);
+                    output = string.Format(CultureInfo.InvariantCulture, "{0} at {1:F0} {2:F0} (depth {3:G3})", name, p.x, p.y, p.z);
                     break;
                 case "show":
                     output = ShowScreen();
