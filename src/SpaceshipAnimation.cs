@@ -50,6 +50,7 @@ public class SpaceshipAnimation : MonoBehaviour {
 			if (Globals.warpState != WarpState.Warp_Off) {
 				warpSpeed = spaceship.vMag;
 			}
+			turnFreeFlight();
 		} else {
 			launching = now < spaceship.liftOffTrajectory.endDate.Ticks;
 			landing = spaceship.mission == MissionType.Landing && now >= spaceship.landingTrajectory.startDate.Ticks;
@@ -62,11 +63,16 @@ public class SpaceshipAnimation : MonoBehaviour {
 			}
 		}
 
+		// Hide spaceships (HideSpaceshipButton) hides the parts; the ship and its marker stay.
+		bool shown = !Globals.hideSpaceships;
 		if (booster != null) {
-			booster.SetActive(launching);
+			booster.SetActive(launching && shown);
 		}
-		setActive(launcherModules, launching);
-		setActive(payloadModules, !landing);
+		setActive(launcherModules, launching && shown);
+		setActive(payloadModules, !landing && shown);
+		if (payloadEquipment != null) {
+			payloadEquipment.SetActive(shown);
+		}
 		for (int i = 0; i < components.Count; i++) {
 			components[i].SetThrustersThrottle(firing ? 1f : 0f);
 			components[i].SetParticleSystemStatus(firing);
@@ -74,6 +80,66 @@ public class SpaceshipAnimation : MonoBehaviour {
 				components[i].SetSingularityActivation(warpSpeed);
 			}
 		}
+	}
+
+	/// <summary>
+	/// Turns the nose (transform.forward, along which Spaceship pushes) towards the chosen free-flight
+	/// direction at rotationSpeed radians a second: Unlocked follows the camera's view while the ship
+	/// is the target, Locked keeps the heading, Forward/Backward the velocity, Clockwise and
+	/// CounterClockwise the horizontal around the parent, Inward/Outward the destination, Normal and
+	/// Antinormal the orbit's normal.
+	/// </summary>
+	void turnFreeFlight() {
+		Vector3 velocity = new Vector3((float)spaceship.Vx, (float)spaceship.Vy, (float)spaceship.Vz);
+		Vector3 radial = spaceship.positionFromParent;
+		Vector3 wanted = Vector3.zero;
+		switch (spaceship.freeFlightLockedDirection) {
+		case FreeFlightDirection.Unlocked:
+			if (Universe.spaceCameraComponent.targetComponent == spaceship.spaceshipObject) {
+				wanted = Universe.mainCamera.transform.forward;
+			}
+			break;
+		case FreeFlightDirection.Forward:
+			wanted = velocity;
+			break;
+		case FreeFlightDirection.Backward:
+			wanted = -velocity;
+			break;
+		case FreeFlightDirection.Clockwise:
+			wanted = Vector3.Cross(radial, Vector3.up);
+			break;
+		case FreeFlightDirection.CounterClockwise:
+			wanted = Vector3.Cross(Vector3.up, radial);
+			break;
+		case FreeFlightDirection.Inward:
+			wanted = spaceship.destinationObject.transform.position - transform.position;
+			break;
+		case FreeFlightDirection.Outward:
+			wanted = transform.position - spaceship.destinationObject.transform.position;
+			break;
+		case FreeFlightDirection.Normal:
+			wanted = Vector3.Cross(radial, velocity);
+			break;
+		case FreeFlightDirection.Antinormal:
+			wanted = Vector3.Cross(velocity, radial);
+			break;
+		}
+		if (wanted.sqrMagnitude == 0f) {
+			return;
+		}
+		wanted = wanted.normalized;
+		Vector3 nose = transform.forward;
+		float angle = Vector3.Angle(nose, wanted) * Mathf.Deg2Rad;
+		float step = spaceship.rotationSpeed / Globals.fps;
+		if (angle <= step) {
+			transform.forward = wanted;
+			return;
+		}
+		Vector3 side = wanted - nose * Mathf.Cos(angle);
+		if (side.sqrMagnitude < 1e-12f) {
+			side = transform.up;
+		}
+		transform.forward = nose * Mathf.Cos(step) + side.normalized * Mathf.Sin(step);
 	}
 
 	GameObject[] addParts(GameObject shipInstance, GameObject[] templates) {

@@ -1,0 +1,152 @@
+// J17-J20: free flight, engine and direction, warp, hiding the ship and the cockpit, through the
+// host's scene and player loop, then the rules they rest on.
+using System;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+public class FreeFlightTests
+{
+    private static Host Launch(string ship)
+    {
+        Host host = TestHost.MainScreen();
+        TestHost.Run(host, "call FreeFlightButton.freeFlightClick", "wait 2", "call SpaceshipManager.launchFreeFlight" + ship, "wait 2");
+        // The nose turns at rotationSpeed radians a second of real time; frames run back to back here.
+        Ship.rotationSpeed = 1000f;
+        return host;
+    }
+
+    private static void BuyFullVersion()
+    {
+        var product = new Product(new ProductDefinition("full_version", ProductType.NonConsumable));
+        ((IAP_Manager)Host.FindComponent("IAP_Manager")).ProcessPurchase(new PurchaseEventArgs(product));
+    }
+
+    private static Spaceship Ship => Universe.spaceCameraComponent.targetComponent.spaceshipObject;
+    private static Vector3 Nose(Spaceship ship) => ship.spaceshipModelObject.transform.forward;
+    private static Vector3 Velocity(Spaceship ship) => new Vector3((float)ship.Vx, (float)ship.Vy, (float)ship.Vz);
+
+    // Turns the camera (as a drag does) so that it looks along dir.
+    private static void Look(Vector3 dir)
+    {
+        dir = dir.normalized;
+        Universe.spaceCameraComponent.setOrientation((float)Math.Asin(dir.y), (float)Math.Atan2(-dir.z, -dir.x));
+    }
+
+    private static void RunUntil(Host host, Func<bool> done, int frames)
+    {
+        for (int i = 0; i < frames && !done(); i++) host.RunFrames(1);
+    }
+
+    [Fact]
+    public void FreeFlightListsTheShipsAndAFreeShipFallsUntilItCrashes()
+    {
+        Host host = TestHost.MainScreen();
+        Assert.Contains("FreeFlightButton/FreeFlight: Free flight", host.ShowScreen());
+        string list = TestHost.Run(host, "call FreeFlightButton.freeFlightClick", "wait 2", "show");
+        Assert.Contains("FreeFlightButton/Shuttle/Button: Shuttle", list);
+        Assert.Contains("FreeFlightButton/WarpShip/Buy: Buy", list);
+        string flying = TestHost.Run(host, "call SpaceshipManager.launchFreeFlightShuttle", "wait 10", "show");
+        Assert.Contains("SelectedObjectName: Spaceship", flying);
+        Assert.Matches(@"Delta-v: 0\.0 m/s.* \| In orbit around Earth \|   Distance from Earth: 9556 km \|.* \|   \|V\| = .* \|   Vr = .* \|   Vt = ", flying);
+        Spaceship ship = Ship;
+        Globals.timeScale = 10000;
+        RunUntil(host, () => host.ShowScreen().Contains("Message:"), 3000);
+        string end = host.ShowScreen();
+        Assert.Contains("FadingMessage/Message: Spaceship has crashed", end);
+        Assert.Contains("SelectedObjectName: Earth", end);
+        Assert.False(ship.spaceshipModelObject.activeSelf);
+        Assert.Empty(PlayerLoop.exceptions);
+    }
+
+    [Fact]
+    public void EngineAlwaysOnPushesAlongTheChosenDirectionAndATapPicksTheDestination()
+    {
+        Host host = Launch("Shuttle");
+        Spaceship ship = Ship;
+        Assert.Contains("DirectionSelection/Clockwise: Select Clockwise", TestHost.Run(host, "call DirectionButtons.activateDirectionSelection", "show"));
+        string chosen = TestHost.Run(host, "call DirectionButtons.selectDirectionClockwise", "wait 10", "show");
+        Assert.Contains("CurrentDirection/Clockwise: Direction: Clockwise", chosen);
+        Vector3 nose = Nose(ship);
+        Assert.InRange(Vector3.Angle(nose, Vector3.Cross(ship.positionFromParent, Vector3.up)), 0f, 0.5f);
+        Vector3 v0 = Velocity(ship);
+        double used0 = ship.usedDeltaV;
+        Assert.Contains("EngineSwitch/OnOff:  ON ", TestHost.Run(host, "call SpaceshipManager.SwitchEngineAlwaysOn", "call SpaceshipManager.ActivateEngine False", "show"));
+        Globals.timeScale = 1000;
+        RunUntil(host, () => ship.usedDeltaV > 1500, 5000);
+        Assert.Contains("EngineSwitch/OnOff: OFF", TestHost.Run(host, "call SpaceshipManager.SwitchEngineAlwaysOn", "show"));
+        double pushed = ship.usedDeltaV - used0;
+        Assert.InRange(Vector3.Dot(Velocity(ship) - v0, nose), 0.97 * pushed, 1.03 * pushed);
+        Assert.Contains("Periapsis: ", host.ShowScreen());
+
+        Assert.Contains("NextLaunchLine1: <color=red>Select Target</color>", TestHost.Run(host, "call DirectionButtons.activateTargetSelection", "show"));
+        SpaceObject moon = Universe.solarSystems[0].getObject(0, 2, 0);
+        Look(moon.transform.position - ship.spaceshipModelObject.transform.position);
+        string picked = TestHost.Run(host, "wait 1", "tap 640 360", "call DirectionButtons.activateDirectionSelection", "call DirectionButtons.selectDirectionInward", "wait 10", "show");
+        Assert.Contains("NextLaunchLine1: <color=yellow>Target: Moon</color>", picked);
+        Assert.Same(moon, ship.destinationObject);
+        Assert.InRange(Vector3.Angle(Nose(ship), moon.transform.position - ship.spaceshipModelObject.transform.position), 0f, 0.5f);
+        Assert.Empty(PlayerLoop.exceptions);
+    }
+
+    [Fact]
+    public void WarpRampsUpToTenTimesLightAndDownAgain()
+    {
+        Host host = TestHost.MainScreen();
+        BuyFullVersion();
+        TestHost.Run(host, "call FreeFlightButton.freeFlightClick", "wait 2", "call SpaceshipManager.launchFreeFlightWarpship", "wait 2");
+        Spaceship ship = Ship;
+        Assert.Contains("EngineButtons/Warp/Start: Start warp", host.ShowScreen());
+        string starting = TestHost.Run(host, "call SpaceshipManager.SwitchWarpEngine", "wait 5", "show");
+        Assert.Equal(WarpState.Warp_Starting, Globals.warpState);
+        Assert.Contains("EngineButtons/Warp/Stop: Stop warp", starting);
+        Assert.Contains("CurrentDirection/Locked: Direction: Locked", starting);
+        Assert.DoesNotContain("EngineSwitch", starting);
+        Vector3 heading = Nose(ship);
+        Globals.timeScale = 100;
+        RunUntil(host, () => Globals.warpState == WarpState.Warp_On, 2000);
+        host.RunFrames(2);
+        Assert.Equal(WarpState.Warp_On, Globals.warpState);
+        Assert.InRange(ship.vMag, 2.9979e9f, 2.998e9f);
+        Assert.InRange(Vector3.Angle(Velocity(ship), heading), 0f, 0.1f);
+        TestHost.Run(host, "call SpaceshipManager.SwitchWarpEngine");
+        Assert.Equal(WarpState.Warp_Stopping, Globals.warpState);
+        RunUntil(host, () => Globals.warpState == WarpState.Warp_Off, 2000);
+        string stopped = TestHost.Run(host, "wait 2", "show");
+        Assert.Equal(WarpState.Warp_Off, Globals.warpState);
+        Assert.InRange(ship.vMag, 0f, 1f);
+        Assert.Contains("EngineButtons/Warp/Start: Start warp", stopped);
+        Assert.Contains("EngineSwitch/OnOff: OFF", stopped);
+        Assert.Empty(PlayerLoop.exceptions);
+    }
+
+    [Fact]
+    public void HideButtonCyclesVisibleCockpitAndHidden()
+    {
+        Host host = Launch("Ferry");
+        Spaceship ship = Ship;
+        Transform model = ship.spaceshipModelObject.transform;
+        GameObject cockpit = Host.Find("MainCamera/Cockpit");
+        Assert.Contains("HideSpaceshipButton/Cockpit: Cockpit view", host.ShowScreen());
+        Assert.True(model.GetChild(model.childCount - 1).gameObject.activeSelf);
+
+        string inCockpit = TestHost.Run(host, "call HideSpaceshipButton.click", "call SpaceshipManager.SwitchEngineAlwaysOn", "wait 20", "show");
+        Assert.Contains("HideSpaceshipButton/Hide: Hide spaceship", inCockpit);
+        Assert.True(Globals.cockpitMode && Globals.hideSpaceships);
+        Assert.True(cockpit.activeSelf);
+        Assert.InRange((Universe.mainCamera.transform.position - model.position).magnitude, 0f, 1e-3f);
+        Assert.InRange(Vector3.Angle(cockpit.transform.forward, model.forward), 0f, 0.5f);
+        for (int i = 1; i < model.childCount; i++) Assert.False(model.GetChild(i).gameObject.activeSelf);
+
+        string hidden = TestHost.Run(host, "call HideSpaceshipButton.click", "wait 2", "show");
+        Assert.Contains("HideSpaceshipButton/Show: Show spaceship", hidden);
+        Assert.False(Globals.cockpitMode);
+        Assert.False(cockpit.activeSelf);
+        Assert.False(model.GetChild(model.childCount - 1).gameObject.activeSelf);
+
+        string shown = TestHost.Run(host, "call HideSpaceshipButton.click", "wait 2", "show");
+        Assert.Contains("HideSpaceshipButton/Cockpit: Cockpit view", shown);
+        for (int i = 1; i < model.childCount; i++) Assert.True(model.GetChild(i).gameObject.activeSelf);
+        Assert.Empty(PlayerLoop.exceptions);
+    }
+}
