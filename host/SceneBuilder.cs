@@ -231,7 +231,8 @@ public static class SceneBuilder
             entry.GetChild(1).gameObject.SetActive(i >= 3);   // the first three are free: never "Buy"
         }
 
-        // DirectionButtons: c0 the current direction, c1 the picker (same indices), c2 select target.
+        // DirectionButtons: c0 the current direction, c1 the picker (same indices; the script never
+        // switches picks 8-11, so Backward, Forward, Locked and Unlocked show with the picker), c2 select target.
         Transform direction = Add("DirectionButtons", main, typeof(DirectionButtons)).transform;
         string[] directions = { "Clockwise", "ClockwiseStar", "CounterClockwise", "CounterClockwiseStar", "Outward",
                                 "OutwardStar", "Inward", "InwardStar", "Backward", "Forward", "Locked", "Unlocked",
@@ -243,7 +244,6 @@ public static class SceneBuilder
             Icons(current, d, "Direction: " + d);
             Icons(picker, d, "Select " + d);
         }
-        for (int i = 8; i <= 11; i++) picker.GetChild(i).gameObject.SetActive(false);   // unused picks
         Icons(direction, "SelectTarget", "Select target");
 
         Transform status = Add("SpaceshipsStatusTexts", main, typeof(SpaceshipsStatusTexts)).transform;

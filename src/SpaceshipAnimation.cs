@@ -86,8 +86,9 @@ public class SpaceshipAnimation : MonoBehaviour {
 	/// Turns the nose (transform.forward, along which Spaceship pushes) towards the chosen free-flight
 	/// direction at rotationSpeed radians a second: Unlocked follows the camera's view while the ship
 	/// is the target, Locked keeps the heading, Forward/Backward the velocity, Clockwise and
-	/// CounterClockwise the horizontal around the parent, Inward/Outward the destination, Normal and
-	/// Antinormal the orbit's normal.
+	/// CounterClockwise the horizontal around the parent (counterclockwise = the way the planets go),
+	/// Inward/Outward the destination, Normal and Antinormal the orbit's normal (north for a
+	/// counterclockwise orbit).
 	/// </summary>
 	void turnFreeFlight() {
 		Vector3 velocity = new Vector3((float)spaceship.Vx, (float)spaceship.Vy, (float)spaceship.Vz);
@@ -106,10 +107,10 @@ public class SpaceshipAnimation : MonoBehaviour {
 			wanted = -velocity;
 			break;
 		case FreeFlightDirection.Clockwise:
-			wanted = Vector3.Cross(radial, Vector3.up);
+			wanted = Vector3.Cross(Vector3.up, radial);
 			break;
 		case FreeFlightDirection.CounterClockwise:
-			wanted = Vector3.Cross(Vector3.up, radial);
+			wanted = Vector3.Cross(radial, Vector3.up);
 			break;
 		case FreeFlightDirection.Inward:
 			wanted = spaceship.destinationObject.transform.position - transform.position;
@@ -118,10 +119,10 @@ public class SpaceshipAnimation : MonoBehaviour {
 			wanted = transform.position - spaceship.destinationObject.transform.position;
 			break;
 		case FreeFlightDirection.Normal:
-			wanted = Vector3.Cross(radial, velocity);
+			wanted = Vector3.Cross(velocity, radial);
 			break;
 		case FreeFlightDirection.Antinormal:
-			wanted = Vector3.Cross(velocity, radial);
+			wanted = Vector3.Cross(radial, velocity);
 			break;
 		}
 		if (wanted.sqrMagnitude == 0f) {

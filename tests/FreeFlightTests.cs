@@ -68,7 +68,7 @@ public class FreeFlightTests
         string chosen = TestHost.Run(host, "call DirectionButtons.selectDirectionClockwise", "wait 10", "show");
         Assert.Contains("CurrentDirection/Clockwise: Direction: Clockwise", chosen);
         Vector3 nose = Nose(ship);
-        Assert.InRange(Vector3.Angle(nose, Vector3.Cross(ship.positionFromParent, Vector3.up)), 0f, 0.5f);
+        Assert.InRange(Vector3.Angle(nose, Vector3.Cross(Vector3.up, ship.positionFromParent)), 0f, 0.5f);
         Vector3 v0 = Velocity(ship);
         double used0 = ship.usedDeltaV;
         Assert.Contains("EngineSwitch/OnOff:  ON ", TestHost.Run(host, "call SpaceshipManager.SwitchEngineAlwaysOn", "call SpaceshipManager.ActivateEngine False", "show"));
@@ -148,5 +148,144 @@ public class FreeFlightTests
         Assert.Contains("HideSpaceshipButton/Cockpit: Cockpit view", shown);
         for (int i = 1; i < model.childCount; i++) Assert.True(model.GetChild(i).gameObject.activeSelf);
         Assert.Empty(PlayerLoop.exceptions);
+    }
+
+    [Fact]
+    public void EachDirectionSetsItsIconAndTurnsTheNoseThatWay()
+    {
+        Host host = Launch("Shuttle");
+        Spaceship ship = Ship;
+        Globals.timeScale = 100;
+        TestHost.Run(host, "call DirectionButtons.activateDirectionSelection", "call DirectionButtons.selectDirectionClockwise", "call SpaceshipManager.ActivateEngine True");
+        RunUntil(host, () => ship.usedDeltaV > 300, 5000);
+        TestHost.Run(host, "call SpaceshipManager.ActivateEngine False");
+        Globals.timeScale = 1;
+        Func<Vector3> r = () => ship.positionFromParent, v = () => Velocity(ship);
+        Func<Vector3> toEarth = () => Universe.earth.transform.position - ship.spaceshipModelObject.transform.position;
+        var wanted = new (string, Func<Vector3>)[] {
+            ("Forward", v), ("Backward", () => -v()), ("Clockwise", () => Vector3.Cross(Vector3.up, r())),
+            ("CounterClockwise", () => Vector3.Cross(r(), Vector3.up)), ("Inward", toEarth), ("Outward", () => -toEarth()),
+            ("Normal", () => Vector3.Cross(v(), r())), ("Antinormal", () => Vector3.Cross(r(), v())) };
+        foreach (var (name, direction) in wanted)
+        {
+            string picker = TestHost.Run(host, "call DirectionButtons.activateDirectionSelection", "show");
+            Assert.Contains("DirectionSelection/" + name + ": Select " + name, picker);
+            Assert.Contains("CurrentDirection/" + name + ": Direction: " + name, TestHost.Run(host, "call DirectionButtons.selectDirection" + name, "wait 10", "show"));
+            Assert.InRange(Vector3.Angle(Nose(ship), direction()), 0f, 1f);
+        }
+        // Unlocked follows the camera's view; Locked keeps the heading when the camera turns.
+        Look(new Vector3(1, 2, 3));
+        Assert.Contains("Direction: Unlocked", TestHost.Run(host, "call DirectionButtons.activateDirectionSelection", "call DirectionButtons.selectDirectionUnlocked", "wait 10", "show"));
+        Assert.InRange(Vector3.Angle(Nose(ship), new Vector3(1, 2, 3)), 0f, 1f);
+        Assert.Contains("Direction: Locked", TestHost.Run(host, "call DirectionButtons.activateDirectionSelection", "call DirectionButtons.selectDirectionLocked", "wait 2", "show"));
+        Look(new Vector3(-3, 0, 1));
+        host.RunFrames(10);
+        Assert.InRange(Vector3.Angle(Nose(ship), new Vector3(1, 2, 3)), 0f, 1f);
+    }
+
+    [Fact]
+    public void ShipsOfTheFullVersionAskForItInsteadOfLaunching()
+    {
+        Host host = TestHost.MainScreen();
+        TestHost.Run(host, "call FreeFlightButton.freeFlightClick", "wait 2");
+        int ships = Universe.spaceshipList.nSpaceships;
+        foreach (string ship in new[] { "LewisIonRocket", "Orion", "Daedalus", "Antimatter", "Ramjet", "Warpship" })
+        {
+            string screen = TestHost.Run(host, "call SpaceshipManager.launchFreeFlight" + ship, "show");
+            Assert.True(Globals.requestSpaceship);
+            Assert.Contains("ConnectionStatus/Text: Connection Failure", screen);
+            Assert.Equal(ships, Universe.spaceshipList.nSpaceships);
+        }
+        TestHost.Run(host, "call FreeFlightButton.freeFlightClick");
+        Assert.False(Globals.requestSpaceship);
+    }
+
+    [Fact]
+    public void ReachingTheSurfaceBelowTenMetresASecondIsALanding()
+    {
+        Host host = Launch("Ferry");
+        Spaceship ship = Ship;
+        ship.positionFromParent = ship.positionFromParent.normalized * (float)(Universe.earth.radius - 1);
+        ship.Vx = ship.Vy = ship.Vz = 0;
+        string end = TestHost.Run(host, "wait 2", "show");
+        Assert.Contains("FadingMessage/Message: Spaceship has landed", end);
+        Assert.Contains("SelectedObjectName: Earth", end);
+    }
+
+    [Fact]
+    public void LeavingEarthsSphereOfInfluenceMakesTheSunTheParentAndDropsOrbitDirections()
+    {
+        Host host = Launch("Shuttle");
+        Spaceship ship = Ship;
+        TestHost.Run(host, "call DirectionButtons.activateDirectionSelection", "call DirectionButtons.selectDirectionCounterClockwise");
+        Vector3 outward = ship.positionFromParent.normalized;
+        ship.positionFromParent = outward * (float)(1.01 * Universe.earth.realHillSphereRadius);
+        ship.Vx = 100 * outward.x; ship.Vy = 100 * outward.y; ship.Vz = 100 * outward.z;
+        string screen = TestHost.Run(host, "wait 2", "show");
+        Assert.Same(Universe.sun, ship.spaceshipObject.parentSpaceObject);
+        Assert.Same(Universe.sun, ship.destinationObject);
+        Assert.Equal(FreeFlightDirection.Locked, ship.freeFlightLockedDirection);
+        Assert.Contains("In orbit around Sun", screen);
+        Assert.InRange(ship.vMag, 0.97f * Universe.earth.calculateOrbitalSpeed().magnitude, 1.03f * Universe.earth.calculateOrbitalSpeed().magnitude);
+    }
+
+    [Fact]
+    public void TheLastBurnIsClippedToTheBudgetAndStopsTheEngine()
+    {
+        Host host = Launch("Shuttle");
+        Spaceship ship = Ship;
+        ship.usedDeltaV = ship.MaxDeltaV - 0.001;
+        string screen = TestHost.Run(host, "call SpaceshipManager.SwitchEngineAlwaysOn", "wait 5", "show");
+        Assert.Equal(ship.MaxDeltaV, ship.usedDeltaV);
+        Assert.False(Globals.engineOn || Globals.engineAlwaysOn);
+        Assert.Contains("Out of fuel", screen);
+        Assert.DoesNotContain("EngineSwitch", screen);
+    }
+
+    [Fact]
+    public void SwitchingWarpMidRampCarriesOnFromTheCurrentSpeed()
+    {
+        Host host = TestHost.MainScreen();
+        BuyFullVersion();
+        TestHost.Run(host, "call FreeFlightButton.freeFlightClick", "wait 2", "call SpaceshipManager.launchFreeFlightWarpship", "wait 2");
+        Spaceship ship = Ship;
+        Globals.timeScale = 10;
+        TestHost.Run(host, "call SpaceshipManager.SwitchWarpEngine");
+        RunUntil(host, () => ship.vMag > 1e4f, 2000);
+        float before = ship.vMag;
+        TestHost.Run(host, "call SpaceshipManager.SwitchWarpEngine");
+        Assert.Equal(WarpState.Warp_Stopping, Globals.warpState);
+        Assert.InRange(ship.vMag, 0.2f * before, 1.5f * before);
+        float stopping = ship.vMag;
+        TestHost.Run(host, "call SpaceshipManager.SwitchWarpEngine");
+        Assert.Equal(WarpState.Warp_Starting, Globals.warpState);
+        Assert.InRange(ship.vMag, 0.2f * stopping, 1.5f * stopping);
+    }
+
+    [Fact]
+    public void NearLightSpeedInInterstellarSpaceSquashesSpaceTintsTheSkyAndShowsTimeDilation()
+    {
+        Host host = Launch("Shuttle");
+        Spaceship ship = Ship;
+        ship.spaceshipObject.parentSpaceObject = Universe.solarSystems[0].barycenter;
+        ship.spaceshipObject.setIndex(0, -1, -1, -1);
+        ship.positionFromParent = new Vector3(2e14f, 0, 0);
+        ship.Vx = 0.5 * Constants.c; ship.Vy = ship.Vz = 0;
+        string screen = TestHost.Run(host, "wait 3", "show");
+        Assert.Equal(1.1547, Globals.lorentzFactor, 3);
+        Assert.Equal(0.866f, Universe.relativisticSpace.transform.localScale.y, 3);
+        Assert.NotEqual(Color.white, Globals.backgroundDopplerColor);
+        Assert.Contains("In interstellar space", screen);
+        Assert.Contains("Time dilation: 15.47 % |   Length contraction: 13.40 %", screen);
+    }
+
+    [Fact]
+    public void TheFalconHeavyHasNoCockpitSoHidingSkipsIt()
+    {
+        Host host = Launch("FalconHeavy");
+        Assert.Contains("HideSpaceshipButton/Hide: Hide spaceship", host.ShowScreen());
+        Assert.Contains("HideSpaceshipButton/Show: Show spaceship", TestHost.Run(host, "call HideSpaceshipButton.click", "wait 2", "show"));
+        Assert.False(Globals.cockpitMode);
+        Assert.Contains("HideSpaceshipButton/Hide: Hide spaceship", TestHost.Run(host, "call HideSpaceshipButton.click", "wait 2", "show"));
     }
 }
