@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Puts copies of a ship's part templates under the ship, shows the parts of the current flight
-/// phase and drives their thrusters, exhausts and warp bubble from the ship's state.
+/// phase (none while ships are hidden), drives their thrusters, exhausts and warp bubble from the
+/// ship's state and, in free flight, turns the ship towards the chosen direction.
 /// </summary>
 public class SpaceshipAnimation : MonoBehaviour {
 	/// <summary>

@@ -213,20 +213,30 @@ public class FreeFlightTests
     }
 
     [Fact]
-    public void LeavingEarthsSphereOfInfluenceMakesTheSunTheParentAndDropsOrbitDirections()
+    public void CrossingASphereOfInfluenceChangesTheParentAndDropsOrbitDirections()
     {
         Host host = Launch("Shuttle");
         Spaceship ship = Ship;
+        SpaceObject moon = Universe.solarSystems[0].getObject(0, 2, 0);
         TestHost.Run(host, "call DirectionButtons.activateDirectionSelection", "call DirectionButtons.selectDirectionCounterClockwise");
-        Vector3 outward = ship.positionFromParent.normalized;
-        ship.positionFromParent = outward * (float)(1.01 * Universe.earth.realHillSphereRadius);
-        ship.Vx = 100 * outward.x; ship.Vy = 100 * outward.y; ship.Vz = 100 * outward.z;
-        string screen = TestHost.Run(host, "wait 2", "show");
-        Assert.Same(Universe.sun, ship.spaceshipObject.parentSpaceObject);
-        Assert.Same(Universe.sun, ship.destinationObject);
+        Vector3 toMoon = moon.transform.localPosition - Universe.earth.transform.localPosition;
+        ship.positionFromParent = toMoon - toMoon.normalized * 2e6f;
+        ship.Vx = ship.Vy = ship.Vz = 0;
+        string near = TestHost.Run(host, "wait 2", "show");
+        Assert.Same(moon, ship.spaceshipObject.parentSpaceObject);
+        Assert.Same(moon, ship.destinationObject);
         Assert.Equal(FreeFlightDirection.Locked, ship.freeFlightLockedDirection);
-        Assert.Contains("In orbit around Sun", screen);
-        Assert.InRange(ship.vMag, 0.97f * Universe.earth.calculateOrbitalSpeed().magnitude, 1.03f * Universe.earth.calculateOrbitalSpeed().magnitude);
+        Assert.Contains("In orbit around Moon", near);
+        Assert.InRange(ship.vMag, 0.98f * moon.calculateOrbitalSpeed().magnitude, 1.02f * moon.calculateOrbitalSpeed().magnitude);
+
+        Vector3 outward = ship.positionFromParent.normalized;
+        ship.positionFromParent = outward * (float)(1.01 * moon.realHillSphereRadius);
+        ship.Vx = 100 * outward.x; ship.Vy = 100 * outward.y; ship.Vz = 100 * outward.z;
+        string away = TestHost.Run(host, "wait 2", "show");
+        Assert.Same(Universe.earth, ship.spaceshipObject.parentSpaceObject);
+        Assert.Contains("In orbit around Earth", away);
+        Vector3 expected = moon.calculateOrbitalSpeed() + 100 * outward;
+        Assert.InRange((Velocity(ship) - expected).magnitude, 0f, 0.02f * expected.magnitude);
     }
 
     [Fact]
