@@ -39,7 +39,6 @@ public static class SceneBuilder
         BuildSpaceshipList(observableUniverse.transform);
         BuildGalaxies(observableUniverse.transform);
         List<string> systems = UniverseBuilder.Build(observableUniverse.transform, universeFile);
-        SetSatelliteParents(observableUniverse.transform);
 
         GameObject mainCamera = Add("MainCamera", null, typeof(Camera), typeof(SpaceCamera), typeof(AudioSource));
         foreach (string overlay in new[] { "DirectionArrow", "ArtificialHorizon", "ControlsCamera", "Cockpit" })
@@ -122,23 +121,6 @@ public static class SceneBuilder
         so.objectType = spaceObjectType.SPACESHIP;
         so.radius = radius;
         Add("Marker", ship.transform, typeof(SpaceshipMarker), typeof(SpriteRenderer));
-    }
-
-    /// <summary>
-    /// The satellite models' parentSpaceObject, an inspector reference to the body they orbit
-    /// (Kepler the Sun, the others Earth): Spaceship.updateSpaceshipPosition reads it for an
-    /// artificial satellite before any of its trajectories has set it.
-    /// </summary>
-    static void SetSatelliteParents(Transform universe)
-    {
-        Transform list = universe.GetChild(0);
-        Transform sun = universe.GetChild(2).GetChild(1);   // system 0, star 0 (child 0 is the label)
-        Transform earth = sun.GetChild(4 + 2);              // planets from child 4, Earth is planet 2
-        for (int i = 32; i <= 37; i++)
-        {
-            Transform satellite = list.GetChild(i);
-            satellite.GetComponent<SpaceObject>().parentSpaceObject = (satellite.name == "Kepler" ? sun : earth).GetComponent<SpaceObject>();
-        }
     }
 
     static GameObject Part(Transform list, string name, float length, float diameter, bool engine)

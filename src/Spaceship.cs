@@ -1342,6 +1342,7 @@ public class Spaceship {
 		spaceshipObject = spaceshipGameObject.GetComponent<SpaceObject>();
 		spaceshipObject.name = name;
 		spaceshipObject.spaceshipObject = this;
+		spaceshipObject.parentSpaceObject = parentSpaceObject;
 		originPlaceName = originObject.name;
 		// Lift-off has zero length: a satellite starts in orbit.
 		liftOffTrajectory.startDate = liftOffTrajectory.endDate = startDate;
@@ -1384,6 +1385,7 @@ public class Spaceship {
 		spaceshipObject = spaceshipGameObject.GetComponent<SpaceObject>();
 		spaceshipObject.spaceshipObject = this;
 		originObject = Universe.solarSystems[originSolarSystemIndex].getObject(originPlanetIndex, originSatelliteIndex);
+		spaceshipObject.parentSpaceObject = originObject;
 		originPlaceName = originObject.name;
 		destinationObject = Universe.solarSystems[destinationSolarSystemIndex].getObject(destinationPlanetIndex, destinationSatelliteIndex);
 		if(spaceshipModelType == SpaceshipModelType.WarpShip) {
@@ -1455,7 +1457,7 @@ public class Spaceship {
 						SpaceObject planet2 = destinationObject;
 						phaseStartingp1p2 = planet2.calculateTrueAnomaly(captureDate);
 						inclinationFromTarget = destinationObject.inclination; // Se incorpora a la misma orbita en la que orbita el objetivo
-						argPeriapsis0 = phaseStartingp1p2;
+						argPeriapsis0 = phaseStartingp1p2 + planet2.argPeriapsis;
 						longAscendingNode0 = destinationObject.longAscendingNode; // La misma orbita que el destino
 						launchTrajectory.createTrajectory(planet1, planet1, planet1, launchDate, transitDate, planet1.radius * 1.015678644, planet1.radius * 1.065, inclinationFromTarget, argPeriapsis0, longAscendingNode0, 1, false);
 						launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / 19.61330032348633f / 1e-7/*nanoseconds*/));
@@ -1463,13 +1465,13 @@ public class Spaceship {
 						launchTrajectory.invertedStartingRoll = true;
 
 						phaseStartingp1p2 = argPeriapsis0 + Math.PI;
-						double L1DistFromP1 = SpaceshipTrajectory.calculateL1(planet1, planet2, argPeriapsis0);
+						double L1DistFromP1 = SpaceshipTrajectory.calculateL1(planet1, planet2, argPeriapsis0 - planet2.argPeriapsis);
 						transitTrajectory.createTrajectory(planet1, planet1, planet1, transitDate, captureDate, planet1.radius * 1.065, L1DistFromP1, inclinationFromTarget, phaseStartingp1p2, longAscendingNode0, transitSpeedFactor, false);
 						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
 						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / 9.80665016174316f/1e-7/*nanoseconds*/));
 						transitTrajectory.destinationName = originObject.name + "-" + destinationObject.name + " L1";
 						// Capture starts at the moon's distance minus the L1 distance.
-						L1DistFromP1 = planet2.calculateDistanceFromFocus(argPeriapsis0) - L1DistFromP1;
+						L1DistFromP1 = planet2.calculateDistanceFromFocus(argPeriapsis0 - planet2.argPeriapsis) - L1DistFromP1;
 						double orbitRadius2;
 						if(mission == MissionType.Landing) {
 							orbitRadius2 = planet2.radius * 1.015678644;

@@ -129,13 +129,13 @@ public class SpaceshipTrajectory : Trajectory {
 	}
 
 	/// <summary>
-	/// A closed Kepler orbit that starts at its periapsis and takes periodSeconds; endDate is one
-	/// period later. a and e also go to the ship's SpaceObject.
+	/// A closed Kepler orbit that starts at its periapsis and takes periodSeconds per turn; it has
+	/// no end (endDate is DateTime.MaxValue, as the fast-forward control and the target info expect
+	/// of a stable orbit). a and e also go to the ship's SpaceObject.
 	/// </summary>
 	public void createStableTrajectory(SpaceObject ship, SpaceObject parent, double a, double e, double incl, double argPeriapsis, double longAscendingNode, DateTime start, double periodSeconds, bool retrograde) {
 		periodTicks = periodSeconds * 1e7;
-		setLeg(parent, parent, start, (DateTime.MaxValue - start).Ticks > periodTicks ? start.AddTicks((long)periodTicks) : DateTime.MaxValue);
-		startAccelerationV2 = DateTime.MaxValue;
+		setLeg(parent, parent, start, DateTime.MaxValue);
 		setPlane(incl, longAscendingNode);
 		this.argPeriapsis = argPeriapsis;
 		setConic(a * (1 - e * e), e, 0, retrograde ? -2 * Math.PI : 2 * Math.PI);

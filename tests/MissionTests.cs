@@ -1,0 +1,247 @@
+// J13-J16 through the host's scene and player loop: the spaceship design screen, launch windows,
+// missions from Earth (their phases, status lines and positions) and the artificial satellites.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+public class MissionTests
+{
+    /// <summary>The design screen from Earth after those button presses; full = planetarium mode with the full version bought.</summary>
+    static Host Design(bool full, params string[] presses)
+    {
+        Host host = TestHost.MainScreen(!full);
+        if (full)
+            ((IAP_Manager)Host.FindComponent("IAP_Manager")).ProcessPurchase(new PurchaseEventArgs(new Product(new ProductDefinition("full_version", ProductType.NonConsumable))));
+        TestHost.Run(host, "call UniverseManager.EnterSpaceshipDesignScreen");
+        foreach (string press in presses) TestHost.Run(host, "call " + press);
+        TestHost.Run(host, "wait 2");
+        return host;
+    }
+
+    static string Show(Host host, params string[] commands)
+    {
+        TestHost.Run(host, commands);
+        TestHost.Run(host, "wait 2");
+        return host.ShowScreen();
+    }
+
+    /// <summary>The launch button, then back to the main screen as that button does.</summary>
+    static Spaceship Launch(Host host)
+    {
+        TestHost.Run(host, "call SpaceshipManager.launchSpaceship", "active Canvas/design off", "active Canvas/main on", "call UniverseManager.MainScreenView true", "wait 2");
+        return Universe.spaceshipList.spaceships[Universe.spaceshipList.nSpaceships - 1];
+    }
+
+    static bool LaunchButtonRed()
+    {
+        return Host.FindComponent("SpaceshipDesignLaunchButton").GetComponent<Image>().color.r == 1f && Globals.launchDisabled;
+    }
+
+    /// <summary>Puts the date at that fraction of the leg (a day for an endless one), with the ship as target, and checks the ship is on it.</summary>
+    static string At(Host host, Spaceship ship, SpaceshipTrajectory leg, double fraction)
+    {
+        long span = leg.endDate == DateTime.MaxValue ? TimeSpan.TicksPerDay : leg.endDate.Ticks - leg.startDate.Ticks;
+        Globals.date = leg.startDate.AddTicks((long)(span * fraction));
+        if (Universe.spaceCameraComponent.targetComponent != ship.spaceshipObject)
+            Universe.spaceCameraComponent.setNewTarget(ship.spaceshipObject.gameObject);
+        TestHost.Run(host, "wait 2");
+        Assert.Same(leg, ship.currentTrajectory);
+        if (!leg.isLinearTrajectory())
+        {
+            Vector3 offset = ship.spaceshipObject.transform.localPosition - leg.parentObject.transform.localPosition;
+            float rounding = 1e-6f * (leg.parentObject.transform.localPosition - Universe.sun.transform.localPosition).magnitude;   // floats across the Solar System
+            Assert.InRange((offset - leg.currentPosition).magnitude, 0, 1e-5 * offset.magnitude + rounding + 10);
+        }
+        return host.ShowScreen();
+    }
+
+    /// <summary>How far the ship moves, seen from Earth, over the two seconds around the end of a leg.</summary>
+    static float JumpAtEnd(Host host, Spaceship ship, SpaceshipTrajectory leg)
+    {
+        Vector3[] seen = new Vector3[2];
+        for (int i = 0; i < 2; i++)
+        {
+            Globals.date = leg.endDate.AddSeconds(2 * i - 1);
+            TestHost.Run(host, "wait 2");
+            seen[i] = ship.spaceshipObject.transform.localPosition - Universe.earth.transform.localPosition;
+        }
+        return (seen[1] - seen[0]).magnitude;
+    }
+
+    [Fact]
+    public void DesignScreenShowsTheTripAndFollowsEachChoice()
+    {
+        Host host = Design(false);
+        string screen = host.ShowScreen();
+        foreach (string text in new[] { "Origin: Earth", "DestinationPlanet: Earth", "Mission: Orbit", "SpacecraftType: Space Shuttle", "Empty mass: 78000 kg",
+            "Delta-v required for launch: ", "Fuel required for launch: ", "Total Mass: ", "Travel time: ", "Altitude: |  339.6 km", "Inclination: |  0.00°" })
+            Assert.Contains(text, screen);
+        Assert.Matches(@"Launch date: .* GMT \(NOW\)", screen);
+        Assert.False(LaunchButtonRed());
+        screen = Show(host, "call SpaceshipDesignAltitudeSlider.OnValueChanged 0.5", "call SpaceshipDesignInclinationSlider.OnValueChanged 51.6");
+        Assert.Contains("Altitude: |  4771 km", screen);
+        Assert.Contains("Inclination: |  51.60°", screen);
+        screen = Show(host, "call SpaceshipManager.ChangeDestinationSatellite", "call SpaceshipManager.ChangeMission");
+        Assert.Contains("DestinationSatellite: Moon", screen);
+        Assert.Contains("Mission: Landing", screen);
+        Assert.Matches(@"Travel time: 6 days, \d+ h, Fuel required: \d+ kg", screen);
+        Assert.Contains("Delta-v: ", screen);
+        Assert.DoesNotContain("Altitude", screen);
+        Assert.DoesNotContain("Inclination", screen);
+        var models = new List<string>();
+        for (int i = 0; i < 9; i++)
+            models.Add(Regex.Match(Show(host, "call SpaceshipManager.ChangeSpacecraft"), "SpacecraftType: (.*)").Groups[1].Value);
+        Assert.Equal(new[] { "Falcon Heavy", "Nuclear Ferry", "Lewis Ion Rocket", "Project Orion", "Project Daedalus", "Antimatter Rocket",
+            "Bussard Ramjet", "IXS Enterprise", "Space Shuttle" }, models);
+        screen = Show(host, "call DestinationStarDropdown.OnValueChanged 1");
+        Assert.Contains("DestinationStar: Proxima Centauri", screen);
+        Assert.Contains("Max Speed: ", screen);
+    }
+
+    [Fact]
+    public void LockedModelsAndDestinationsTurnTheLaunchButtonRedAndShowTheStoreButton()
+    {
+        Host host = Design(false, "SpaceshipManager.ChangeSpacecraft", "SpaceshipManager.ChangeSpacecraft", "SpaceshipManager.ChangeSpacecraft");
+        string screen = host.ShowScreen();
+        Assert.Contains("SpacecraftType: Lewis Ion Rocket", screen);
+        Assert.Contains("ConnectionStatus/Text: Connection Failure", screen);
+        Assert.True(LaunchButtonRed());
+        screen = Show(host, Enumerable.Repeat("call SpaceshipManager.ChangeSpacecraft", 5).ToArray());
+        Assert.Contains("This spaceship is only intended for interstellar travel", screen);
+        Assert.True(LaunchButtonRed());
+        screen = Show(host, "call SpaceshipManager.ChangeSpacecraft", "call SpaceshipManager.ChangeDestinationPlanet");
+        Assert.Contains("DestinationPlanet: Mars", screen);
+        Assert.Contains("UnlockPlanet: Unlock planet", screen);
+        Assert.Matches(@"Transit date: .* GMT \(in \d+ years", screen);
+        Assert.DoesNotContain("Total Mass", screen);
+        Assert.True(LaunchButtonRed());
+        screen = Show(host, "call DestinationStarDropdown.OnValueChanged 1");
+        Assert.Contains("UnlockStarSystem: Unlock star system", screen);
+        Assert.True(LaunchButtonRed());
+    }
+
+    [Fact]
+    public void LaunchWindowCountsDownToTheWindowThenToItsEndThenToTheNextOne()
+    {
+        Host host = TestHost.MainScreen();
+        List<string> options = Host.FindComponent("LaunchWindowDropdown").GetComponent<Dropdown>().options;
+        Assert.Equal(new[] { "Select Launch Window", "From L1 to Mercury", "From L1 to Venus", "From L2 to Mars", "From L2 to Ceres" }, options.Take(5));
+        string screen = Show(host, "call LaunchWindowDropdown.OnValueChanged 3");
+        Assert.Matches(@"NextLaunchLine1: Launch Window in \d+ years, \d+ days", screen);
+        Assert.Contains("NextLaunchLine2: from L2 to Mars", screen);
+        DateTime window = Globals.nextLaunchWindowDate;
+        Globals.date = window.AddMinutes(1);
+        Assert.Matches(@"NextLaunchLine1: <color=green>Window ends in \d+ h, \d+ min</color>", Show(host));
+        Globals.date = Globals.nextLaunchWindowEnd.AddMinutes(1);
+        Assert.Contains("Launch Window in 2 years", Show(host));
+        Assert.InRange((Globals.nextLaunchWindowDate - window).TotalDays, 700, 850);
+        Assert.DoesNotContain("NextLaunchLine", Show(host, "call LaunchWindowDropdown.OnValueChanged 0"));
+    }
+
+    [Fact]
+    public void EarthOrbitMissionLiftsOffEntersOrbitAndStaysInIt()
+    {
+        Host host = Design(false);
+        Spaceship ship = Launch(host);
+        Globals.date = ship.liftOffDate.AddSeconds(20);
+        TestHost.Run(host, "wait 2");
+        Vector3 marker = Camera.main.WorldToScreenPoint(ship.spaceshipObject.transform.position);
+        string screen = Show(host, FormattableString.Invariant($"tap {marker.x} {marker.y}"));
+        Assert.Contains("SelectedObjectName: Spaceship", screen);
+        Assert.Contains("Taking off from Earth | Next Phase in 02 min", screen);
+        Assert.Contains("Entering Earth orbit | Next Phase in ", At(host, ship, ship.launchTrajectory, 0.5));
+        Assert.Contains("In orbit around Earth | Distance from Earth: 339.6 km", At(host, ship, ship.transitTrajectory, 0.5));
+        Assert.Contains("In orbit around Earth | Distance from Earth: 339.6 km", At(host, ship, ship.transitTrajectory, 30));
+        Assert.InRange(JumpAtEnd(host, ship, ship.launchTrajectory), 0, 5e4);
+    }
+
+    [Fact]
+    public void MoonLandingPassesThroughEachPhaseToTheGround()
+    {
+        Host host = Design(false, "SpaceshipManager.ChangeDestinationSatellite", "SpaceshipManager.ChangeMission");
+        Spaceship ship = Launch(host);
+        Assert.Contains("Taking off from Earth", At(host, ship, ship.liftOffTrajectory, 0.5));
+        Assert.Contains("Entering Earth orbit | Next Phase in ", At(host, ship, ship.launchTrajectory, 0.5));
+        Assert.Contains("In transit to Earth-Moon L1 | Next Phase in ", At(host, ship, ship.transitTrajectory, 0.5));
+        Assert.Contains("Moon capture orbit | Next Phase in ", At(host, ship, ship.captureTrajectory, 0.5));
+        Assert.Contains("Landing at Moon | Arrival in ", At(host, ship, ship.landingTrajectory, 0.5));
+        // The legs join: each starts where the one before ends.
+        foreach (SpaceshipTrajectory leg in new[] { ship.liftOffTrajectory, ship.launchTrajectory, ship.transitTrajectory, ship.captureTrajectory })
+            Assert.InRange(JumpAtEnd(host, ship, leg), 0, 5e4);
+        Globals.date = ship.arrivalDate.AddMinutes(1);
+        string screen = Show(host);
+        Assert.Contains("Message: Spaceship has landed", screen);
+        Assert.Contains("SelectedObjectName: Moon", screen);
+        SpaceObject moon = ship.destinationObject;
+        Assert.Equal(moon.radius, (ship.spaceshipObject.transform.localPosition - moon.transform.localPosition).magnitude, moon.radius * 1e-3);
+    }
+
+    [Fact]
+    public void MarsTransferWaitsForItsWindowThenFliesToMarsOrbit()
+    {
+        Host host = Design(true, "SpaceshipManager.ChangeDestinationPlanet");
+        Spaceship ship = Launch(host);
+        string screen = host.ShowScreen();
+        Assert.Matches(@"NextLaunchLine1: Next Launch in \d+ years", screen);
+        Assert.Contains("NextLaunchLine2: from Earth to Mars", screen);
+        TestHost.Run(host, "tap 100 100", "wait 2");   // a tap looks at every ship, this one still on the ground
+        Assert.Empty(PlayerLoop.exceptions);
+        DateTime before = Globals.date;
+        TestHost.Run(host, "call UniverseManager.SetTimeFastForward true", "wait 100");
+        Assert.True(Globals.timeScale > 1000 && Globals.date > before.AddHours(1));
+        Assert.Contains("Earth escape orbit | Next Phase in ", At(host, ship, ship.launchTrajectory, 0.5));
+        Assert.Contains("In transit to Mars | Next Phase in ", At(host, ship, ship.transitTrajectory, 0.5));
+        Assert.Contains("Mars capture orbit | Next Phase in ", At(host, ship, ship.captureTrajectory, 0.5));
+        Assert.Contains("In orbit around Mars | Distance from Mars: ", At(host, ship, ship.landingTrajectory, 0.5));
+        foreach (SpaceshipTrajectory leg in new[] { ship.launchTrajectory, ship.transitTrajectory, ship.captureTrajectory })
+            Assert.InRange(JumpAtEnd(host, ship, leg), 0, 1e6);
+    }
+
+    [Fact]
+    public void InterstellarFlightCrossesToProximaCentauriAndEntersOrbit()
+    {
+        Host host = Design(true, new[] { "DestinationStarDropdown.OnValueChanged 1" }.Concat(Enumerable.Repeat("SpaceshipManager.ChangeSpacecraft", 6)).ToArray());
+        Assert.Contains("SpacecraftType: Antimatter Rocket", host.ShowScreen());
+        Spaceship ship = Launch(host);
+        string screen = At(host, ship, ship.transitTrajectory, 0.5);
+        Assert.Contains("In transit to Proxima Centauri b | Next Phase in ", screen);
+        Assert.Contains("Distance to Proxima Centauri b: 2.12 ly", screen);
+        Assert.Contains("Time dilation: ", screen);
+        SpaceObject planet = ship.destinationObject;
+        Assert.Contains("Proxima Centauri b capture orbit", At(host, ship, ship.captureTrajectory, 0.5));
+        screen = At(host, ship, ship.landingTrajectory, 0.5);
+        Assert.Contains("In orbit around Proxima Centauri b", screen);
+        Assert.Equal(1, Universe.spaceCameraComponent.targetComponent.solarSystemIndex);
+    }
+
+    [Fact]
+    public void SatellitesSwitchedOnOrbitAfterARestartAndCanBeSelected()
+    {
+        string data = System.IO.Directory.CreateTempSubdirectory("space-tests").FullName;
+        Host host = TestHost.Boot(data);
+        Assert.Equal(0, Universe.spaceshipList.nSpaceships);
+        TestHost.Run(host, "call ConfigMenu.enterConfigScreen", "call ConfigMenu.configArtificialSatellites true", "call ConfigMenu.applyConfiguration");
+        host = TestHost.MainScreen(true, data);
+        Spaceship[] satellites = Universe.spaceshipList.spaceships.Take(Universe.spaceshipList.nSpaceships).ToArray();
+        Assert.Equal(new[] { "ISS", "Hubble", "TESS", "James Webb", "Kepler", "Sputnik 1" }, satellites.Select(s => s.spaceshipObject.name));
+        foreach (Spaceship satellite in satellites.Take(5))
+        {
+            SpaceObject body = satellite.spaceshipObject;
+            float distance = (body.transform.localPosition - body.parentSpaceObject.transform.localPosition).magnitude;
+            Assert.Equal(FlightPhase.Transit, satellite.flightPhase);
+            Assert.InRange(distance, body.semimajorAxis * (1 - body.eccentricity) * 0.999, body.semimajorAxis * (1 + body.eccentricity) * 1.001);
+        }
+        Assert.Equal("Sun", satellites[4].spaceshipObject.parentSpaceObject.name);
+        Assert.False(satellites[5].spaceshipModelObject.activeSelf);   // re-entered in 1958
+        Vector3 iss = Camera.main.WorldToScreenPoint(satellites[0].spaceshipObject.transform.position);
+        string screen = Show(host, FormattableString.Invariant($"tap {iss.x} {iss.y}"));
+        Assert.Contains("SelectedObjectName: ISS", screen);
+        Assert.Contains("In orbit around Earth | Distance from Earth: ", screen);
+        Assert.Empty(PlayerLoop.exceptions);
+    }
+}
