@@ -1856,7 +1856,7 @@ public class Spaceship {
 					} else {
 						orbitRadius2 += destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
 					}
-					argPeriapsis0 = moon.calculateTrueAnomaly(landingDate) + Math.PI;
+					argPeriapsis0 = moon.calculateTrueAnomaly(landingDate) + moon.argPeriapsis + Math.PI;
 					inclinationFromTarget = moon.inclination;
 					longAscendingNode0 = moon.longAscendingNode;
 					captureTrajectory.createTrajectory(planet2, planet2, planet2, captureDate, landingDate, hillSphere3, orbitRadius2, moon.inclination, argPeriapsis0, moon.longAscendingNode, captureSpeedFactor, false);

@@ -165,11 +165,20 @@ public class MissionTests
     {
         Host host = Design(false, "SpaceshipManager.ChangeDestinationSatellite", "SpaceshipManager.ChangeMission");
         Spaceship ship = Launch(host);
+        // SpaceshipAnimation: the boosters fire at lift-off and drop after it, the tank drops before the landing.
+        Func<string, GameObject> part = name => ship.spaceshipModelObject.transform.Cast<Transform>().First(t => t.name == name).gameObject;
         Assert.Contains("Taking off from Earth", At(host, ship, ship.liftOffTrajectory, 0.5));
+        Assert.True(part("STS_Booster").activeSelf);
+        Assert.Equal(1f, part("STS_Booster").GetComponentInChildren<SgtThruster>().Throttle);
         Assert.Contains("Entering Earth orbit | Next Phase in ", At(host, ship, ship.launchTrajectory, 0.5));
         Assert.Contains("In transit to Earth-Moon L1 | Next Phase in ", At(host, ship, ship.transitTrajectory, 0.5));
+        Assert.False(part("STS_Booster").activeSelf);
+        Assert.Equal(0f, part("Shuttle").GetComponentInChildren<SgtThruster>().Throttle);
         Assert.Contains("Moon capture orbit | Next Phase in ", At(host, ship, ship.captureTrajectory, 0.5));
+        Assert.True(part("STS_ExtTank").activeSelf);
         Assert.Contains("Landing at Moon | Arrival in ", At(host, ship, ship.landingTrajectory, 0.5));
+        Assert.False(part("STS_ExtTank").activeSelf);
+        Assert.True(part("Shuttle").activeSelf);
         // The legs join: each starts where the one before ends.
         foreach (SpaceshipTrajectory leg in new[] { ship.liftOffTrajectory, ship.launchTrajectory, ship.transitTrajectory, ship.captureTrajectory })
             Assert.InRange(JumpAtEnd(host, ship, leg), 0, 5e4);
@@ -200,6 +209,18 @@ public class MissionTests
         Assert.Contains("In orbit around Mars | Distance from Mars: ", At(host, ship, ship.landingTrajectory, 0.5));
         foreach (SpaceshipTrajectory leg in new[] { ship.launchTrajectory, ship.transitTrajectory, ship.captureTrajectory })
             Assert.InRange(JumpAtEnd(host, ship, leg), 0, 1e6);
+    }
+
+    [Fact]
+    public void TransferToAMoonOfMarsJoinsItsLegsAndOrbitsTheMoon()
+    {
+        Host host = Design(true, "SpaceshipManager.ChangeDestinationPlanet", "SpaceshipManager.ChangeDestinationSatellite");
+        Spaceship ship = Launch(host);
+        Assert.Equal("Phobos", ship.destinationObject.name);
+        At(host, ship, ship.liftOffTrajectory, 0.5);
+        foreach (SpaceshipTrajectory leg in new[] { ship.transitTrajectory, ship.captureTrajectory })
+            Assert.InRange(JumpAtEnd(host, ship, leg), 0, 1e6);
+        Assert.Contains("In orbit around Phobos", At(host, ship, ship.landingTrajectory, 0.5));
     }
 
     [Fact]
