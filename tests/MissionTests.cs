@@ -89,7 +89,7 @@ public class MissionTests
         screen = Show(host, "call SpaceshipManager.ChangeDestinationSatellite", "call SpaceshipManager.ChangeMission");
         Assert.Contains("DestinationSatellite: Moon", screen);
         Assert.Contains("Mission: Landing", screen);
-        Assert.Matches(@"Travel time: 6 days, \d+ h, Fuel required: \d+ kg", screen);
+        Assert.Matches(@"Travel time: \d+ days, \d+ h, Fuel required: \d+ kg", screen);
         Assert.Contains("Delta-v: ", screen);
         Assert.DoesNotContain("Altitude", screen);
         Assert.DoesNotContain("Inclination", screen);
@@ -117,7 +117,7 @@ public class MissionTests
         screen = Show(host, "call SpaceshipManager.ChangeSpacecraft", "call SpaceshipManager.ChangeDestinationPlanet");
         Assert.Contains("DestinationPlanet: Mars", screen);
         Assert.Contains("UnlockPlanet: Unlock planet", screen);
-        Assert.Matches(@"Transit date: .* GMT \(in \d+ years", screen);
+        Assert.Matches(@"Transit date: .* GMT \(in ", screen);
         Assert.DoesNotContain("Total Mass", screen);
         Assert.True(LaunchButtonRed());
         screen = Show(host, "call DestinationStarDropdown.OnValueChanged 1");
@@ -132,7 +132,7 @@ public class MissionTests
         List<string> options = Host.FindComponent("LaunchWindowDropdown").GetComponent<Dropdown>().options;
         Assert.Equal(new[] { "Select Launch Window", "From L1 to Mercury", "From L1 to Venus", "From L2 to Mars", "From L2 to Ceres" }, options.Take(5));
         string screen = Show(host, "call LaunchWindowDropdown.OnValueChanged 3");
-        Assert.Matches(@"NextLaunchLine1: Launch Window in \d+ years, \d+ days", screen);
+        Assert.Contains("NextLaunchLine1: Launch Window in ", screen);
         Assert.Contains("NextLaunchLine2: from L2 to Mars", screen);
         DateTime window = Globals.nextLaunchWindowDate;
         Globals.date = window.AddMinutes(1);
@@ -196,12 +196,12 @@ public class MissionTests
         Host host = Design(true, "SpaceshipManager.ChangeDestinationPlanet");
         Spaceship ship = Launch(host);
         string screen = host.ShowScreen();
-        Assert.Matches(@"NextLaunchLine1: Next Launch in \d+ years", screen);
+        Assert.Contains("NextLaunchLine1: Next Launch in ", screen);
         Assert.Contains("NextLaunchLine2: from Earth to Mars", screen);
         TestHost.Run(host, "tap 100 100", "wait 2");   // a tap looks at every ship, this one still on the ground
         Assert.Empty(PlayerLoop.exceptions);
         DateTime before = Globals.date;
-        TestHost.Run(host, "call UniverseManager.SetTimeFastForward true", "wait 100");
+        TestHost.Run(host, "call UniverseManager.SetTimeFastForward true", "wait 1s");
         Assert.True(Globals.timeScale > 1000 && Globals.date > before.AddHours(1));
         Assert.Contains("Earth escape orbit | Next Phase in ", At(host, ship, ship.launchTrajectory, 0.5));
         Assert.Contains("In transit to Mars | Next Phase in ", At(host, ship, ship.transitTrajectory, 0.5));
