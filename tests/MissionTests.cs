@@ -166,7 +166,7 @@ public class MissionTests
         Host host = Design(false, "SpaceshipManager.ChangeDestinationSatellite", "SpaceshipManager.ChangeMission");
         Spaceship ship = Launch(host);
         // SpaceshipAnimation: the boosters fire at lift-off and drop after it, the tank drops before the landing.
-        Func<string, GameObject> part = name => ship.spaceshipModelObject.transform.Cast<Transform>().First(t => t.name == name).gameObject;
+        Func<string, GameObject> part = name => Enumerable.Range(0, ship.spaceshipModelObject.transform.childCount).Select(ship.spaceshipModelObject.transform.GetChild).First(t => t.name == name).gameObject;
         Assert.Contains("Taking off from Earth", At(host, ship, ship.liftOffTrajectory, 0.5));
         Assert.True(part("STS_Booster").activeSelf);
         Assert.Equal(1f, part("STS_Booster").GetComponentInChildren<SgtThruster>().Throttle);
