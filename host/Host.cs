@@ -82,7 +82,8 @@ public class Host
                     output = Call(w[1], w.Length > 2 ? string.Join(" ", w, 2, w.Length - 2) : null);
                     break;
                 case "active":
-                    Find(w[1]).SetActive(w[2] == "true" || w[2] == "on");
+                    // The path may hold spaces (names such as "Time Slider"); the last word is on or off.
+                    Find(string.Join(" ", w, 1, w.Length - 2)).SetActive(w[w.Length - 1] == "true" || w[w.Length - 1] == "on");
                     RunFrames(1);
                     break;
                 case "tap":
@@ -100,8 +101,10 @@ public class Host
                     RunFrames(1);
                     break;
                 case "where":
-                    Vector3 p = Camera.main.WorldToScreenPoint(Find(w[1]).transform.position);
-                    output = string.Format(CultureInfo.InvariantCulture, "{0} at {1:F0} {2:F0} (depth {3:G3})", w[1], p.x, p.y, p.z);
+                    // Names may hold spaces ("Solar System", "Proxima Centauri b").
+                    string name = string.Join(" ", w, 1, w.Length - 1);
+                    Vector3 p = Camera.main.WorldToScreenPoint(Find(name).transform.position);
+                    output = string.Format(CultureInfo.InvariantCulture, "{0} at {1:F0} {2:F0} (depth {3:G3})", name, p.x, p.y, p.z);
                     break;
                 case "show":
                     output = ShowScreen();

@@ -19,9 +19,8 @@ public class TimeScale : MonoBehaviour {
 			textTimeScale.text = "";
 		} else {	
 			long currentTimeScale = Globals.timeScale*Globals.timeDirection;
-			// The string is rebuilt only on change; after full cinematic mode the stale stored
-			// value can leave the text blank until the speed changes.
-			if( currentTimeScale != storedTimeScale ) {
+			// The string is rebuilt only on change, or when full cinematic mode left it blank.
+			if( currentTimeScale != storedTimeScale || textTimeScale.text == "" ) {
 				storedTimeScale = currentTimeScale;
 				textTimeScale.text = string.Format("Time speed x {0}", currentTimeScale);
 			}
