@@ -18,7 +18,7 @@ public class ViewTests
         return null;
     }
 
-    private static double Km(Host host)
+    private static double Km()
     {
         return Universe.spaceCameraComponent.getDistaceFromTarget() / 1000.0;
     }
@@ -149,13 +149,13 @@ public class ViewTests
         Assert.False(systemLabel());
         Assert.False(Host.Find("NearbyStars").activeSelf);
         for (int i = 0; i < 10; i++) TestHost.Run(host, "scroll -10");
-        Assert.InRange(Km(host) / 9.4607e12, 0.3, 3);
+        Assert.InRange(Km() / 9.4607e12, 0.3, 3);
         Assert.False(label("Mars"));
         Assert.False(flare("Mars"));
         Assert.True(systemLabel());
         Assert.True(Host.Find("Barnard's Star").GetComponentInChildren<LabelObject>().GetComponent<MeshRenderer>().enabled);
         for (int i = 0; i < 8; i++) TestHost.Run(host, "scroll -10");
-        Assert.InRange(Km(host) / 9.4607e12, 1e5, 1e8);
+        Assert.InRange(Km() / 9.4607e12, 1e5, 1e8);
         Assert.False(systemLabel());
         Assert.True(Host.Find("NearbyGalaxies").activeInHierarchy);
         Assert.False(Host.Find("Skybox").activeSelf);
@@ -168,7 +168,7 @@ public class ViewTests
         Host host = TestHost.MainScreen();
         Globals.date = Fixed;
         for (int i = 0; i < 4; i++) TestHost.Run(host, "scroll -5");
-        Assert.InRange(Km(host), 2e5, 2e6);
+        Assert.InRange(Km(), 2e5, 2e6);
         Vector3 moon = Camera.main.WorldToScreenPoint(Body("Moon").transform.position);
         TestHost.Run(host, FormattableString.Invariant($"tap {moon.x} {moon.y}"), "wait 1s");
         Assert.Equal("Moon", Line(host, "SelectedObjectName"));
@@ -180,16 +180,16 @@ public class ViewTests
         TestHost.Run(host, "drag 600 300 700 300");
         Assert.InRange(az - Universe.spaceCameraComponent.getAzimut(), 0.4, 0.55);
         Assert.Equal("Moon", Line(host, "SelectedObjectName"));
-        double km = Km(host);
+        double km = Km();
         TestHost.Run(host, "scroll 1");
-        Assert.InRange(km / Km(host), 1.1, 1.3);
-        km = Km(host);
+        Assert.InRange(km / Km(), 1.1, 1.3);
+        km = Km();
         TestHost.Run(host, "key W", "wait 20");
-        Assert.True(Km(host) < km);
+        Assert.True(Km() < km);
         TestHost.Run(host, "key S", "key S", "wait 20");
-        km = Km(host);
+        km = Km();
         host.RunFrames(10);
-        Assert.True(Km(host) > km);
+        Assert.True(Km() > km);
         az = Universe.spaceCameraComponent.getAzimut();
         TestHost.Run(host, "key D", "wait 10");
         Assert.True(Universe.spaceCameraComponent.getAzimut() > az);
@@ -232,10 +232,16 @@ public class ViewTests
             Line(host, "ObjectInfoScreenTexts/Info"));
         Assert.True(Universe.objectInfoCamera.activeSelf);
         Assert.False(Universe.mainCamera.activeSelf);
+        // The info camera shows a copy of Earth's surface; Earth keeps its own.
+        Transform pivot = Universe.objectInfoCamera.transform.GetChild(0);
+        Assert.Equal(1, pivot.childCount);
+        Assert.NotNull(pivot.GetChild(0).GetComponent<SpaceSurface>());
+        Assert.NotNull(Universe.earth.transform.GetChild(0).GetComponent<SpaceSurface>());
         TestHost.Run(host, "call UniverseManager.ExitObjectInfoScreen", "wait 2");
         Assert.Null(Line(host, "ObjectInfoScreenTexts/Name"));
         Assert.Equal("Earth", Line(host, "SelectedObjectName"));
         Assert.True(Universe.mainCamera.activeSelf);
+        Assert.Equal(0, pivot.childCount);
         // A star that orbits another shows its orbit; another system's planet has no known pressure.
         Target(host, Body("Alpha Centauri B"));
         TestHost.Run(host, "call UniverseManager.EnterObjectInfoScreen", "wait 2");
@@ -280,7 +286,7 @@ public class ViewTests
             TestHost.Run(host, "call LagrangeButton.click", "wait 3");
             Assert.Equal("L" + (i + 1), Line(host, "LagrangeSelection/Point"));
             Assert.Null(Line(host, "LagrangePoints"));
-            Assert.InRange(Km(host), minKm[i], maxKm[i]);
+            Assert.InRange(Km(), minKm[i], maxKm[i]);
             // The camera sits at the point, looking back at Earth (at the origin).
             Vector3 camera = Universe.mainCamera.transform.position;
             Assert.InRange(Vector3.Angle(camera, Universe.sun.transform.position), angleToSun[i] - 2, angleToSun[i] + 2);
