@@ -82,7 +82,8 @@ public class Host
                     output = Call(w[1], w.Length > 2 ? string.Join(" ", w, 2, w.Length - 2) : null);
                     break;
                 case "active":
-                    Find(w[1]).SetActive(w[2] == "true" || w[2] == "on");
+                    // The path may hold spaces (names such as "Time Slider"); the last word is on or off.
+                    Find(string.Join(" ", w, 1, w.Length - 2)).SetActive(w[w.Length - 1] == "true" || w[w.Length - 1] == "on");
                     RunFrames(1);
                     break;
                 case "tap":
