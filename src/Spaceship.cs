@@ -1513,7 +1513,7 @@ public class Spaceship {
 						SpaceObject planet2 = destinationObject;
 						phaseStartingp1p2 = planet1.calculateTrueAnomaly(captureDate);
 						inclinationFromTarget = planet1.inclination;
-						argPeriapsis0 = phaseStartingp1p2 + Math.PI;
+						argPeriapsis0 = phaseStartingp1p2 + planet1.argPeriapsis + Math.PI;
 						longAscendingNode0 = planet1.longAscendingNode;
 						launchTrajectory.createTrajectory(planet1, planet1, planet1, launchDate, transitDate, planet1.radius * 1.015678644, planet1.radius * 1.065, inclinationFromTarget, argPeriapsis0, longAscendingNode0, 1, false);
 						launchTrajectory.invertedStartingRoll = true;
@@ -1529,7 +1529,7 @@ public class Spaceship {
 						transitTrajectory.destinationName = destinationObject.name + "-" + originObject.name + " L1";
 						// The capture start is the moon's orbital distance minus that Hill
 						// distance.
-						hillSpherePlanet2OrbitPlanet1 = planet1.calculateDistanceFromFocus(phaseStartingp1p2) - hillSpherePlanet2OrbitPlanet1;
+						hillSpherePlanet2OrbitPlanet1 = planet1.calculateDistanceFromFocus(phaseStartingp1p2 - planet1.argPeriapsis) - hillSpherePlanet2OrbitPlanet1;
 						double orbitRadius2;
 						if(mission == MissionType.Landing) {
 							orbitRadius2 = planet2.radius * 1.015678644;

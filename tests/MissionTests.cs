@@ -224,6 +224,19 @@ public class MissionTests
     }
 
     [Fact]
+    public void ReturnFromTheMoonToEarthJoinsItsLegs()
+    {
+        Host host = TestHost.MainScreen();
+        Universe.spaceCameraComponent.setNewTarget(Universe.solarSystems[0].getObject(0, 2, 0).gameObject);
+        TestHost.Run(host, "wait 60", "call UniverseManager.EnterSpaceshipDesignScreen", "call SpaceshipManager.ChangeDestinationSatellite", "wait 2");
+        Spaceship ship = Launch(host);
+        Assert.Equal("Moon", ship.originObject.name);
+        Assert.Equal("Earth", ship.destinationObject.name);
+        foreach (SpaceshipTrajectory leg in new[] { ship.launchTrajectory, ship.transitTrajectory, ship.captureTrajectory })
+            Assert.InRange(JumpAtEnd(host, ship, leg), 0, 1e6);
+    }
+
+    [Fact]
     public void InterstellarFlightCrossesToProximaCentauriAndEntersOrbit()
     {
         Host host = Design(true, new[] { "DestinationStarDropdown.OnValueChanged 1" }.Concat(Enumerable.Repeat("SpaceshipManager.ChangeSpacecraft", 6)).ToArray());
