@@ -55,12 +55,9 @@ public class Host
         var watch = Stopwatch.StartNew();
         while (watch.Elapsed.TotalSeconds < seconds && !quit)
         {
-            if (realTime) RunFrames(1);
-            else
-            {
-                RunFrames(1);
-                System.Threading.Thread.Sleep(5);
-            }
+            RunFrames(1);
+            // Frames run back to back without real time: a short pause keeps their count down.
+            if (!realTime) System.Threading.Thread.Sleep(5);
         }
     }
 

@@ -13,11 +13,6 @@ public static class UniverseBuilder
 {
     const double AU = 1.495978707e11;
 
-    static readonly HashSet<string> Keys = new HashSet<string> {
-        "name", "type", "class", "dist_ly", "ra_deg", "dec_deg", "mass_sun", "radius_sun", "mass_kg", "radius_km",
-        "a_au", "a_km", "e", "i", "node", "peri", "M", "period_d", "rot_d", "tilt", "ref",
-        "albedo", "temp_k", "pressure_atm", "clouds", "rings", "irregular", "wiki", "nasa" };
-
     /// <summary>
     /// Adds the systems of the file under observableUniverse, after its SpaceshipList and
     /// GalaxyManager children, and returns their names in index order.
@@ -37,9 +32,8 @@ public static class UniverseBuilder
         {
             string line = lines[n].Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
-            string where = Path.GetFileName(file) + " line " + (n + 1) + ": ";
             string kind;
-            Dictionary<string, string> f = Parse(line, where, out kind);
+            Dictionary<string, string> f = Parse(line, out kind);
             switch (kind)
             {
                 case "system":
@@ -48,9 +42,9 @@ public static class UniverseBuilder
                     SetUrls(systemObject.GetComponent<SpaceObject>(), f);
                     system = systemObject.GetComponent<StarSystemObject>();
                     system.starClass = Str(f, "class");
-                    system.distanceFromSun = (float)Num(f, "dist_ly", where);
-                    system.rightAscension = (float)Num(f, "ra_deg", where);
-                    system.declination = (float)Num(f, "dec_deg", where);
+                    system.distanceFromSun = (float)Num(f, "dist_ly");
+                    system.rightAscension = (float)Num(f, "ra_deg");
+                    system.declination = (float)Num(f, "dec_deg");
                     system.nplanets = 0;
                     Label(systemObject.transform);
                     absTilt[systemObject] = 0;
@@ -59,24 +53,19 @@ public static class UniverseBuilder
                     star = planet = null;
                     break;
                 case "star":
-                    if (system == null) throw new FormatException(where + "a star needs a system above it");
-                    star = Body(f, systemObject, spaceObjectType.STAR, where, absTilt, absNode);
+                    star = Body(f, systemObject, spaceObjectType.STAR, absTilt, absNode);
                     system.nstars++;
                     planet = null;
                     break;
                 case "planet":
-                    if (star == null) throw new FormatException(where + "a planet needs a star above it");
                     spaceObjectType type = Str(f, "type") == "star" ? spaceObjectType.STAR : spaceObjectType.PLANET;
-                    planet = Body(f, star, type, where, absTilt, absNode);
+                    planet = Body(f, star, type, absTilt, absNode);
                     star.GetComponent<SpaceObject>().nChildren++;
                     break;
                 case "moon":
-                    if (planet == null) throw new FormatException(where + "a moon needs a planet above it");
-                    Body(f, planet, spaceObjectType.SATELLITE, where, absTilt, absNode);
+                    Body(f, planet, spaceObjectType.SATELLITE, absTilt, absNode);
                     planet.GetComponent<SpaceObject>().nChildren++;
                     break;
-                default:
-                    throw new FormatException(where + "unknown kind " + kind);
             }
         }
         return names;
@@ -86,7 +75,7 @@ public static class UniverseBuilder
     /// A star (c0 surface, c1 light, c2 label, c3 far flare, c4.. planets) or a planet or moon
     /// (c0 surface, c1 ring shadow when ringed, then label, far flare, moons).
     /// </summary>
-    static GameObject Body(Dictionary<string, string> f, GameObject parent, spaceObjectType type, string where,
+    static GameObject Body(Dictionary<string, string> f, GameObject parent, spaceObjectType type,
         Dictionary<GameObject, double> absTilt, Dictionary<GameObject, double> absNode)
     {
         GameObject body = SceneBuilder.Add(f["name"], parent.transform, typeof(SpaceObject));
@@ -98,9 +87,8 @@ public static class UniverseBuilder
 
         // Angles: the file gives orbits in the system's reference plane (moons: to their planet's
         // equator unless ref=ecliptic); init wants them relative to the parent's tilt and node.
-        double i = Num(f, "i", where, 0), node = Num(f, "node", where, 0), tilt = Num(f, "tilt", where, 0);
+        double i = Num(f, "i", 0), node = Num(f, "node", 0), tilt = Num(f, "tilt", 0);
         bool systemPlane = type != spaceObjectType.SATELLITE || Str(f, "ref") == "ecliptic";
-        if (Str(f, "ref") != "" && Str(f, "ref") != "ecliptic") throw new FormatException(where + "ref can only be ecliptic");
         double inclination = systemPlane ? i - absTilt[parent] : i;
         double ascendingNode = systemPlane ? node - absNode[parent] : node;
         so.inclination = inclination;
@@ -108,27 +96,27 @@ public static class UniverseBuilder
         so.axialTilt = tilt;
         absTilt[body] = tilt + inclination + absTilt[parent];
         absNode[body] = ascendingNode + absNode[parent];
-        so.argPeriapsis = Num(f, "peri", where, 0);
-        so.meanAnomaly2000 = Num(f, "M", where, 0);
-        so.eccentricity = Num(f, "e", where, 0);
-        so.semimajorAxis = f.ContainsKey("a_au") ? Num(f, "a_au", where) * AU : Num(f, "a_km", where, 0) * 1000.0;
-        so.translationPeriod = Num(f, "period_d", where, 0);
-        so.rotationPeriod = Num(f, "rot_d", where);
+        so.argPeriapsis = Num(f, "peri", 0);
+        so.meanAnomaly2000 = Num(f, "M", 0);
+        so.eccentricity = Num(f, "e", 0);
+        so.semimajorAxis = f.ContainsKey("a_au") ? Num(f, "a_au") * AU : Num(f, "a_km", 0) * 1000.0;
+        so.translationPeriod = Num(f, "period_d", 0);
+        so.rotationPeriod = Num(f, "rot_d");
 
         // Stars keep solar units (init converts them); planets and moons take kg and m.
         if (type == spaceObjectType.STAR)
         {
-            so.mass = (float)Num(f, "mass_sun", where);
-            so.radius = (float)Num(f, "radius_sun", where);
+            so.mass = (float)Num(f, "mass_sun");
+            so.radius = (float)Num(f, "radius_sun");
         }
         else
         {
-            so.mass = (float)Num(f, "mass_kg", where);
-            so.radius = (float)(Num(f, "radius_km", where) * 1000.0);
+            so.mass = (float)Num(f, "mass_kg");
+            so.radius = (float)(Num(f, "radius_km") * 1000.0);
         }
-        so.albedo = (float)Num(f, "albedo", where, 0);
-        so.surfaceTemperature = (float)Num(f, "temp_k", where);
-        so.atmosphericPressure = (float)Num(f, "pressure_atm", where, 0);
+        so.albedo = (float)Num(f, "albedo", 0);
+        so.surfaceTemperature = (float)Num(f, "temp_k");
+        so.atmosphericPressure = (float)Num(f, "pressure_atm", 0);
         SetUrls(so, f);
 
         GameObject surface = SceneBuilder.Add("Surface", body.transform, typeof(SpaceSurface), typeof(SphereCollider), typeof(MeshRenderer));
@@ -172,7 +160,7 @@ public static class UniverseBuilder
     }
 
     /// <summary>A line: its first word is the kind, then key=value words; quotes group spaces.</summary>
-    static Dictionary<string, string> Parse(string line, string where, out string kind)
+    static Dictionary<string, string> Parse(string line, out string kind)
     {
         var words = new List<string>();
         var word = new System.Text.StringBuilder();
@@ -188,20 +176,14 @@ public static class UniverseBuilder
             }
             else { word.Append(c); any = true; }
         }
-        if (quoted) throw new FormatException(where + "unclosed quote");
         if (any) words.Add(word.ToString());
         kind = words[0];
         var f = new Dictionary<string, string>();
         for (int k = 1; k < words.Count; k++)
         {
             int eq = words[k].IndexOf('=');
-            if (eq <= 0) throw new FormatException(where + "expected key=value: " + words[k]);
-            string key = words[k].Substring(0, eq);
-            if (!Keys.Contains(key)) throw new FormatException(where + "unknown key " + key);
-            if (f.ContainsKey(key)) throw new FormatException(where + "duplicate key " + key);
-            f[key] = words[k].Substring(eq + 1);
+            f[words[k].Substring(0, eq)] = words[k].Substring(eq + 1);
         }
-        if (!f.ContainsKey("name") || f["name"] == "") throw new FormatException(where + "missing name");
         return f;
     }
 
@@ -217,17 +199,9 @@ public static class UniverseBuilder
     }
 
     /// <summary>A number; without a default the key is required.</summary>
-    static double Num(Dictionary<string, string> f, string key, string where, double? byDefault = null)
+    static double Num(Dictionary<string, string> f, string key, double? byDefault = null)
     {
-        string value;
-        if (!f.TryGetValue(key, out value))
-        {
-            if (byDefault.HasValue) return byDefault.Value;
-            throw new FormatException(where + "missing " + key);
-        }
-        double number;
-        if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
-            throw new FormatException(where + key + " is not a number: " + value);
-        return number;
+        if (byDefault.HasValue && !f.ContainsKey(key)) return byDefault.Value;
+        return double.Parse(f[key], CultureInfo.InvariantCulture);
     }
 }

@@ -2,7 +2,6 @@
 // host's scene and player loop, then the rules they rest on.
 using System;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
 
 public class FreeFlightTests
@@ -16,10 +15,13 @@ public class FreeFlightTests
         return host;
     }
 
-    private static void BuyFullVersion()
+    /// <summary>The main screen with the full version bought and the warp ship launched.</summary>
+    private static Host WarpShip()
     {
-        var product = new Product(new ProductDefinition("full_version", ProductType.NonConsumable));
-        ((IAP_Manager)Host.FindComponent("IAP_Manager")).ProcessPurchase(new PurchaseEventArgs(product));
+        Host host = TestHost.MainScreen();
+        TestHost.BuyFullVersion();
+        TestHost.Run(host, "call FreeFlightButton.freeFlightClick", "wait 2", "call SpaceshipManager.launchFreeFlightWarpship", "wait 2");
+        return host;
     }
 
     private static Spaceship Ship => Universe.spaceCameraComponent.targetComponent.spaceshipObject;
@@ -92,9 +94,7 @@ public class FreeFlightTests
     [Fact]
     public void WarpRampsUpToTenTimesLightAndDownAgain()
     {
-        Host host = TestHost.MainScreen();
-        BuyFullVersion();
-        TestHost.Run(host, "call FreeFlightButton.freeFlightClick", "wait 2", "call SpaceshipManager.launchFreeFlightWarpship", "wait 2");
+        Host host = WarpShip();
         Spaceship ship = Ship;
         Assert.Contains("EngineButtons/Warp/Start: Start warp", host.ShowScreen());
         string starting = TestHost.Run(host, "call SpaceshipManager.SwitchWarpEngine", "wait 5", "show");
@@ -255,9 +255,7 @@ public class FreeFlightTests
     [Fact]
     public void SwitchingWarpMidRampCarriesOnFromTheCurrentSpeed()
     {
-        Host host = TestHost.MainScreen();
-        BuyFullVersion();
-        TestHost.Run(host, "call FreeFlightButton.freeFlightClick", "wait 2", "call SpaceshipManager.launchFreeFlightWarpship", "wait 2");
+        Host host = WarpShip();
         Spaceship ship = Ship;
         Globals.timeScale = 10;
         TestHost.Run(host, "call SpaceshipManager.SwitchWarpEngine");

@@ -35,8 +35,7 @@ public class MenuTests
         Assert.False(Universe.solarSystems[0].getPlanet(3).planetObjectComponent.isPurchased());
         Assert.False(IAP_Manager.isUnlocked(1, -1));
         // Only a test's own purchase opens the free mode.
-        Universe.iapManager.ProcessPurchase(new UnityEngine.Purchasing.PurchaseEventArgs(new UnityEngine.Purchasing.Product(
-            new UnityEngine.Purchasing.ProductDefinition("full_version", UnityEngine.Purchasing.ProductType.NonConsumable))));
+        TestHost.BuyFullVersion();
         TestHost.Run(host, "wait 1");
         Assert.True(Host.Find("Canvas/modeSelection/Options/Planetarium/Button").GetComponent<Button>().interactable);
         Assert.True(Universe.solarSystems[0].getPlanet(3).planetObjectComponent.isPurchased());

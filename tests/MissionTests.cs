@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
@@ -16,7 +15,7 @@ public class MissionTests
     {
         Host host = TestHost.MainScreen(!full);
         if (full)
-            ((IAP_Manager)Host.FindComponent("IAP_Manager")).ProcessPurchase(new PurchaseEventArgs(new Product(new ProductDefinition("full_version", ProductType.NonConsumable))));
+            TestHost.BuyFullVersion();
         TestHost.Run(host, "call UniverseManager.EnterSpaceshipDesignScreen");
         foreach (string press in presses) TestHost.Run(host, "call " + press);
         TestHost.Run(host, "wait 2");

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -34,6 +35,12 @@ public static class TestHost
             "call UniverseManager.setCampaignMode " + campaign, "active Canvas/modeSelection off",
             "active Canvas/main on", "call UniverseManager.ExitMainMenuScreen", "wait 5");
         return host;
+    }
+
+    /// <summary>The test's own purchase of the full version (no store is reachable here).</summary>
+    public static void BuyFullVersion()
+    {
+        Universe.iapManager.ProcessPurchase(new PurchaseEventArgs(new Product(new ProductDefinition("full_version", ProductType.NonConsumable))));
     }
 
     public static string Run(Host host, params string[] lines)

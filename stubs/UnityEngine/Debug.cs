@@ -5,11 +5,9 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool enabled = true;
-
         public static void Log(object message)
         {
-            if (enabled) Console.Error.WriteLine(message);
+            Console.Error.WriteLine(message);
         }
     }
 }

@@ -25,7 +25,6 @@ namespace UnityEngine
         public static Func<int, GameObject[]> sceneLoader;
         /// <summary>Exceptions thrown by scripts, as Unity's console would show them.</summary>
         public static readonly List<Exception> exceptions = new List<Exception>();
-        public static int frameCount;
         /// <summary>Callbacks of outside services, run at the start of the next frame.</summary>
         internal static readonly List<Action> nextFrame = new List<Action>();
 
@@ -99,7 +98,6 @@ namespace UnityEngine
                     done.isDone = true;
                 }
             }
-            frameCount++;
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)

@@ -6,7 +6,6 @@ namespace UnityEngine
     {
         public Vector2 anchorMin;
         public Vector2 anchorMax;
-        public Vector2 anchoredPosition;
         public Vector2 sizeDelta;
         public Vector2 pivot;
         public Vector2 offsetMin;

@@ -17,7 +17,6 @@ namespace Vectrosity
         public int layer;
         public Color color;
         public float width = 1f;
-        public static Camera camera3D;
 
         public static VectorLine SetLine3D(Color color, params Vector3[] points)
         {
@@ -29,9 +28,9 @@ namespace Vectrosity
             return new VectorLine { points2 = new List<Vector2>(points), color = color };
         }
 
+        /// <summary>Nothing is drawn, so the camera is not needed.</summary>
         public static void SetCamera3D(Camera camera)
         {
-            camera3D = camera;
         }
 
         public void SetWidth(float newWidth)
