@@ -1,6 +1,7 @@
 // The host's side of Unity: it loads the scenes that SceneBuilder builds, runs frames of the
-// player loop, turns commands into input and button presses and prints the screen (the active
-// Texts). Program feeds it standard input; the tests drive it directly.
+// player loop, turns commands into input and presses of the scene's controls (only as a user
+// could press them) and prints the screen (the active Texts). Program feeds it standard input; the
+// tests drive it directly.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -18,6 +19,7 @@ public class Host
     public bool quit;
     private readonly bool realTime;
     private readonly Stopwatch clock = new Stopwatch();
+    private Dropdown openList;
 
     /// <summary>realTime paces frames to 30 a second; without it frames run back to back.</summary>
     public Host(string universeFile, bool realTime)
@@ -75,13 +77,8 @@ public class Host
                     if (w[1].EndsWith("s")) RunSeconds(Num(w[1].TrimEnd('s')));
                     else RunFrames(int.Parse(w[1]));
                     break;
-                case "call":
-                    output = Call(w[1], w.Length > 2 ? string.Join(" ", w, 2, w.Length - 2) : null);
-                    break;
-                case "active":
-                    // The path may hold spaces (names such as "Time Slider"); the last word is on or off.
-                    Find(string.Join(" ", w, 1, w.Length - 2)).SetActive(w[w.Length - 1] == "true" || w[w.Length - 1] == "on");
-                    RunFrames(1);
+                case "press":
+                    output = Press(w[1], w.Length > 2 ? w[2] : null);
                     break;
                 case "tap":
                     Tap(Num(w[1]), Num(w[2]));
@@ -121,23 +118,65 @@ public class Host
         return output;
     }
 
-    /// <summary>Presses a button: calls Type.method(arg) on the scene's component of that type,
-    /// as the button's persistent listener would.</summary>
-    private string Call(string target, string arg)
+    /// <summary>
+    /// Presses the control at path as a user can, only while its object is active in the hierarchy
+    /// and the control enabled and interactable. A Button runs its On Click list (held down for
+    /// value seconds when it has pointer entries); a Dropdown opens or closes its list, or takes
+    /// the option numbered value; a Slider takes value.
+    /// </summary>
+    private string Press(string path, string value)
     {
-        int dot = target.LastIndexOf('.');
-        string typeName = target.Substring(0, dot);
-        string methodName = target.Substring(dot + 1);
-        Component component = FindComponent(typeName);
-        if (component == null) return "no " + typeName + " in the scene";
-        MethodInfo method = null;
-        foreach (MethodInfo m in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public))
-            if (m.Name == methodName && m.GetParameters().Length == (arg == null ? 0 : 1)) method = m;
-        if (method == null) return "no " + target + (arg == null ? "()" : "(arg)");
-        object[] args = arg == null ? null : new[] { Convert.ChangeType(arg, method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
-        method.Invoke(method.IsStatic ? null : component, args);
+        GameObject go = Find(path);
+        Selectable control = go.GetComponent<Selectable>();
+        if (!CanPress(control)) return path + " can't be pressed";
+        PointerEvents pointer = go.GetComponent<PointerEvents>();
+        if (control is Dropdown list)
+        {
+            if (value == null && openList != list)
+            {
+                openList = list;
+                pointer?.down.Invoke();
+            }
+            else
+            {
+                int option = value == null ? list.value : int.Parse(value);
+                if (option < 0 || option >= list.options.Count) return path + " has no option " + option;
+                openList = null;
+                if (option != list.value)
+                {
+                    list.value = option;
+                    list.onValueChanged.Invoke(option);
+                }
+                pointer?.up.Invoke();
+            }
+        }
+        else if (control is Slider slider)
+        {
+            float newValue = Mathf.Clamp(Num(value), slider.minValue, slider.maxValue);
+            if (newValue != slider.value)
+            {
+                slider.value = newValue;
+                slider.onValueChanged.Invoke(newValue);
+            }
+        }
+        else if (control is Button button)
+        {
+            if (pointer != null)
+            {
+                pointer.down.Invoke();
+                if (value != null) RunSeconds(Num(value));
+                else RunFrames(1);
+                pointer.up.Invoke();
+            }
+            button.onClick.Invoke();
+        }
         RunFrames(1);
         return "";
+    }
+
+    private static bool CanPress(Selectable control)
+    {
+        return control != null && control.isActiveAndEnabled && control.interactable;
     }
 
     private void Tap(float x, float y)
@@ -168,7 +207,10 @@ public class Host
         RunFrames(1);
     }
 
-    /// <summary>The screen as text: every active, non-empty Text with its object's path.</summary>
+    /// <summary>
+    /// The screen as text: every active, non-empty Text with its object's path, marked when it is
+    /// on a control (or the label of one) that can't be pressed, and the options of an open list.
+    /// </summary>
     public string ShowScreen()
     {
         var sb = new StringBuilder();
@@ -176,17 +218,21 @@ public class Host
         return sb.ToString().TrimEnd();
     }
 
-    private static void ShowTexts(GameObject go, string path, StringBuilder sb)
+    private void ShowTexts(GameObject go, string path, StringBuilder sb)
     {
         if (!go.activeSelf) return;
         Text text = go.GetComponent<Text>();
+        Selectable control = go.GetComponent<Selectable>() ?? go.transform.parent?.GetComponent<Selectable>();
         if (text != null && text.enabled && !string.IsNullOrWhiteSpace(text.text))
-            sb.AppendLine(path + ": " + text.text.Replace("\n", " | "));
+            sb.AppendLine(path + ": " + text.text.Replace("\n", " | ") + (control == null || CanPress(control) ? "" : " [can't be pressed]"));
         for (int i = 0; i < go.transform.childCount; i++)
         {
             GameObject child = go.transform.GetChild(i).gameObject;
             ShowTexts(child, path + "/" + child.name, sb);
         }
+        Dropdown list = go.GetComponent<Dropdown>();
+        if (list != null && list == openList)
+            for (int i = 0; i < list.options.Count; i++) sb.AppendLine(path + " option " + i + ": " + list.options[i]);
     }
 
     /// <summary>The object at a path of names from a root, such as Canvas/mainMenu.</summary>

@@ -3,7 +3,9 @@
 // fills the inspector fields they read (see SCENE.md). Missing art (meshes, textures, sprites) is
 // simply absent. Scripts run Start when the player loop starts them, so this only builds; objects
 // the scene keeps hidden are created inactive. The buttons carry a Text naming them, so that the
-// host's printed screen shows which ones are visible.
+// host's printed screen shows which ones are visible, and each control holds what its On Click or
+// On Value Changed list holds in a Unity scene: the script handler it calls and the screens it
+// shows or hides.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -54,8 +56,9 @@ public static class SceneBuilder
         Add("Pivot", objectInfoCamera.transform);
         Add("ParentStar", objectInfoCamera.transform, typeof(Light));
 
-        GameObject canvas = BuildCanvas(systems);
-        GameObject iap = BuildStore();
+        UniverseManager universe = observableUniverse.GetComponent<UniverseManager>();
+        GameObject canvas = BuildCanvas(systems, universe, relativisticSpace.GetComponent<SpaceshipManager>());
+        GameObject iap = BuildStore(universe);
         return new[] { relativisticSpace, mainCamera, mainMenuCamera, objectInfoCamera, canvas, iap };
     }
 
@@ -158,20 +161,45 @@ public static class SceneBuilder
 
     /// <summary>
     /// Canvas c0-c9 in InterfaceManager's order. Only the main menu is shown at load; the buttons
-    /// (here the host's commands) show and hide the others.
+    /// show and hide the others.
     /// </summary>
-    static GameObject BuildCanvas(List<string> systems)
+    static GameObject BuildCanvas(List<string> systems, UniverseManager universe, SpaceshipManager ships)
     {
         GameObject canvas = Add("Canvas", null, typeof(InterfaceManager));
         Transform c = canvas.transform;
         GameObject[] screens = {
-            BuildMainScreen(c), BuildDesignScreen(c, systems), BuildDesignDetails(c), BuildObjectInfoScreen(c),
+            BuildMainScreen(c, universe, ships), BuildDesignScreen(c, systems, ships), BuildDesignDetails(c), BuildObjectInfoScreen(c),
             BuildMainMenu(c), BuildCredits(c), BuildTutorials(c), BuildConfig(c), BuildAskForRating(c), BuildModeSelection(c) };
         foreach (GameObject screen in screens) screen.SetActive(screen.name == "mainMenu");
+
+        // The buttons that go from screen to screen.
+        GameObject main = screens[0], design = screens[1], menu = screens[4], config = screens[7], modes = screens[9];
+        OnClick(main.transform.Find("MainMenuButton"), "Button", Switch(main, menu), universe.EnterMainMenuScreen);
+        OnClick(design.transform, "Back", Switch(design, main), () => universe.MainScreenView(true));
+        OnClick(design.transform, "LaunchButton", ships.launchSpaceship, Switch(design, main), () => universe.MainScreenView(true));
+        OnClick(screens[3].transform, "Back", universe.ExitObjectInfoScreen);
+        Transform m = menu.transform;
+        OnClick(m, "Start", Switch(menu, modes));
+        OnClick(m, "Settings", Switch(menu, config), config.GetComponent<ConfigMenu>().enterConfigScreen);
+        OnClick(m, "Credits", Switch(menu, screens[5]));
+        OnClick(m, "Exit", universe.ExitProgram);
+        GameObject musicOn = m.Find("MusicButton/MusicOn").gameObject, musicOff = m.Find("MusicButton/MusicOff").gameObject;
+        OnClick(musicOn.transform.parent, "MusicOn", universe.disableSound, Switch(musicOn, musicOff));
+        OnClick(musicOn.transform.parent, "MusicOff", universe.enableSound, Switch(musicOff, musicOn));
+        OnClick(screens[5].transform, "Back", Switch(screens[5], menu));
+        OnClick(screens[6].transform, "Back", Switch(screens[6], menu));
+        ConfigMenu configMenu = config.GetComponent<ConfigMenu>();
+        OnClick(config.transform, "Apply", configMenu.applyConfiguration, Switch(config, menu));
+        OnClick(config.transform, "Cancel", configMenu.cancelConfiguration, Switch(config, menu));
+        OnClick(screens[8].transform, null, () => screens[8].SetActive(false));
+        OnClick(modes.transform, "Campaign", () => universe.setCampaignMode(true), Switch(modes, main), universe.ExitMainMenuScreen);
+        OnClick(modes.transform.Find("Options/Planetarium"), "Button", () => universe.setCampaignMode(false), Switch(modes, main), universe.ExitMainMenuScreen);
+        OnClick(modes.transform.Find("Options"), "RestorePurchases", () => Universe.iapManager.RestorePurchases());
+        OnClick(modes.transform, "Back", Switch(modes, menu));
         return canvas;
     }
 
-    static GameObject BuildMainScreen(Transform canvas)
+    static GameObject BuildMainScreen(Transform canvas, UniverseManager universe, SpaceshipManager ships)
     {
         Transform main = Add("main", canvas).transform;
         Add("TimeScale", main, typeof(Text), typeof(TimeScale));
@@ -179,43 +207,64 @@ public static class SceneBuilder
         Add("SelectedObjectName", main, typeof(Text), typeof(SelectedObjectName));
         Add("SelectedObjectInfo", main, typeof(Text), typeof(SelectedObjectInfo));
         Add("DebugInfo", main, typeof(Text), typeof(DebugInfo));
-        Icons(Add("CinematicButton", main, typeof(CinematicButton)).transform,
-            "Inactive", "Cinematic mode", "Active", "Cinematic mode: on", "Full", "Cinematic mode: full");
-        Icons(Add("TimeDirectionButton", main, typeof(TimeDirectionButton)).transform,
-            "Forward", "Time: forward", "Backward", "Time: backward");
-        Icons(Add("TimeFastForwardControl", main, typeof(TimeFastForwardControl)).transform,
-            "Inactive", "Fast forward", "Active", "Fast forward: on");
-        Icons(Add("InfoButton", main, typeof(InfoButton)).transform,
-            "Info", "Info", "SatelliteInfo", "Moon info", "PlanetInfo", "Planet info", "StarInfo", "Star info");
+        Transform cinematic = Add("CinematicButton", main, typeof(CinematicButton)).transform;
+        Icons(cinematic, "Inactive", "Cinematic mode", "Active", "Cinematic mode: on", "Full", "Cinematic mode: full");
+        OnClick(cinematic, null, cinematic.GetComponent<CinematicButton>().click);
+        Transform timeDirection = Add("TimeDirectionButton", main, typeof(TimeDirectionButton)).transform;
+        Icons(timeDirection, "Forward", "Time: forward", "Backward", "Time: backward");
+        OnClick(timeDirection, null, timeDirection.GetComponent<TimeDirectionButton>().click);
+        Transform fastForward = Add("TimeFastForwardControl", main, typeof(TimeFastForwardControl)).transform;
+        Icons(fastForward, "Inactive", "Fast forward", "Active", "Fast forward: on");
+        OnClick(fastForward, "Inactive", () => universe.SetTimeFastForward(true));
+        OnClick(fastForward, "Active", () => universe.SetTimeFastForward(false));
+        Transform info = Add("InfoButton", main, typeof(InfoButton)).transform;
+        Icons(info, "Info", "Info", "SatelliteInfo", "Moon info", "PlanetInfo", "Planet info", "StarInfo", "Star info");
+        OnClick(info, null, universe.EnterObjectInfoScreen);
         Transform lagrange = Add("LagrangeButton", main, typeof(LagrangeButton)).transform;
         Icons(lagrange, "LagrangePoints", "Lagrange points");
         Txt("Point", Add("LagrangeSelection", lagrange, typeof(Button)).transform, "");
-        Icons(Add("HideSpaceshipButton", main, typeof(HideSpaceshipButton)).transform,
-            "Cockpit", "Cockpit view", "Hide", "Hide spaceship", "Show", "Show spaceship");
+        OnClick(lagrange, null, lagrange.GetComponent<LagrangeButton>().click);
+        Transform hide = Add("HideSpaceshipButton", main, typeof(HideSpaceshipButton)).transform;
+        Icons(hide, "Cockpit", "Cockpit view", "Hide", "Hide spaceship", "Show", "Show spaceship");
+        OnClick(hide, null, hide.GetComponent<HideSpaceshipButton>().click);
 
         Transform engines = Add("EngineButtons", main, typeof(EngineButtons)).transform;
-        Icons(Add("Engine", engines).transform, "Button", "Engine", "EngineOn", "Engine: on");
+        Transform engine = Add("Engine", engines).transform;
+        Icons(engine, "Button", "Engine", "EngineOn", "Engine: on");
+        // The engine burns while its button is held down.
+        PointerEvents hold = engine.GetChild(0).gameObject.AddComponent<PointerEvents>();
+        hold.down.AddListener(() => ships.ActivateEngine(true));
+        hold.up.AddListener(() => ships.ActivateEngine(false));
         Transform engineSwitch = Add("EngineSwitch", engines).transform;
         // The on/off Text must be the switch's first Text (GetComponentInChildren), after the icons.
         Add("AlwaysOnInactive", engineSwitch, typeof(Button));
         Add("AlwaysOnActive", engineSwitch, typeof(Button));
         Txt("OnOff", engineSwitch, "");
-        Icons(Add("Warp", engines).transform, "Start", "Start warp", "Stop", "Stop warp");
+        OnClick(engineSwitch, null, ships.SwitchEngineAlwaysOn);
+        Transform warp = Add("Warp", engines).transform;
+        Icons(warp, "Start", "Start warp", "Stop", "Stop warp");
+        OnClick(warp, null, ships.SwitchWarpEngine);
 
         Transform freeFlight = Add("FreeFlightButton", main, typeof(FreeFlightButton)).transform;
         Icons(freeFlight, "FreeFlight", "Free flight");
-        string[] ships = { "Shuttle", "Falcon Heavy", "Nuclear Ferry", "Lewis Ion Rocket", "Project Orion",
-                           "Project Daedalus", "Antimatter Rocket", "Bussard Ramjet", "Warp Ship" };
-        for (int i = 0; i < ships.Length; i++)
+        OnClick(freeFlight, "FreeFlight", freeFlight.GetComponent<FreeFlightButton>().freeFlightClick);
+        string[] shipNames = { "Shuttle", "Falcon Heavy", "Nuclear Ferry", "Lewis Ion Rocket", "Project Orion",
+                               "Project Daedalus", "Antimatter Rocket", "Bussard Ramjet", "Warp Ship" };
+        Action[] launches = { ships.launchFreeFlightShuttle, ships.launchFreeFlightFalconHeavy, ships.launchFreeFlightFerry,
+                              ships.launchFreeFlightLewisIonRocket, ships.launchFreeFlightOrion, ships.launchFreeFlightDaedalus,
+                              ships.launchFreeFlightAntimatter, ships.launchFreeFlightRamjet, ships.launchFreeFlightWarpship };
+        for (int i = 0; i < shipNames.Length; i++)
         {
-            Transform entry = Add(ships[i].Replace(" ", ""), freeFlight).transform;
-            Icons(entry, "Button", ships[i], "Buy", "Buy");
-            entry.GetChild(1).gameObject.SetActive(i >= 3);   // the first three are free: never "Buy"
+            Transform entry = Add(shipNames[i].Replace(" ", ""), freeFlight).transform;
+            Icons(entry, "Button", shipNames[i]);
+            OnClick(entry, "Button", launches[i]);
+            Txt("Buy", entry, "Buy").gameObject.SetActive(i >= 3);   // the first three are free: never "Buy"
         }
 
         // DirectionButtons: c0 the current direction, c1 the picker (same indices; the script never
         // switches picks 8-11, so Backward, Forward, Locked and Unlocked show with the picker), c2 select target.
         Transform direction = Add("DirectionButtons", main, typeof(DirectionButtons)).transform;
+        DirectionButtons directionButtons = direction.GetComponent<DirectionButtons>();
         string[] directions = { "Clockwise", "ClockwiseStar", "CounterClockwise", "CounterClockwiseStar", "Outward",
                                 "OutwardStar", "Inward", "InwardStar", "Backward", "Forward", "Locked", "Unlocked",
                                 "Antinormal", "Normal" };
@@ -225,39 +274,64 @@ public static class SceneBuilder
         {
             Icons(current, d, "Direction: " + d);
             Icons(picker, d, "Select " + d);
+            // A star variant selects the same direction, around the star.
+            OnClick(picker, d, (Action)Delegate.CreateDelegate(typeof(Action), directionButtons, "selectDirection" + d.Replace("Star", "")));
         }
+        OnClick(current, null, directionButtons.activateDirectionSelection);
         Icons(direction, "SelectTarget", "Select target");
+        OnClick(direction, "SelectTarget", directionButtons.activateTargetSelection);
 
         Transform status = Add("SpaceshipsStatusTexts", main, typeof(SpaceshipsStatusTexts)).transform;
         foreach (string text in new[] { "SpaceshipDate", "NextLaunchLine1", "NextLaunchLine2", "MinDistance", "SpaceshipLabel" })
             Txt(text, status, "");
         GameObject launchWindow = Add("LaunchWindowDropdown", status, typeof(Dropdown), typeof(LaunchWindowDropdown));
-        Txt("Label", launchWindow.transform, "");
+        Dropdown windows = launchWindow.GetComponent<Dropdown>();
+        windows.captionText = Txt("Label", launchWindow.transform, "");
+        windows.onValueChanged.AddListener(launchWindow.GetComponent<LaunchWindowDropdown>().OnValueChanged);
+        // Opening the list stops the camera from taking the touches; closing it gives them back.
+        PointerEvents list = launchWindow.AddComponent<PointerEvents>();
+        list.down.AddListener(universe.launchWindowSelect);
+        list.up.AddListener(universe.launchWindowExit);
 
-        Icons(Add("LaunchButton", main, typeof(LaunchButton)).transform, "Button", "Launch");
+        Transform launch = Add("LaunchButton", main, typeof(LaunchButton)).transform;
+        Icons(launch, "Button", "Launch");
+        OnClick(launch, "Button", universe.EnterSpaceshipDesignScreen);
         Icons(Add("MainMenuButton", main, typeof(MainMenuButton)).transform, "Button", "Main menu");
-        Icons(Add("WikipediaButton", main, typeof(WikipediaButton)).transform, "Button", "Wikipedia");
-        Icons(Add("NasaButton", main, typeof(NasaButton)).transform, "Button", "NASA");
+        Transform wikipedia = Add("WikipediaButton", main, typeof(WikipediaButton)).transform;
+        Icons(wikipedia, "Button", "Wikipedia");
+        OnClick(wikipedia, "Button", universe.OpenWikipedia);
+        Transform nasa = Add("NasaButton", main, typeof(NasaButton)).transform;
+        Icons(nasa, "Button", "NASA");
+        OnClick(nasa, "Button", universe.OpenNasaInfo);
         Txt("Message", Add("FadingMessage", main, typeof(FadingMessage)).transform, "");
+        Icons(main, "Screenshot", "Screenshot");
+        OnClick(main, "Screenshot", universe.takeScreenshot);
         return main.gameObject;
     }
 
     /// <summary>
     /// Canvas c1 [SpaceshipDesignManager]: c0 the choices, c1 the launch button, c2 the design texts
     /// (c10 inclination, c11 altitude, each with its slider), c3 the mission and spacecraft icons,
-    /// c4 one destination entry per star system.
+    /// c4 one destination entry per star system, c5 the back button.
     /// </summary>
-    static GameObject BuildDesignScreen(Transform canvas, List<string> systems)
+    static GameObject BuildDesignScreen(Transform canvas, List<string> systems, SpaceshipManager ships)
     {
         Transform design = Add("design", canvas, typeof(SpaceshipDesignManager)).transform;
         Transform choices = Add("Choices", design).transform;
         Add("Origin", choices, typeof(Text), typeof(SpaceshipDesignOrigin));
         Add("DestinationStar", choices, typeof(Text), typeof(SpaceshipDesignDestinationStar));
-        Add("DestinationPlanet", choices, typeof(Text), typeof(SpaceshipDesignDestinationPlanet));
-        Add("DestinationSatellite", choices, typeof(Text), typeof(SpaceshipDesignDestinationSatellite));
-        Add("Mission", choices, typeof(Text), typeof(SpaceshipDesignMission));
-        Add("SpacecraftType", choices, typeof(Text), typeof(SpaceshipDesignSpacecraftType));
-        Add("DestinationStarDropdown", choices, typeof(Dropdown), typeof(DestinationStarDropdown));
+        // A press on a choice steps it to the next one.
+        Add("DestinationPlanet", choices, typeof(Text), typeof(SpaceshipDesignDestinationPlanet), typeof(Button));
+        Add("DestinationSatellite", choices, typeof(Text), typeof(SpaceshipDesignDestinationSatellite), typeof(Button));
+        Add("Mission", choices, typeof(Text), typeof(SpaceshipDesignMission), typeof(Button));
+        Add("SpacecraftType", choices, typeof(Text), typeof(SpaceshipDesignSpacecraftType), typeof(Button));
+        OnClick(choices, "DestinationPlanet", ships.ChangeDestinationPlanet);
+        OnClick(choices, "DestinationSatellite", ships.ChangeDestinationSatellite);
+        OnClick(choices, "Mission", ships.ChangeMission);
+        OnClick(choices, "SpacecraftType", ships.ChangeSpacecraft);
+        GameObject stars = Add("DestinationStarDropdown", choices, typeof(Dropdown), typeof(DestinationStarDropdown));
+        stars.GetComponent<Dropdown>().captionText = Txt("Label", stars.transform, "");
+        stars.GetComponent<Dropdown>().onValueChanged.AddListener(stars.GetComponent<DestinationStarDropdown>().OnValueChanged);
 
         GameObject launch = Add("LaunchButton", design, typeof(Button), typeof(Image), typeof(SpaceshipDesignLaunchButton));
         Txt("Text", launch.transform, "Launch");
@@ -269,13 +343,16 @@ public static class SceneBuilder
         Slider inclination = Add("Slider", Txt("Inclination", texts, "").transform, typeof(Slider), typeof(SpaceshipDesignInclinationSlider)).GetComponent<Slider>();
         inclination.minValue = 0f;   // orbit inclination in degrees, prograde to retrograde
         inclination.maxValue = 180f;
+        inclination.onValueChanged.AddListener(inclination.GetComponent<SpaceshipDesignInclinationSlider>().OnValueChanged);
         Slider altitude = Add("Slider", Txt("Altitude", texts, "").transform, typeof(Slider), typeof(SpaceshipDesignAltitudeSlider)).GetComponent<Slider>();
         altitude.minValue = 0f;      // cubed into min..max orbit altitude
         altitude.maxValue = 1f;
+        altitude.onValueChanged.AddListener(altitude.GetComponent<SpaceshipDesignAltitudeSlider>().OnValueChanged);
 
         Transform buttons = Add("Buttons", design).transform;
-        Icons(Add("MissionButtons", buttons, typeof(SpaceshipDesignMissionButtons)).transform,
-            "LaunchToOrbit", "Launch to orbit", "TransitToOrbit", "Transit to orbit", "TransitToLanding", "Transit to landing");
+        Transform missions = Add("MissionButtons", buttons, typeof(SpaceshipDesignMissionButtons)).transform;
+        Icons(missions, "LaunchToOrbit", "Launch to orbit", "TransitToOrbit", "Transit to orbit", "TransitToLanding", "Transit to landing");
+        OnClick(missions, null, ships.ChangeMission);
         Transform spacecraft = Add("SpacecraftButtons", buttons, typeof(SpaceshipDesignSpacecraftButtons)).transform;
         foreach (string model in new[] { "Shuttle", "Falcon", "Ferry", "Lewis", "Orion", "Daedalus", "Antimatter", "Ramjet", "Warp" })
             Add(model, spacecraft, typeof(Image));
@@ -292,6 +369,7 @@ public static class SceneBuilder
             Txt("Planets", entry, "");
             Txt("Locked", entry, "Locked");
         }
+        Icons(design, "Back", "Back");
         return design.gameObject;
     }
 
@@ -345,23 +423,32 @@ public static class SceneBuilder
     static GameObject BuildConfig(Transform canvas)
     {
         Transform config = Add("config", canvas, typeof(ConfigMenu)).transform;
+        ConfigMenu menu = config.GetComponent<ConfigMenu>();
         Txt("Title", config, "Settings");
         Icons(config, "Apply", "Apply", "Cancel", "Cancel");
         Transform options = Add("Options", config).transform;
-        YesNo(options, "Satellites", "Artificial satellites");
+        YesNo(options, "Satellites", "Artificial satellites", menu.configArtificialSatellites);
         Transform trajectories = Add("Trajectories", options).transform;
-        foreach (string level in new[] { "High", "Medium", "Low" })
-            Icons(trajectories, level + "Inactive", "Trajectories: " + level.ToLower(), level + "Active", "Trajectories: [" + level.ToLower() + "]");
-        YesNo(options, "Stars", "Procedural stars");
-        YesNo(options, "Clouds", "Milky Way clouds");
-        YesNo(options, "Galaxies", "Procedural galaxies");
+        foreach (ConfigDetail level in new[] { ConfigDetail.High, ConfigDetail.Medium, ConfigDetail.Low })
+        {
+            Icons(trajectories, level + "Inactive", "Trajectories: " + level.ToString().ToLower(), level + "Active", "Trajectories: [" + level.ToString().ToLower() + "]");
+            OnClick(trajectories, level + "Inactive", () => menu.configTrajectoryDetail((int)level));
+            OnClick(trajectories, level + "Active", () => menu.configTrajectoryDetail((int)level));
+        }
+        YesNo(options, "Stars", "Procedural stars", menu.configProceduralStars);
+        YesNo(options, "Clouds", "Milky Way clouds", menu.configMilkyWayClouds);
+        YesNo(options, "Galaxies", "Procedural galaxies", menu.configProceduralGalaxies);
         return config.gameObject;
     }
 
-    static void YesNo(Transform options, string name, string label)
+    static void YesNo(Transform options, string name, string label, Action<bool> choose)
     {
-        Icons(Add(name, options).transform, "YesInactive", label + ": yes", "YesActive", label + ": [yes]",
-            "NoInactive", label + ": no", "NoActive", label + ": [no]");
+        Transform group = Add(name, options).transform;
+        Icons(group, "YesInactive", label + ": yes", "YesActive", label + ": [yes]", "NoInactive", label + ": no", "NoActive", label + ": [no]");
+        OnClick(group, "YesInactive", () => choose(true));
+        OnClick(group, "YesActive", () => choose(true));
+        OnClick(group, "NoInactive", () => choose(false));
+        OnClick(group, "NoActive", () => choose(false));
     }
 
     static GameObject BuildAskForRating(Transform canvas)
@@ -390,18 +477,24 @@ public static class SceneBuilder
     /// IAP_Manager: c0 canvas {c0 {c0 buy (c2 its price)}, c1 {c0 unlock planet, c1 unlock star
     /// system}, c2 {c0 connection status [Button] {c0, c1 Text}}}.
     /// </summary>
-    static GameObject BuildStore()
+    static GameObject BuildStore(UniverseManager universe)
     {
         GameObject iap = Add("IAP_Manager", null, typeof(IAP_Manager));
         Transform storeCanvas = Add("StoreCanvas", iap.transform).transform;
-        Transform buy = Add("BuyFullVersion", Add("Buy", storeCanvas).transform, typeof(Button)).transform;
-        Txt("Text", buy, "Get the full version");
-        Add("Icon", buy, typeof(Image));
-        Txt("Price", buy, "");
-        Icons(Add("Unlock", storeCanvas).transform, "UnlockPlanet", "Unlock planet", "UnlockStarSystem", "Unlock star system");
-        Transform connection = Add("ConnectionStatus", Add("Status", storeCanvas).transform, typeof(Button)).transform;
+        Transform buy = Add("Buy", storeCanvas).transform;
+        Transform buyButton = Add("BuyFullVersion", buy, typeof(Button)).transform;
+        Txt("Text", buyButton, "Get the full version");
+        Add("Icon", buyButton, typeof(Image));
+        Txt("Price", buyButton, "");
+        OnClick(buy, "BuyFullVersion", universe.BuyFullVersion);
+        Transform unlock = Add("Unlock", storeCanvas).transform;
+        Icons(unlock, "UnlockPlanet", "Unlock planet", "UnlockStarSystem", "Unlock star system");
+        OnClick(unlock, null, universe.UnlockSelectedContent);
+        Transform status = Add("Status", storeCanvas).transform;
+        Transform connection = Add("ConnectionStatus", status, typeof(Button)).transform;
         Txt("Text", connection, "");
         Txt("AuxText", connection, "");
+        OnClick(status, "ConnectionStatus", universe.tryReconnect);
         return iap;
     }
 
@@ -421,6 +514,30 @@ public static class SceneBuilder
         Text t = Add(name, parent, typeof(Text)).GetComponent<Text>();
         t.text = text;
         return t;
+    }
+
+    /// <summary>
+    /// Adds calls, in order, to the On Click list of parent's child Button of that name, or of
+    /// every child Button when name is null.
+    /// </summary>
+    static void OnClick(Transform parent, string name, params Action[] calls)
+    {
+        for (int i = 0; i < parent.childCount; i++)
+        {
+            Button button = parent.GetChild(i).GetComponent<Button>();
+            if (button == null || (name != null && parent.GetChild(i).name != name)) continue;
+            foreach (Action call in calls) button.onClick.AddListener(call);
+        }
+    }
+
+    /// <summary>A button's pair of SetActive entries: hides one screen and shows another.</summary>
+    static Action Switch(GameObject hide, GameObject show)
+    {
+        return () =>
+        {
+            hide.SetActive(false);
+            show.SetActive(true);
+        };
     }
 
     /// <summary>Icon buttons from name, label pairs: each a [Button, Text] showing its label.</summary>

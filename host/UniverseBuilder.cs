@@ -97,7 +97,8 @@ public static class UniverseBuilder
         absTilt[body] = tilt + inclination + absTilt[parent];
         absNode[body] = ascendingNode + absNode[parent];
         so.argPeriapsis = Num(f, "peri", 0);
-        so.meanAnomaly2000 = Num(f, "M", 0);
+        // M is at J2000 (12:00); the scripts count from 2000-01-01 00:00: half a day of motion back.
+        so.meanAnomaly2000 = Num(f, "M", 0) - 180.0 / Num(f, "period_d", double.PositiveInfinity);
         so.eccentricity = Num(f, "e", 0);
         so.semimajorAxis = f.ContainsKey("a_au") ? Num(f, "a_au") * AU : Num(f, "a_km", 0) * 1000.0;
         so.translationPeriod = Num(f, "period_d", 0);

@@ -7,7 +7,7 @@ public class IAP_Manager : MonoBehaviour, IStoreListener
 {	public static bool connected = false;
 	public static bool purchasedFullVersion = false;
     public static bool[] unlockedPlanet = {false,false,true,false,false,false,false,false,false,false,false,false,false};//Only Earth unlocked from start
-	public static bool[] unlockedSolarSystem = {true,false,false,false,false,false}; 
+	public static bool[] unlockedSolarSystem = {true,false,false,false,false}; 
     public static bool[] unlockedSpaceship = {true,true,true,false,false,false,false,false,false};
 
 	GameObject buyFullVersionButton;
@@ -169,10 +169,10 @@ public class IAP_Manager : MonoBehaviour, IStoreListener
 		{	unlockedSolarSystem[2]=true;
 		}
 		if(PlayerPrefs.GetInt("UnlockedSirius",0)==1)
-		{	unlockedSolarSystem[4]=true;
+		{	unlockedSolarSystem[3]=true;
 		}
 		if(PlayerPrefs.GetInt("UnlockedEpsilonEridani",0)==1)
-		{	unlockedSolarSystem[5]=true;
+		{	unlockedSolarSystem[4]=true;
 		}
 
         //If already initialized
@@ -234,11 +234,11 @@ public class IAP_Manager : MonoBehaviour, IStoreListener
         }
 
 		if(PlayerPrefs.GetInt("UnlockedSirius",0)==1)
-        {	Universe.solarSystems[4].barycenter.unlockedObject=true;
+        {	Universe.solarSystems[3].barycenter.unlockedObject=true;
         }
 
 		if(PlayerPrefs.GetInt("UnlockedEpsilonEridani",0)==1)
-        {	Universe.solarSystems[5].barycenter.unlockedObject=true;
+        {	Universe.solarSystems[4].barycenter.unlockedObject=true;
         }
 
 		for(int a=0;a<Universe.nSolarSystems;a++)
@@ -315,7 +315,7 @@ public class IAP_Manager : MonoBehaviour, IStoreListener
 			{	value=true;
 			}
 		}
-		else if(solarSystemIndex<=5)
+		else if(solarSystemIndex<=4)
 		{	value=true;
 		}
 
@@ -338,12 +338,12 @@ public class IAP_Manager : MonoBehaviour, IStoreListener
 			}
 		}
 
-		else if(solarSystemIndex>=0 && solarSystemIndex<=5)
+		else if(solarSystemIndex>=0 && solarSystemIndex<=4)
 		{	switch(solarSystemIndex)
 			{	case 1:PlayerPrefs.SetInt("UnlockedProximaCentauri",1);break;
 				case 2:PlayerPrefs.SetInt("UnlockedAlphaCentauri",1);break;
-				case 4:PlayerPrefs.SetInt("UnlockedSirius",1);break;
-				case 5:PlayerPrefs.SetInt("UnlockedEpsilonEridani",1);break;
+				case 3:PlayerPrefs.SetInt("UnlockedSirius",1);break;
+				case 4:PlayerPrefs.SetInt("UnlockedEpsilonEridani",1);break;
 			}
 
 			unlockedSolarSystem[solarSystemIndex]=true;

@@ -455,7 +455,7 @@ public class SpaceshipDesign
 					
 					launchOrbitAltitude = destinationOrbitAltitude = destinationObjectTmp.radius + SpaceshipDesignScreen.orbitAltitude;
 
-					minLandingDeltaV = minCaptureDeltaV = minTransitDeltaV = finalTransitDeltaV = 0.0;
+					minLandingDeltaV = minCaptureDeltaV = minTransitDeltaV = finalTransitDeltaV = finalCaptureDeltaV = finalLandingDeltaV = 0.0;
 					orbitInclination = SpaceshipDesignScreen.orbitInclination;
 				}
 				else

@@ -341,11 +341,11 @@ public class SpaceshipDesignManager : MonoBehaviour
                         }
                     }
 
-                    // Counts down to transitDate, while the text shows launchDate.
+                    // Shows transitDate and counts down to it.
                     long timeBeforeLaunch = SpaceshipDesignScreen.transitDate.Ticks - Globals.date.Ticks;
                     timeBeforeLaunch = timeBeforeLaunch / 10000000;
 
-                    textLaunchDate.text = "Transit date: " + SpaceshipDesignScreen.launchDate.ToString("R") + " (in " +
+                    textLaunchDate.text = "Transit date: " + SpaceshipDesignScreen.transitDate.ToString("R") + " (in " +
                         Utils.timeToString(timeBeforeLaunch) + ")";
 
                     // Forces the delta-v and travel texts to be rebuilt after this locked preview.

@@ -9,7 +9,7 @@ public class FreeFlightTests
     private static Host Launch(string ship)
     {
         Host host = TestHost.MainScreen();
-        TestHost.Run(host, "call FreeFlightButton.freeFlightClick", "wait 2", "call SpaceshipManager.launchFreeFlight" + ship, "wait 2");
+        TestHost.Run(host, "press Canvas/main/FreeFlightButton/FreeFlight", "wait 2", "press Canvas/main/FreeFlightButton/" + ship + "/Button", "wait 2");
         // The nose turns at rotationSpeed radians a second of real time; frames run back to back here.
         Ship.rotationSpeed = 1000f;
         return host;
@@ -20,7 +20,7 @@ public class FreeFlightTests
     {
         Host host = TestHost.MainScreen();
         TestHost.BuyFullVersion();
-        TestHost.Run(host, "call FreeFlightButton.freeFlightClick", "wait 2", "call SpaceshipManager.launchFreeFlightWarpship", "wait 2");
+        TestHost.Run(host, "press Canvas/main/FreeFlightButton/FreeFlight", "wait 2", "press Canvas/main/FreeFlightButton/WarpShip/Button", "wait 2");
         return host;
     }
 
@@ -35,6 +35,21 @@ public class FreeFlightTests
         Universe.spaceCameraComponent.setOrientation((float)Math.Asin(dir.y), (float)Math.Atan2(-dir.z, -dir.x));
     }
 
+    /// <summary>Presses the current-direction icon shown, which opens the picker; returns the screen.</summary>
+    private static string Picker(Host host)
+    {
+        Transform icons = Host.Find("Canvas/main/DirectionButtons/CurrentDirection").transform;
+        for (int i = 0; i < icons.childCount; i++)
+            if (icons.GetChild(i).gameObject.activeSelf) TestHost.Run(host, "press Canvas/main/DirectionButtons/CurrentDirection/" + icons.GetChild(i).name);
+        return host.ShowScreen();
+    }
+
+    private static string Choose(Host host, string direction, int frames)
+    {
+        Picker(host);
+        return TestHost.Run(host, "press Canvas/main/DirectionButtons/DirectionSelection/" + direction, "wait " + frames, "show");
+    }
+
     private static void RunUntil(Host host, Func<bool> done, int frames)
     {
         for (int i = 0; i < frames && !done(); i++) host.RunFrames(1);
@@ -45,10 +60,10 @@ public class FreeFlightTests
     {
         Host host = TestHost.MainScreen();
         Assert.Contains("FreeFlightButton/FreeFlight: Free flight", host.ShowScreen());
-        string list = TestHost.Run(host, "call FreeFlightButton.freeFlightClick", "wait 2", "show");
+        string list = TestHost.Run(host, "press Canvas/main/FreeFlightButton/FreeFlight", "wait 2", "show");
         Assert.Contains("FreeFlightButton/Shuttle/Button: Shuttle", list);
         Assert.Contains("FreeFlightButton/WarpShip/Buy: Buy", list);
-        string flying = TestHost.Run(host, "call SpaceshipManager.launchFreeFlightShuttle", "wait 10", "show");
+        string flying = TestHost.Run(host, "press Canvas/main/FreeFlightButton/Shuttle/Button", "wait 10", "show");
         Assert.Contains("SelectedObjectName: Spaceship", flying);
         Assert.Matches(@"Delta-v: 0\.0 m/s.* \| In orbit around Earth \|   Distance from Earth: 9556 km \|.* \|   \|V\| = .* \|   Vr = .* \|   Vt = ", flying);
         Spaceship ship = Ship;
@@ -66,25 +81,26 @@ public class FreeFlightTests
     {
         Host host = Launch("Shuttle");
         Spaceship ship = Ship;
-        Assert.Contains("DirectionSelection/Clockwise: Select Clockwise", TestHost.Run(host, "call DirectionButtons.activateDirectionSelection", "show"));
-        string chosen = TestHost.Run(host, "call DirectionButtons.selectDirectionClockwise", "wait 10", "show");
+        Assert.Contains("DirectionSelection/Clockwise: Select Clockwise", Picker(host));
+        string chosen = TestHost.Run(host, "press Canvas/main/DirectionButtons/DirectionSelection/Clockwise", "wait 10", "show");
         Assert.Contains("CurrentDirection/Clockwise: Direction: Clockwise", chosen);
         Vector3 nose = Nose(ship);
         Assert.InRange(Vector3.Angle(nose, Vector3.Cross(Vector3.up, ship.positionFromParent)), 0f, 0.5f);
         Vector3 v0 = Velocity(ship);
         double used0 = ship.usedDeltaV;
-        Assert.Contains("EngineSwitch/OnOff:  ON ", TestHost.Run(host, "call SpaceshipManager.SwitchEngineAlwaysOn", "call SpaceshipManager.ActivateEngine False", "show"));
+        Assert.Contains("EngineSwitch/OnOff:  ON ", TestHost.Run(host, "press Canvas/main/EngineButtons/EngineSwitch/AlwaysOnInactive", "show"));
         Globals.timeScale = 1000;
         RunUntil(host, () => ship.usedDeltaV > 1500, 5000);
-        Assert.Contains("EngineSwitch/OnOff: OFF", TestHost.Run(host, "call SpaceshipManager.SwitchEngineAlwaysOn", "show"));
+        Assert.Contains("EngineSwitch/OnOff: OFF", TestHost.Run(host, "press Canvas/main/EngineButtons/EngineSwitch/AlwaysOnActive", "show"));
         double pushed = ship.usedDeltaV - used0;
         Assert.InRange(Vector3.Dot(Velocity(ship) - v0, nose), 0.97 * pushed, 1.03 * pushed);
         Assert.Contains("Periapsis: ", host.ShowScreen());
 
-        Assert.Contains("NextLaunchLine1: <color=red>Select Target</color>", TestHost.Run(host, "call DirectionButtons.activateTargetSelection", "show"));
+        Assert.Contains("NextLaunchLine1: <color=red>Select Target</color>", TestHost.Run(host, "press Canvas/main/DirectionButtons/SelectTarget", "show"));
         SpaceObject moon = Universe.solarSystems[0].getObject(0, 2, 0);
         Look(moon.transform.position - ship.spaceshipModelObject.transform.position);
-        string picked = TestHost.Run(host, "wait 1", "tap 640 360", "call DirectionButtons.activateDirectionSelection", "call DirectionButtons.selectDirectionInward", "wait 10", "show");
+        TestHost.Run(host, "wait 1", "tap 640 360");
+        string picked = Choose(host, "Inward", 10);
         Assert.Contains("NextLaunchLine1: <color=yellow>Target: Moon</color>", picked);
         Assert.Same(moon, ship.destinationObject);
         Assert.InRange(Vector3.Angle(Nose(ship), moon.transform.position - ship.spaceshipModelObject.transform.position), 0f, 0.5f);
@@ -97,7 +113,7 @@ public class FreeFlightTests
         Host host = WarpShip();
         Spaceship ship = Ship;
         Assert.Contains("EngineButtons/Warp/Start: Start warp", host.ShowScreen());
-        string starting = TestHost.Run(host, "call SpaceshipManager.SwitchWarpEngine", "wait 5", "show");
+        string starting = TestHost.Run(host, "press Canvas/main/EngineButtons/Warp/Start", "wait 5", "show");
         Assert.Equal(WarpState.Warp_Starting, Globals.warpState);
         Assert.Contains("EngineButtons/Warp/Stop: Stop warp", starting);
         Assert.Contains("CurrentDirection/Locked: Direction: Locked", starting);
@@ -109,7 +125,7 @@ public class FreeFlightTests
         Assert.Equal(WarpState.Warp_On, Globals.warpState);
         Assert.InRange(ship.vMag, 2.9979e9f, 2.998e9f);
         Assert.InRange(Vector3.Angle(Velocity(ship), heading), 0f, 0.1f);
-        TestHost.Run(host, "call SpaceshipManager.SwitchWarpEngine");
+        TestHost.Run(host, "press Canvas/main/EngineButtons/Warp/Stop");
         Assert.Equal(WarpState.Warp_Stopping, Globals.warpState);
         RunUntil(host, () => Globals.warpState == WarpState.Warp_Off, 2000);
         string stopped = TestHost.Run(host, "wait 2", "show");
@@ -123,14 +139,14 @@ public class FreeFlightTests
     [Fact]
     public void HideButtonCyclesVisibleCockpitAndHidden()
     {
-        Host host = Launch("Ferry");
+        Host host = Launch("NuclearFerry");
         Spaceship ship = Ship;
         Transform model = ship.spaceshipModelObject.transform;
         GameObject cockpit = Host.Find("MainCamera/Cockpit");
         Assert.Contains("HideSpaceshipButton/Cockpit: Cockpit view", host.ShowScreen());
         Assert.True(model.GetChild(model.childCount - 1).gameObject.activeSelf);
 
-        string inCockpit = TestHost.Run(host, "call HideSpaceshipButton.click", "call SpaceshipManager.SwitchEngineAlwaysOn", "wait 20", "show");
+        string inCockpit = TestHost.Run(host, "press Canvas/main/HideSpaceshipButton/Cockpit", "press Canvas/main/EngineButtons/EngineSwitch/AlwaysOnInactive", "wait 20", "show");
         Assert.Contains("HideSpaceshipButton/Hide: Hide spaceship", inCockpit);
         Assert.True(Globals.cockpitMode && Globals.hideSpaceships);
         Assert.True(cockpit.activeSelf);
@@ -138,13 +154,13 @@ public class FreeFlightTests
         Assert.InRange(Vector3.Angle(cockpit.transform.forward, model.forward), 0f, 0.5f);
         for (int i = 1; i < model.childCount; i++) Assert.False(model.GetChild(i).gameObject.activeSelf);
 
-        string hidden = TestHost.Run(host, "call HideSpaceshipButton.click", "wait 2", "show");
+        string hidden = TestHost.Run(host, "press Canvas/main/HideSpaceshipButton/Hide", "wait 2", "show");
         Assert.Contains("HideSpaceshipButton/Show: Show spaceship", hidden);
         Assert.False(Globals.cockpitMode);
         Assert.False(cockpit.activeSelf);
         Assert.False(model.GetChild(model.childCount - 1).gameObject.activeSelf);
 
-        string shown = TestHost.Run(host, "call HideSpaceshipButton.click", "wait 2", "show");
+        string shown = TestHost.Run(host, "press Canvas/main/HideSpaceshipButton/Show", "wait 2", "show");
         Assert.Contains("HideSpaceshipButton/Cockpit: Cockpit view", shown);
         for (int i = 1; i < model.childCount; i++) Assert.True(model.GetChild(i).gameObject.activeSelf);
         Assert.Empty(PlayerLoop.exceptions);
@@ -156,9 +172,10 @@ public class FreeFlightTests
         Host host = Launch("Shuttle");
         Spaceship ship = Ship;
         Globals.timeScale = 100;
-        TestHost.Run(host, "call DirectionButtons.activateDirectionSelection", "call DirectionButtons.selectDirectionClockwise", "call SpaceshipManager.ActivateEngine True");
-        RunUntil(host, () => ship.usedDeltaV > 300, 5000);
-        TestHost.Run(host, "call SpaceshipManager.ActivateEngine False");
+        Choose(host, "Clockwise", 1);
+        // The engine burns while its button is held.
+        TestHost.Run(host, "press Canvas/main/EngineButtons/Engine/Button 0.5");
+        Assert.True(ship.usedDeltaV > 100 && !Globals.engineOn);
         Globals.timeScale = 1;
         Func<Vector3> r = () => ship.positionFromParent, v = () => Velocity(ship);
         Func<Vector3> toEarth = () => Universe.earth.transform.position - ship.spaceshipModelObject.transform.position;
@@ -168,16 +185,14 @@ public class FreeFlightTests
             ("Normal", () => Vector3.Cross(v(), r())), ("Antinormal", () => Vector3.Cross(r(), v())) };
         foreach (var (name, direction) in wanted)
         {
-            string picker = TestHost.Run(host, "call DirectionButtons.activateDirectionSelection", "show");
-            Assert.Contains("DirectionSelection/" + name + ": Select " + name, picker);
-            Assert.Contains("CurrentDirection/" + name + ": Direction: " + name, TestHost.Run(host, "call DirectionButtons.selectDirection" + name, "wait 10", "show"));
+            Assert.Contains("CurrentDirection/" + name + ": Direction: " + name, Choose(host, name, 10));
             Assert.InRange(Vector3.Angle(Nose(ship), direction()), 0f, 1f);
         }
         // Unlocked follows the camera's view; Locked keeps the heading when the camera turns.
         Look(new Vector3(1, 2, 3));
-        Assert.Contains("Direction: Unlocked", TestHost.Run(host, "call DirectionButtons.activateDirectionSelection", "call DirectionButtons.selectDirectionUnlocked", "wait 10", "show"));
+        Assert.Contains("Direction: Unlocked", Choose(host, "Unlocked", 10));
         Assert.InRange(Vector3.Angle(Nose(ship), new Vector3(1, 2, 3)), 0f, 1f);
-        Assert.Contains("Direction: Locked", TestHost.Run(host, "call DirectionButtons.activateDirectionSelection", "call DirectionButtons.selectDirectionLocked", "wait 2", "show"));
+        Assert.Contains("Direction: Locked", Choose(host, "Locked", 2));
         Look(new Vector3(-3, 0, 1));
         host.RunFrames(10);
         Assert.InRange(Vector3.Angle(Nose(ship), new Vector3(1, 2, 3)), 0f, 1f);
@@ -187,23 +202,23 @@ public class FreeFlightTests
     public void ShipsOfTheFullVersionAskForItInsteadOfLaunching()
     {
         Host host = TestHost.MainScreen();
-        TestHost.Run(host, "call FreeFlightButton.freeFlightClick", "wait 2");
+        TestHost.Run(host, "press Canvas/main/FreeFlightButton/FreeFlight", "wait 2");
         int ships = Universe.spaceshipList.nSpaceships;
-        foreach (string ship in new[] { "LewisIonRocket", "Orion", "Daedalus", "Antimatter", "Ramjet", "Warpship" })
+        foreach (string ship in new[] { "LewisIonRocket", "ProjectOrion", "ProjectDaedalus", "AntimatterRocket", "BussardRamjet", "WarpShip" })
         {
-            string screen = TestHost.Run(host, "call SpaceshipManager.launchFreeFlight" + ship, "show");
+            string screen = TestHost.Run(host, "press Canvas/main/FreeFlightButton/" + ship + "/Button", "show");
             Assert.True(Globals.requestSpaceship);
             Assert.Contains("ConnectionStatus/Text: Connection Failure", screen);
             Assert.Equal(ships, Universe.spaceshipList.nSpaceships);
         }
-        TestHost.Run(host, "call FreeFlightButton.freeFlightClick");
+        TestHost.Run(host, "press Canvas/main/FreeFlightButton/FreeFlight");
         Assert.False(Globals.requestSpaceship);
     }
 
     [Fact]
     public void ReachingTheSurfaceBelowTenMetresASecondIsALanding()
     {
-        Host host = Launch("Ferry");
+        Host host = Launch("NuclearFerry");
         Spaceship ship = Ship;
         ship.positionFromParent = ship.positionFromParent.normalized * (float)(Universe.earth.radius - 1);
         ship.Vx = ship.Vy = ship.Vz = 0;
@@ -218,7 +233,7 @@ public class FreeFlightTests
         Host host = Launch("Shuttle");
         Spaceship ship = Ship;
         SpaceObject moon = Universe.solarSystems[0].getObject(0, 2, 0);
-        TestHost.Run(host, "call DirectionButtons.activateDirectionSelection", "call DirectionButtons.selectDirectionCounterClockwise");
+        Choose(host, "CounterClockwise", 1);
         Vector3 toMoon = moon.transform.localPosition - Universe.earth.transform.localPosition;
         ship.positionFromParent = toMoon - toMoon.normalized * 2e6f;
         ship.Vx = ship.Vy = ship.Vz = 0;
@@ -245,7 +260,7 @@ public class FreeFlightTests
         Host host = Launch("Shuttle");
         Spaceship ship = Ship;
         ship.usedDeltaV = ship.MaxDeltaV - 0.001;
-        string screen = TestHost.Run(host, "call SpaceshipManager.SwitchEngineAlwaysOn", "wait 5", "show");
+        string screen = TestHost.Run(host, "press Canvas/main/EngineButtons/EngineSwitch/AlwaysOnInactive", "wait 5", "show");
         Assert.Equal(ship.MaxDeltaV, ship.usedDeltaV);
         Assert.False(Globals.engineOn || Globals.engineAlwaysOn);
         Assert.Contains("Out of fuel", screen);
@@ -258,14 +273,14 @@ public class FreeFlightTests
         Host host = WarpShip();
         Spaceship ship = Ship;
         Globals.timeScale = 10;
-        TestHost.Run(host, "call SpaceshipManager.SwitchWarpEngine");
+        TestHost.Run(host, "press Canvas/main/EngineButtons/Warp/Start");
         RunUntil(host, () => ship.vMag > 1e4f, 2000);
         float before = ship.vMag;
-        TestHost.Run(host, "call SpaceshipManager.SwitchWarpEngine");
+        TestHost.Run(host, "press Canvas/main/EngineButtons/Warp/Stop");
         Assert.Equal(WarpState.Warp_Stopping, Globals.warpState);
         Assert.InRange(ship.vMag, 0.2f * before, 1.5f * before);
         float stopping = ship.vMag;
-        TestHost.Run(host, "call SpaceshipManager.SwitchWarpEngine");
+        TestHost.Run(host, "press Canvas/main/EngineButtons/Warp/Start");
         Assert.Equal(WarpState.Warp_Starting, Globals.warpState);
         Assert.InRange(ship.vMag, 0.2f * stopping, 1.5f * stopping);
     }
@@ -292,8 +307,8 @@ public class FreeFlightTests
     {
         Host host = Launch("FalconHeavy");
         Assert.Contains("HideSpaceshipButton/Hide: Hide spaceship", host.ShowScreen());
-        Assert.Contains("HideSpaceshipButton/Show: Show spaceship", TestHost.Run(host, "call HideSpaceshipButton.click", "wait 2", "show"));
+        Assert.Contains("HideSpaceshipButton/Show: Show spaceship", TestHost.Run(host, "press Canvas/main/HideSpaceshipButton/Hide", "wait 2", "show"));
         Assert.False(Globals.cockpitMode);
-        Assert.Contains("HideSpaceshipButton/Hide: Hide spaceship", TestHost.Run(host, "call HideSpaceshipButton.click", "wait 2", "show"));
+        Assert.Contains("HideSpaceshipButton/Hide: Hide spaceship", TestHost.Run(host, "press Canvas/main/HideSpaceshipButton/Show", "wait 2", "show"));
     }
 }

@@ -10,14 +10,12 @@ using Xunit;
 
 public class MissionTests
 {
-    /// <summary>The design screen from Earth after those button presses; full = planetarium mode with the full version bought.</summary>
-    static Host Design(bool full, params string[] presses)
+    /// <summary>The design screen from Earth after those presses of its choices; full = planetarium mode with the full version bought.</summary>
+    static Host Design(bool full, params string[] choices)
     {
         Host host = TestHost.MainScreen(!full);
-        if (full)
-            TestHost.BuyFullVersion();
-        TestHost.Run(host, "call UniverseManager.EnterSpaceshipDesignScreen");
-        foreach (string press in presses) TestHost.Run(host, "call " + press);
+        TestHost.Run(host, "press Canvas/main/LaunchButton/Button");
+        foreach (string choice in choices) TestHost.Run(host, "press Canvas/design/Choices/" + choice);
         TestHost.Run(host, "wait 2");
         return host;
     }
@@ -29,10 +27,10 @@ public class MissionTests
         return host.ShowScreen();
     }
 
-    /// <summary>The launch button, then back to the main screen as that button does.</summary>
+    /// <summary>The launch button, which also goes back to the main screen.</summary>
     static Spaceship Launch(Host host)
     {
-        TestHost.Run(host, "call SpaceshipManager.launchSpaceship", "active Canvas/design off", "active Canvas/main on", "call UniverseManager.MainScreenView true", "wait 2");
+        Assert.Equal("", TestHost.Run(host, "press Canvas/design/LaunchButton", "wait 2"));
         return Universe.spaceshipList.spaceships[Universe.spaceshipList.nSpaceships - 1];
     }
 
@@ -82,10 +80,10 @@ public class MissionTests
             Assert.Contains(text, screen);
         Assert.Matches(@"Launch date: .* GMT \(NOW\)", screen);
         Assert.False(LaunchButtonRed());
-        screen = Show(host, "call SpaceshipDesignAltitudeSlider.OnValueChanged 0.5", "call SpaceshipDesignInclinationSlider.OnValueChanged 51.6");
+        screen = Show(host, "press Canvas/design/Texts/Altitude/Slider 0.5", "press Canvas/design/Texts/Inclination/Slider 51.6");
         Assert.Contains("Altitude: |  4771 km", screen);
         Assert.Contains("Inclination: |  51.60°", screen);
-        screen = Show(host, "call SpaceshipManager.ChangeDestinationSatellite", "call SpaceshipManager.ChangeMission");
+        screen = Show(host, "press Canvas/design/Choices/DestinationSatellite", "press Canvas/design/Choices/Mission");
         Assert.Contains("DestinationSatellite: Moon", screen);
         Assert.Contains("Mission: Landing", screen);
         Assert.Matches(@"Travel time: \d+ days, \d+ h, Fuel required: \d+ kg", screen);
@@ -94,43 +92,67 @@ public class MissionTests
         Assert.DoesNotContain("Inclination", screen);
         var models = new List<string>();
         for (int i = 0; i < 9; i++)
-            models.Add(Regex.Match(Show(host, "call SpaceshipManager.ChangeSpacecraft"), "SpacecraftType: (.*)").Groups[1].Value);
+            models.Add(Regex.Match(Show(host, "press Canvas/design/Choices/SpacecraftType"), "SpacecraftType: (.*)").Groups[1].Value);
         Assert.Equal(new[] { "Falcon Heavy", "Nuclear Ferry", "Lewis Ion Rocket", "Project Orion", "Project Daedalus", "Antimatter Rocket",
             "Bussard Ramjet", "IXS Enterprise", "Space Shuttle" }, models);
-        screen = Show(host, "call DestinationStarDropdown.OnValueChanged 1");
+        screen = Show(host, "press Canvas/design/Choices/DestinationStarDropdown 1");
         Assert.Contains("DestinationStar: Proxima Centauri", screen);
         Assert.Contains("Max Speed: ", screen);
     }
 
     [Fact]
+    public void EarthOrbitDesignNeedsNoTripFuelAfterAMoonLandingDesign()
+    {
+        Host host = Design(false);
+        string first = Regex.Match(host.ShowScreen(), @"Total Mass: \d+ kg").Value;
+        Show(host, "press Canvas/design/Choices/DestinationSatellite", "press Canvas/design/Choices/Mission");
+        string screen = Show(host, "press Canvas/design/Choices/DestinationSatellite");
+        Assert.Contains("Fuel required: 0 kg", screen);
+        Assert.Equal(first, Regex.Match(screen, @"Total Mass: \d+ kg").Value);
+    }
+
+    [Fact]
     public void LockedModelsAndDestinationsTurnTheLaunchButtonRedAndShowTheStoreButton()
     {
-        Host host = Design(false, "SpaceshipManager.ChangeSpacecraft", "SpaceshipManager.ChangeSpacecraft", "SpaceshipManager.ChangeSpacecraft");
+        Host host = Design(false, "SpacecraftType", "SpacecraftType", "SpacecraftType");
         string screen = host.ShowScreen();
         Assert.Contains("SpacecraftType: Lewis Ion Rocket", screen);
         Assert.Contains("ConnectionStatus/Text: Connection Failure", screen);
         Assert.True(LaunchButtonRed());
-        screen = Show(host, Enumerable.Repeat("call SpaceshipManager.ChangeSpacecraft", 5).ToArray());
+        Assert.Equal("Canvas/design/LaunchButton can't be pressed", TestHost.Run(host, "press Canvas/design/LaunchButton"));
+        Assert.Equal(0, Universe.spaceshipList.nSpaceships);
+        screen = Show(host, Enumerable.Repeat("press Canvas/design/Choices/SpacecraftType", 5).ToArray());
         Assert.Contains("This spaceship is only intended for interstellar travel", screen);
         Assert.True(LaunchButtonRed());
-        screen = Show(host, "call SpaceshipManager.ChangeSpacecraft", "call SpaceshipManager.ChangeDestinationPlanet");
+        screen = Show(host, "press Canvas/design/Choices/SpacecraftType", "press Canvas/design/Choices/DestinationPlanet");
         Assert.Contains("DestinationPlanet: Mars", screen);
         Assert.Contains("UnlockPlanet: Unlock planet", screen);
         Assert.Matches(@"Transit date: .* GMT \(in ", screen);
         Assert.DoesNotContain("Total Mass", screen);
         Assert.True(LaunchButtonRed());
-        screen = Show(host, "call DestinationStarDropdown.OnValueChanged 1");
+        screen = Show(host, "press Canvas/design/Choices/DestinationStarDropdown 1");
         Assert.Contains("UnlockStarSystem: Unlock star system", screen);
         Assert.True(LaunchButtonRed());
+    }
+
+    [Fact]
+    public void TheLockedPreviewShowsTheTransitDateItCountsDownTo()
+    {
+        Host host = Design(false, "DestinationPlanet");
+        Assert.Contains("LaunchDate: Transit date: " + SpaceshipDesignScreen.transitDate.ToString("R") + " (in ", host.ShowScreen());
     }
 
     [Fact]
     public void LaunchWindowCountsDownToTheWindowThenToItsEndThenToTheNextOne()
     {
         Host host = TestHost.MainScreen();
-        List<string> options = Host.FindComponent("LaunchWindowDropdown").GetComponent<Dropdown>().options;
-        Assert.Equal(new[] { "Select Launch Window", "From L1 to Mercury", "From L1 to Venus", "From L2 to Mars", "From L2 to Ceres" }, options.Take(5));
-        string screen = Show(host, "call LaunchWindowDropdown.OnValueChanged 3");
+        string list = Show(host, "press Canvas/main/SpaceshipsStatusTexts/LaunchWindowDropdown");
+        string[] options = { "Select Launch Window", "From L1 to Mercury", "From L1 to Venus", "From L2 to Mars", "From L2 to Ceres" };
+        for (int i = 0; i < options.Length; i++) Assert.Contains("LaunchWindowDropdown option " + i + ": " + options[i], list);
+        Assert.True(Globals.selectLaunchWindow);
+        string screen = Show(host, "press Canvas/main/SpaceshipsStatusTexts/LaunchWindowDropdown 3");
+        Assert.Contains("LaunchWindowDropdown/Label: From L2 to Mars", screen);
+        Assert.DoesNotContain("option", screen);
         Assert.Contains("NextLaunchLine1: Launch Window in ", screen);
         Assert.Contains("NextLaunchLine2: from L2 to Mars", screen);
         DateTime window = Globals.nextLaunchWindowDate;
@@ -139,7 +161,7 @@ public class MissionTests
         Globals.date = Globals.nextLaunchWindowEnd.AddMinutes(1);
         Assert.Contains("Launch Window in 2 years", Show(host));
         Assert.InRange((Globals.nextLaunchWindowDate - window).TotalDays, 700, 850);
-        Assert.DoesNotContain("NextLaunchLine", Show(host, "call LaunchWindowDropdown.OnValueChanged 0"));
+        Assert.DoesNotContain("NextLaunchLine", Show(host, "press Canvas/main/SpaceshipsStatusTexts/LaunchWindowDropdown 0"));
     }
 
     [Fact]
@@ -162,7 +184,7 @@ public class MissionTests
     [Fact]
     public void MoonLandingPassesThroughEachPhaseToTheGround()
     {
-        Host host = Design(false, "SpaceshipManager.ChangeDestinationSatellite", "SpaceshipManager.ChangeMission");
+        Host host = Design(false, "DestinationSatellite", "Mission");
         Spaceship ship = Launch(host);
         // SpaceshipAnimation: the boosters fire at lift-off and drop after it, the tank drops before the landing.
         Func<string, GameObject> part = name => Enumerable.Range(0, ship.spaceshipModelObject.transform.childCount).Select(ship.spaceshipModelObject.transform.GetChild).First(t => t.name == name).gameObject;
@@ -192,7 +214,7 @@ public class MissionTests
     [Fact]
     public void MarsTransferWaitsForItsWindowThenFliesToMarsOrbit()
     {
-        Host host = Design(true, "SpaceshipManager.ChangeDestinationPlanet");
+        Host host = Design(true, "DestinationPlanet");
         Spaceship ship = Launch(host);
         string screen = host.ShowScreen();
         Assert.Contains("NextLaunchLine1: Next Launch in ", screen);
@@ -200,7 +222,7 @@ public class MissionTests
         TestHost.Run(host, "tap 100 100", "wait 2");   // a tap looks at every ship, this one still on the ground
         Assert.Empty(PlayerLoop.exceptions);
         DateTime before = Globals.date;
-        TestHost.Run(host, "call UniverseManager.SetTimeFastForward true", "wait 1s");
+        TestHost.Run(host, "press Canvas/main/TimeFastForwardControl/Inactive", "wait 1s");
         Assert.True(Globals.timeScale > 1000 && Globals.date > before.AddHours(1));
         Assert.Contains("Earth escape orbit | Next Phase in ", At(host, ship, ship.launchTrajectory, 0.5));
         Assert.Contains("In transit to Mars | Next Phase in ", At(host, ship, ship.transitTrajectory, 0.5));
@@ -213,7 +235,7 @@ public class MissionTests
     [Fact]
     public void TransferToAMoonOfMarsJoinsItsLegsAndOrbitsTheMoon()
     {
-        Host host = Design(true, "SpaceshipManager.ChangeDestinationPlanet", "SpaceshipManager.ChangeDestinationSatellite");
+        Host host = Design(true, "DestinationPlanet", "DestinationSatellite");
         Spaceship ship = Launch(host);
         Assert.Equal("Phobos", ship.destinationObject.name);
         At(host, ship, ship.liftOffTrajectory, 0.5);
@@ -227,7 +249,8 @@ public class MissionTests
     {
         Host host = TestHost.MainScreen();
         Universe.spaceCameraComponent.setNewTarget(Universe.solarSystems[0].getObject(0, 2, 0).gameObject);
-        TestHost.Run(host, "wait 60", "call UniverseManager.EnterSpaceshipDesignScreen", "call SpaceshipManager.ChangeDestinationSatellite", "wait 2");
+        TestHost.Run(host, "wait 60", "press Canvas/main/LaunchButton/Button", "press Canvas/design/Choices/DestinationSatellite", "wait 2");
+        Assert.Equal("Canvas/design/Choices/DestinationStarDropdown can't be pressed", TestHost.Run(host, "press Canvas/design/Choices/DestinationStarDropdown 1"));
         Spaceship ship = Launch(host);
         Assert.Equal("Moon", ship.originObject.name);
         Assert.Equal("Earth", ship.destinationObject.name);
@@ -238,7 +261,7 @@ public class MissionTests
     [Fact]
     public void InterstellarFlightCrossesToProximaCentauriAndEntersOrbit()
     {
-        Host host = Design(true, new[] { "DestinationStarDropdown.OnValueChanged 1" }.Concat(Enumerable.Repeat("SpaceshipManager.ChangeSpacecraft", 6)).ToArray());
+        Host host = Design(true, new[] { "DestinationStarDropdown 1" }.Concat(Enumerable.Repeat("SpacecraftType", 6)).ToArray());
         Assert.Contains("SpacecraftType: Antimatter Rocket", host.ShowScreen());
         Spaceship ship = Launch(host);
         string screen = At(host, ship, ship.transitTrajectory, 0.5);
@@ -258,7 +281,7 @@ public class MissionTests
         string data = System.IO.Directory.CreateTempSubdirectory("space-tests").FullName;
         Host host = TestHost.Boot(data);
         Assert.Equal(0, Universe.spaceshipList.nSpaceships);
-        TestHost.Run(host, "call ConfigMenu.enterConfigScreen", "call ConfigMenu.configArtificialSatellites true", "call ConfigMenu.applyConfiguration");
+        TestHost.Run(host, "press Canvas/mainMenu/Settings", "press Canvas/config/Options/Satellites/YesInactive", "press Canvas/config/Apply");
         host = TestHost.MainScreen(true, data);
         Spaceship[] satellites = Universe.spaceshipList.spaceships.Take(Universe.spaceshipList.nSpaceships).ToArray();
         Assert.Equal(new[] { "ISS", "Hubble", "TESS", "James Webb", "Kepler", "Sputnik 1" }, satellites.Select(s => s.spaceshipObject.name));

@@ -12,14 +12,15 @@ public class StoreTests
     public void WithoutAStoreTheStatusOffersARetryAndNothingIsBought()
     {
         Host host = TestHost.Boot();
-        TestHost.Run(host, "active Canvas/mainMenu off", "active Canvas/config on", "call ConfigMenu.enterConfigScreen");
+        TestHost.Run(host, "press Canvas/mainMenu/Settings");
         Assert.Contains("ConnectionStatus/Text: Connection Failure", host.ShowScreen());
         Assert.Contains("ConnectionStatus/AuxText: Couldn't connect to server | Press to retry", host.ShowScreen());
         Universe.universeManager.tryReconnect();
         Assert.False(Host.Find("IAP_Manager/StoreCanvas/Status/ConnectionStatus").GetComponent<Button>().interactable);
         TestHost.Run(host, "wait 1");
+        Assert.Equal("", TestHost.Run(host, "press IAP_Manager/StoreCanvas/Status/ConnectionStatus", "wait 1"));
         Assert.Contains("ConnectionStatus/Text: Connection Failure", host.ShowScreen());
-        TestHost.Run(host, "call UniverseManager.BuyFullVersion", "wait 2");
+        Assert.Contains("can't be pressed", TestHost.Run(host, "press IAP_Manager/StoreCanvas/Buy/BuyFullVersion", "wait 2"));
         Assert.False(IAP_Manager.purchasedFullVersion || IAP_Manager.connected);
         Assert.DoesNotContain("BuyFullVersion", host.ShowScreen());
         Assert.Empty(PlayerLoop.exceptions);
@@ -36,21 +37,25 @@ public class StoreTests
         Universe.spaceCameraComponent.setNewTarget(body.gameObject);
         TestHost.Run(host, "wait 5");
         Assert.Contains(button, host.ShowScreen());
-        TestHost.Run(host, "call UniverseManager.UnlockSelectedContent");
+        TestHost.Run(host, "press IAP_Manager/StoreCanvas/Unlock/" + button.Split(':')[0]);
         Assert.False(body.unlockedObject);
         TestHost.MainScreen(true, data);
         Assert.True((planet < 0 ? Universe.solarSystems[system].barycenter : Universe.solarSystems[system].getPlanet(planet).planetObjectComponent).unlockedObject);
     }
 
     [Fact]
-    public void SiriusAndEpsilonEridaniUnlockTheSystemsTheDataGivesThem()
+    public void EveryStarSystemOfferedForUnlockKeepsItsUnlockAfterARestart()
     {
         TestHost.Boot();
         string data = Application.persistentDataPath;
-        IAP_Manager.unlockObject(4, -1);
-        IAP_Manager.unlockObject(5, -1);
+        int[] systems = Enumerable.Range(1, Universe.nSolarSystems - 1).ToArray();
+        foreach (int i in systems)
+        {
+            Assert.True(IAP_Manager.isUnlockable(i, -1), Universe.solarSystems[i].name);
+            IAP_Manager.unlockObject(i, -1);
+        }
         TestHost.Boot(data);
-        Assert.Equal(new[] { false, true, true }, new[] { 3, 4, 5 }.Select(i => Universe.solarSystems[i].barycenter.unlockedObject));
+        Assert.All(systems, i => Assert.True(Universe.solarSystems[i].barycenter.unlockedObject, Universe.solarSystems[i].name));
     }
 
     [Fact]
@@ -60,7 +65,7 @@ public class StoreTests
         string data = Application.persistentDataPath;
         IAP_Manager.unlockObject(Mars);
         Assert.False(Mars.unlockedObject || Globals.newMessage);
-        TestHost.Run(host, "call UniverseManager.setCampaignMode true");
+        TestHost.Run(host, "key Escape", "press Canvas/mainMenu/Start", "press Canvas/modeSelection/Campaign");
         IAP_Manager.unlockObject(Mars);
         TestHost.Run(host, "wait 2");
         Assert.True(Mars.unlockedObject);

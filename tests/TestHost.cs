@@ -27,13 +27,15 @@ public static class TestHost
         return host;
     }
 
-    /// <summary>Boots and goes from the main menu through mode selection to the main screen.</summary>
+    /// <summary>
+    /// Boots and goes from the main menu through mode selection to the main screen. The planetarium
+    /// mode needs the full version: the test's own purchase gives it.
+    /// </summary>
     public static Host MainScreen(bool campaign = true, string dataPath = null)
     {
         Host host = Boot(dataPath);
-        Run(host, "active Canvas/mainMenu off", "active Canvas/modeSelection on",
-            "call UniverseManager.setCampaignMode " + campaign, "active Canvas/modeSelection off",
-            "active Canvas/main on", "call UniverseManager.ExitMainMenuScreen", "wait 5");
+        if (!campaign) BuyFullVersion();
+        Run(host, "press Canvas/mainMenu/Start", campaign ? "press Canvas/modeSelection/Campaign" : "press Canvas/modeSelection/Options/Planetarium/Button", "wait 5");
         return host;
     }
 

@@ -60,7 +60,7 @@ public class ViewTests
         host.RunSeconds(0.5);
         Assert.InRange((Globals.date - start).TotalDays, 10, 200);
         Assert.Equal(Utils.dateToString(Globals.localDate), Line(host, "CurrentDate"));
-        TestHost.Run(host, "call TimeDirectionButton.click");
+        TestHost.Run(host, "press Canvas/main/TimeDirectionButton/Forward");
         Assert.Equal("Time speed x -10000000", Line(host, "TimeScale"));
         Assert.Equal("Time: backward", Line(host, "Backward"));
         start = Globals.date;
@@ -74,10 +74,10 @@ public class ViewTests
     {
         Host host = TestHost.MainScreen();
         // With no event ahead there is nothing to fast forward to.
-        TestHost.Run(host, "call UniverseManager.SetTimeFastForward true", "wait 5");
+        Assert.Contains("can't be pressed", TestHost.Run(host, "press Canvas/main/TimeFastForwardControl/Inactive", "wait 5"));
         Assert.Equal("Time speed x 1", Line(host, "TimeScale"));
         Assert.Null(Line(host, "TimeFastForwardControl/Active"));
-        TestHost.Run(host, "call LaunchWindowDropdown.OnValueChanged 3", "call UniverseManager.SetTimeFastForward true");
+        TestHost.Run(host, "press Canvas/main/SpaceshipsStatusTexts/LaunchWindowDropdown 3", "press Canvas/main/TimeFastForwardControl/Inactive");
         Assert.Equal("Fast forward: on", Line(host, "TimeFastForwardControl/Active"));
         long before = Globals.timeScale;
         host.RunFrames(1);
@@ -89,7 +89,7 @@ public class ViewTests
         Globals.date = Globals.nextLaunchWindowDate.AddSeconds(-2000);
         host.RunFrames(40);
         Assert.InRange(Globals.timeScale, 1, 2000);
-        TestHost.Run(host, "call UniverseManager.SetTimeFastForward false");
+        TestHost.Run(host, "press Canvas/main/TimeFastForwardControl/Active");
         Assert.Equal("Time speed x 1", Line(host, "TimeScale"));
         Assert.Equal("Fast forward", Line(host, "TimeFastForwardControl/Inactive"));
     }
@@ -101,11 +101,11 @@ public class ViewTests
         DateTime min = DateTime.MinValue.AddYears(50).AddHours(-1).AddSeconds(-1);
         Globals.date = min.AddSeconds(30);
         Globals.timeScale = 100000;
-        TestHost.Run(host, "call TimeDirectionButton.click", "wait 5");
+        TestHost.Run(host, "press Canvas/main/TimeDirectionButton/Forward", "wait 5");
         Assert.Equal(min, Globals.date);
         Assert.Contains("Min Date reached", host.ShowScreen());
         Globals.date = DateTime.MaxValue.AddSeconds(-30);
-        TestHost.Run(host, "call TimeDirectionButton.click", "wait 5");
+        TestHost.Run(host, "press Canvas/main/TimeDirectionButton/Backward", "wait 5");
         Assert.Equal(DateTime.MaxValue, Globals.date);
         // The message waits until the first one has faded (2 s counted in frames at the measured fps).
         for (int i = 0; i < 200 && !host.ShowScreen().Contains("Max Date reached"); i++) host.RunFrames(10);
@@ -137,6 +137,22 @@ public class ViewTests
     }
 
     [Fact]
+    public void TheMoonStandsAtTheLongitudeItsJ2000ElementsGive()
+    {
+        // universe.txt: M 135.27 at J2000 (2000-01-01 12:00), period 27.321661 d, e 0.0554,
+        // node 125.08, peri 318.15; the ecliptic longitude is about node + peri + true anomaly.
+        Host host = TestHost.MainScreen();
+        Globals.date = Fixed;
+        host.RunFrames(2);
+        double M = (135.27 + 360 * (Fixed - new DateTime(2000, 1, 1, 12, 0, 0)).TotalDays / 27.321661) * Math.PI / 180, E = M;
+        for (int k = 0; k < 20; k++) E = M + 0.0554 * Math.Sin(E);
+        double nu = 2 * Math.Atan2(Math.Sqrt(1.0554) * Math.Sin(E / 2), Math.Sqrt(0.9446) * Math.Cos(E / 2));
+        Vector3 moon = Body("Moon").transform.position - Universe.earth.transform.position;
+        double longitude = Math.Atan2(moon.z, moon.x) * 180 / Math.PI, expected = 125.08 + 318.15 + nu * 180 / Math.PI;
+        Assert.InRange(Math.IEEERemainder(longitude - expected, 360), -0.5, 0.5);
+    }
+
+    [Fact]
     public void LabelsFlaresAndGalaxyLayersFollowTheCameraDistance()
     {
         Host host = TestHost.MainScreen();
@@ -153,7 +169,7 @@ public class ViewTests
         Assert.False(label("Mars"));
         Assert.False(flare("Mars"));
         Assert.True(systemLabel());
-        Assert.True(Host.Find("Barnard's Star").GetComponentInChildren<LabelObject>().GetComponent<MeshRenderer>().enabled);
+        Assert.True(Host.Find("Alpha Centauri").GetComponentInChildren<LabelObject>().GetComponent<MeshRenderer>().enabled);
         for (int i = 0; i < 8; i++) TestHost.Run(host, "scroll -10");
         Assert.InRange(Km() / 9.4607e12, 1e5, 1e8);
         Assert.False(systemLabel());
@@ -224,7 +240,7 @@ public class ViewTests
     public void TheInfoScreenShowsTheTargetsDataAndGoesBack()
     {
         Host host = TestHost.MainScreen();
-        TestHost.Run(host, "call UniverseManager.EnterObjectInfoScreen", "wait 2");
+        TestHost.Run(host, "press Canvas/main/InfoButton/Info", "wait 2");
         string screen = host.ShowScreen();
         Assert.DoesNotContain("Canvas/main/", screen);
         Assert.Equal("Earth", Line(host, "ObjectInfoScreenTexts/Name"));
@@ -237,18 +253,18 @@ public class ViewTests
         Assert.Equal(1, pivot.childCount);
         Assert.NotNull(pivot.GetChild(0).GetComponent<SpaceSurface>());
         Assert.NotNull(Universe.earth.transform.GetChild(0).GetComponent<SpaceSurface>());
-        TestHost.Run(host, "call UniverseManager.ExitObjectInfoScreen", "wait 2");
+        TestHost.Run(host, "press Canvas/objectInfo/Back", "wait 2");
         Assert.Null(Line(host, "ObjectInfoScreenTexts/Name"));
         Assert.Equal("Earth", Line(host, "SelectedObjectName"));
         Assert.True(Universe.mainCamera.activeSelf);
         Assert.Equal(0, pivot.childCount);
         // A star that orbits another shows its orbit; another system's planet has no known pressure.
         Target(host, Body("Alpha Centauri B"));
-        TestHost.Run(host, "call UniverseManager.EnterObjectInfoScreen", "wait 2");
+        TestHost.Run(host, "press Canvas/main/InfoButton/Info", "wait 2");
         Assert.StartsWith("Spectral Class: K1V | Semimajor axis: 12.64 AU | Eccentricity: 0.52 |", Line(host, "ObjectInfoScreenTexts/Info"));
-        TestHost.Run(host, "call UniverseManager.ExitObjectInfoScreen");
+        TestHost.Run(host, "press Canvas/objectInfo/Back");
         Target(host, Body("Proxima Centauri b"));
-        TestHost.Run(host, "call UniverseManager.EnterObjectInfoScreen", "wait 2");
+        TestHost.Run(host, "press Canvas/main/InfoButton/Info", "wait 2");
         Assert.Equal("Proxima Centauri b", Line(host, "ObjectInfoScreenTexts/Name"));
         Assert.Contains("Surface Pressure: Unknown", Line(host, "ObjectInfoScreenTexts/Info"));
         Assert.Empty(PlayerLoop.exceptions);
@@ -262,12 +278,12 @@ public class ViewTests
         Assert.Equal("Wikipedia", Line(host, "WikipediaButton/Button"));
         Assert.Equal("NASA", Line(host, "NasaButton/Button"));
         Assert.Equal("OpenURL: https://en.wikipedia.org/wiki/Earth\nOpenURL: https://science.nasa.gov/earth/\n",
-            Typed(host, "call UniverseManager.OpenWikipedia", "call UniverseManager.OpenNasaInfo").Replace("\r", ""));
+            Typed(host, "press Canvas/main/WikipediaButton/Button", "press Canvas/main/NasaButton/Button").Replace("\r", ""));
         Target(host, Body("Proxima Centauri d"));
         Assert.Null(Line(host, "NasaButton/Button"));
         Assert.Equal("Wikipedia", Line(host, "WikipediaButton/Button"));
-        Assert.Equal("", Typed(host, "call UniverseManager.OpenNasaInfo"));
-        Assert.Equal("OpenURL: https://en.wikipedia.org/wiki/Proxima_Centauri_d\n", Typed(host, "call UniverseManager.OpenWikipedia").Replace("\r", ""));
+        Assert.Equal("Canvas/main/NasaButton/Button can't be pressed\n", Typed(host, "press Canvas/main/NasaButton/Button").Replace("\r", ""));
+        Assert.Equal("OpenURL: https://en.wikipedia.org/wiki/Proxima_Centauri_d\n", Typed(host, "press Canvas/main/WikipediaButton/Button").Replace("\r", ""));
     }
 
     // J11
@@ -283,7 +299,7 @@ public class ViewTests
         float[] angleToSun = { 0, 180, 0, 60, 60 };
         for (int i = 0; i < 5; i++)
         {
-            TestHost.Run(host, "call LagrangeButton.click", "wait 3");
+            TestHost.Run(host, "press Canvas/main/LagrangeButton/" + (i == 0 ? "LagrangePoints" : "LagrangeSelection"), "wait 3");
             Assert.Equal("L" + (i + 1), Line(host, "LagrangeSelection/Point"));
             Assert.Null(Line(host, "LagrangePoints"));
             Assert.InRange(Km(), minKm[i], maxKm[i]);
@@ -291,14 +307,14 @@ public class ViewTests
             Vector3 camera = Universe.mainCamera.transform.position;
             Assert.InRange(Vector3.Angle(camera, Universe.sun.transform.position), angleToSun[i] - 2, angleToSun[i] + 2);
         }
-        TestHost.Run(host, "call LagrangeButton.click", "wait 3");
+        TestHost.Run(host, "press Canvas/main/LagrangeButton/LagrangeSelection", "wait 3");
         Assert.Equal("L1", Line(host, "LagrangeSelection/Point"));
         // Turning the camera leaves the point.
         TestHost.Run(host, "drag 600 300 650 300");
         Assert.Equal("Lagrange points", Line(host, "LagrangePoints"));
         // A star has no Lagrange points.
         Target(host, Universe.sun);
-        TestHost.Run(host, "call LagrangeButton.click", "wait 2");
+        Assert.Contains("can't be pressed", TestHost.Run(host, "press Canvas/main/LagrangeButton/LagrangePoints", "wait 2"));
         Assert.Equal(LagrangePoint.None, Globals.selectedLagrangePoint);
         Assert.Null(Line(host, "LagrangePoints"));
         Assert.Null(Line(host, "LagrangeSelection/Point"));
@@ -311,23 +327,23 @@ public class ViewTests
         Host host = TestHost.MainScreen();
         string[] texts = { "TimeScale", "CurrentDate", "SelectedObjectName", "SelectedObjectInfo" };
         Assert.Equal("Cinematic mode", Line(host, "CinematicButton/Inactive"));
-        TestHost.Run(host, "call CinematicButton.click", "wait 2");
+        TestHost.Run(host, "press Canvas/main/CinematicButton/Inactive", "wait 2");
         Assert.Equal("Cinematic mode: on", Line(host, "CinematicButton/Active"));
         Assert.NotNull(Line(host, "TimeScale"));
         Assert.NotNull(Line(host, "CurrentDate"));
         Assert.Null(Line(host, "SelectedObjectName"));
         Assert.Null(Line(host, "SelectedObjectInfo"));
         Assert.Null(Line(host, "LagrangePoints"));
-        TestHost.Run(host, "call CinematicButton.click", "wait 2");
+        TestHost.Run(host, "press Canvas/main/CinematicButton/Active", "wait 2");
         Assert.Equal("Cinematic mode: full", Line(host, "CinematicButton/Full"));
         foreach (string text in texts) Assert.Null(Line(host, text));
         Assert.Null(Line(host, "Forward"));
-        TestHost.Run(host, "call CinematicButton.click", "wait 2");
+        TestHost.Run(host, "press Canvas/main/CinematicButton/Full", "wait 2");
         Assert.Equal("Cinematic mode", Line(host, "CinematicButton/Inactive"));
         foreach (string text in texts) Assert.NotNull(Line(host, text));
         Assert.Equal("Time speed x 1", Line(host, "TimeScale"));
         // The manager's switch cycles the same states.
-        TestHost.Run(host, "call UniverseManager.switchCinematicModeStatus", "call UniverseManager.switchCinematicModeStatus", "call UniverseManager.switchCinematicModeStatus");
+        for (int i = 0; i < 3; i++) Universe.universeManager.switchCinematicModeStatus();
         Assert.Equal(CinematicModeStatus.Inactive, Globals.cinematicModeStatus);
     }
 

@@ -1,22 +1,42 @@
-// Stand-in for UnityEngine.UI.Dropdown (Unity is not on this machine): the option list and the
-// chosen index.
+// Stand-in for UnityEngine.UI.Dropdown (Unity is not on this machine): the option list, the
+// chosen index shown in the caption Text, and what a user's choice calls.
 using System.Collections.Generic;
+using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
     public class Dropdown : Selectable
     {
-        public int value;
         public List<string> options = new List<string>();
+        public Text captionText;
+        public UnityEvent<int> onValueChanged = new UnityEvent<int>();
+        private int chosen;
+
+        public int value
+        {
+            get { return chosen; }
+            set
+            {
+                chosen = value;
+                RefreshShownValue();
+            }
+        }
 
         public void AddOptions(List<string> newOptions)
         {
             options.AddRange(newOptions);
+            RefreshShownValue();
         }
 
         public void ClearOptions()
         {
             options.Clear();
+            RefreshShownValue();
+        }
+
+        private void RefreshShownValue()
+        {
+            if (captionText != null && chosen >= 0 && chosen < options.Count) captionText.text = options[chosen];
         }
     }
 }

@@ -29,6 +29,18 @@ namespace UnityEngine
             return children[index];
         }
 
+        /// <summary>The descendant at a path of child names such as "Options/Planetarium", or null.</summary>
+        public Transform Find(string path)
+        {
+            Transform found = this;
+            foreach (string name in path.Split('/'))
+            {
+                found = found.children.Find(child => child.name == name);
+                if (found == null) return null;
+            }
+            return found;
+        }
+
         public void SetParent(Transform newParent)
         {
             SetParent(newParent, true);
