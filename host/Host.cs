@@ -122,26 +122,38 @@ public class Host
     /// Presses the control at path as a user can, only while its object is active in the hierarchy
     /// and the control enabled and interactable. A Button runs its On Click list (held down for
     /// value seconds when it has pointer entries); a Dropdown opens or closes its list, or takes
-    /// the option numbered value; a Slider takes value.
+    /// the option numbered value (when its item, if it has items, is interactable), as a press on
+    /// that item of its open list does; a Slider takes value.
     /// </summary>
     private string Press(string path, string value)
     {
         GameObject go = Find(path);
         Selectable control = go.GetComponent<Selectable>();
         if (!CanPress(control)) return path + " can't be pressed";
+        Dropdown owner = go.transform.parent?.GetComponentInParent<Dropdown>();
+        if (control is Toggle && owner != null)
+        {
+            for (int i = 0; i < go.transform.parent.childCount; i++)
+                if (go.transform.parent.GetChild(i) == go.transform) value = i.ToString(CultureInfo.InvariantCulture);
+            control = owner;
+            go = owner.gameObject;
+        }
         PointerEvents pointer = go.GetComponent<PointerEvents>();
         if (control is Dropdown list)
         {
             if (value == null && openList != list)
             {
                 openList = list;
+                list.Show();
                 pointer?.down.Invoke();
             }
             else
             {
                 int option = value == null ? list.value : int.Parse(value);
                 if (option < 0 || option >= list.options.Count) return path + " has no option " + option;
+                if (list.template != null && !list.template.GetChild(option).GetComponent<Selectable>().interactable) return path + " can't be pressed";
                 openList = null;
+                list.Hide();
                 if (option != list.value)
                 {
                     list.value = option;
@@ -209,7 +221,8 @@ public class Host
 
     /// <summary>
     /// The screen as text: every active, non-empty Text with its object's path, marked when it is
-    /// on a control (or the label of one) that can't be pressed, and the options of an open list.
+    /// on a control (or the label of one) that can't be pressed, and the options of an open list
+    /// (a list with items shows them instead).
     /// </summary>
     public string ShowScreen()
     {
@@ -231,7 +244,7 @@ public class Host
             ShowTexts(child, path + "/" + child.name, sb);
         }
         Dropdown list = go.GetComponent<Dropdown>();
-        if (list != null && list == openList)
+        if (list != null && list == openList && list.template == null)
             for (int i = 0; i < list.options.Count; i++) sb.AppendLine(path + " option " + i + ": " + list.options[i]);
     }
 

@@ -312,7 +312,7 @@ public static class SceneBuilder
     /// <summary>
     /// Canvas c1 [SpaceshipDesignManager]: c0 the choices, c1 the launch button, c2 the design texts
     /// (c10 inclination, c11 altitude, each with its slider), c3 the mission and spacecraft icons,
-    /// c4 one destination entry per star system, c5 the back button.
+    /// c4 the back button.
     /// </summary>
     static GameObject BuildDesignScreen(Transform canvas, List<string> systems, SpaceshipManager ships)
     {
@@ -330,8 +330,23 @@ public static class SceneBuilder
         OnClick(choices, "Mission", ships.ChangeMission);
         OnClick(choices, "SpacecraftType", ships.ChangeSpacecraft);
         GameObject stars = Add("DestinationStarDropdown", choices, typeof(Dropdown), typeof(DestinationStarDropdown));
-        stars.GetComponent<Dropdown>().captionText = Txt("Label", stars.transform, "");
-        stars.GetComponent<Dropdown>().onValueChanged.AddListener(stars.GetComponent<DestinationStarDropdown>().OnValueChanged);
+        Dropdown starList = stars.GetComponent<Dropdown>();
+        starList.captionText = Txt("Label", stars.transform, "");
+        starList.onValueChanged.AddListener(stars.GetComponent<DestinationStarDropdown>().OnValueChanged);
+        // The list's items, one per star system (option), shown while the list is open;
+        // DestinationStarElement finds its system by the name in c2.
+        starList.template = Add("Template", stars.transform, typeof(RectTransform)).GetComponent<RectTransform>();
+        for (int i = 0; i < systems.Count; i++)
+        {
+            Transform entry = Add("DestinationStar" + i, starList.template, typeof(Toggle), typeof(DestinationStarElement)).transform;
+            Add("Background", entry, typeof(Image));
+            Add("Checkmark", entry, typeof(Image));
+            Txt("Name", entry, systems[i]);
+            Txt("Distance", entry, "");
+            Txt("Planets", entry, "");
+            Txt("Locked", entry, "Locked");
+        }
+        starList.Hide();
 
         GameObject launch = Add("LaunchButton", design, typeof(Button), typeof(Image), typeof(SpaceshipDesignLaunchButton));
         Txt("Text", launch.transform, "Launch");
@@ -356,19 +371,6 @@ public static class SceneBuilder
         Transform spacecraft = Add("SpacecraftButtons", buttons, typeof(SpaceshipDesignSpacecraftButtons)).transform;
         foreach (string model in new[] { "Shuttle", "Falcon", "Ferry", "Lewis", "Orion", "Daedalus", "Antimatter", "Ramjet", "Warp" })
             Add(model, spacecraft, typeof(Image));
-
-        // DestinationStarElement finds its system by the name in c2.
-        Transform destinations = Add("DestinationStars", design).transform;
-        for (int i = 0; i < systems.Count; i++)
-        {
-            Transform entry = Add("DestinationStar" + i, destinations, typeof(Toggle), typeof(DestinationStarElement)).transform;
-            Add("Background", entry, typeof(Image));
-            Add("Checkmark", entry, typeof(Image));
-            Txt("Name", entry, systems[i]);
-            Txt("Distance", entry, "");
-            Txt("Planets", entry, "");
-            Txt("Locked", entry, "Locked");
-        }
         Icons(design, "Back", "Back");
         return design.gameObject;
     }

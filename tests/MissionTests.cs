@@ -95,7 +95,10 @@ public class MissionTests
             models.Add(Regex.Match(Show(host, "press Canvas/design/Choices/SpacecraftType"), "SpacecraftType: (.*)").Groups[1].Value);
         Assert.Equal(new[] { "Falcon Heavy", "Nuclear Ferry", "Lewis Ion Rocket", "Project Orion", "Project Daedalus", "Antimatter Rocket",
             "Bussard Ramjet", "IXS Enterprise", "Space Shuttle" }, models);
-        screen = Show(host, "press Canvas/design/Choices/DestinationStarDropdown 1");
+        // The list's items show while it is open; a press on one picks it.
+        Assert.Contains("DestinationStarDropdown/Template/DestinationStar1/Name: Proxima Centauri", Show(host, "press Canvas/design/Choices/DestinationStarDropdown"));
+        screen = Show(host, "press Canvas/design/Choices/DestinationStarDropdown/Template/DestinationStar1");
+        Assert.DoesNotContain("Template", screen);
         Assert.Contains("DestinationStar: Proxima Centauri", screen);
         Assert.Contains("Max Speed: ", screen);
     }

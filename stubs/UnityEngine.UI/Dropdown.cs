@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.UI.Dropdown (Unity is not on this machine): the option list, the
-// chosen index shown in the caption Text, and what a user's choice calls.
+// chosen index shown in the caption Text, the list's items shown while it is open, and what a
+// user's choice calls.
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -9,6 +10,7 @@ namespace UnityEngine.UI
     {
         public List<string> options = new List<string>();
         public Text captionText;
+        public RectTransform template;
         public UnityEvent<int> onValueChanged = new UnityEvent<int>();
         private int chosen;
 
@@ -26,6 +28,17 @@ namespace UnityEngine.UI
         {
             options.AddRange(newOptions);
             RefreshShownValue();
+        }
+
+        /// <summary>Opens the list: its template's items show.</summary>
+        public void Show()
+        {
+            if (template != null) template.gameObject.SetActive(true);
+        }
+
+        public void Hide()
+        {
+            if (template != null) template.gameObject.SetActive(false);
         }
 
         public void ClearOptions()

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Toggle (Unity is not on this machine): the host's commands stand in for its listeners.
+// Stand-in for UnityEngine.UI.Toggle (Unity is not on this machine): an item of a dropdown's list here.
 using UnityEngine;
 
 namespace UnityEngine.UI
