@@ -251,25 +251,17 @@ public class Host
     /// <summary>The object at a path of names from a root, such as Canvas/mainMenu.</summary>
     public static GameObject Find(string path)
     {
-        string[] names = path.Split('/');
+        int slash = path.IndexOf('/');
         foreach (GameObject root in PlayerLoop.Roots)
         {
-            if (root.name != names[0]) continue;
-            Transform t = root.transform;
-            for (int i = 1; i < names.Length && t != null; i++) t = Child(t, names[i]);
+            if (root.name == path) return root;
+            Transform t = slash > 0 && root.name == path.Substring(0, slash) ? root.transform.Find(path.Substring(slash + 1)) : null;
             if (t != null) return t.gameObject;
         }
         GameObject found = null;
         foreach (GameObject root in PlayerLoop.Roots) found = found ?? Search(root, path);
         if (found == null) throw new ArgumentException("no object " + path);
         return found;
-    }
-
-    private static Transform Child(Transform t, string name)
-    {
-        for (int i = 0; i < t.childCount; i++)
-            if (t.GetChild(i).name == name) return t.GetChild(i);
-        return null;
     }
 
     private static GameObject Search(GameObject go, string name)
