@@ -37,9 +37,10 @@ public class Host
         PlayerLoop.LoadScene(0);
     }
 
+    /// <summary>Runs count frames, and more while a scene loaded by the last has not run its first.</summary>
     public void RunFrames(int count)
     {
-        for (int i = 0; i < count && !quit; i++)
+        for (int i = 0; (i < count || PlayerLoop.firstFramePending) && !quit; i++)
         {
             clock.Restart();
             PlayerLoop.RunFrame();
@@ -154,22 +155,13 @@ public class Host
                 if (list.template != null && !list.template.GetChild(option).GetComponent<Selectable>().interactable) return path + " can't be pressed";
                 openList = null;
                 list.Hide();
-                if (option != list.value)
-                {
-                    list.value = option;
-                    list.onValueChanged.Invoke(option);
-                }
+                list.value = option;
                 pointer?.up.Invoke();
             }
         }
         else if (control is Slider slider)
         {
-            float newValue = Mathf.Clamp(Num(value), slider.minValue, slider.maxValue);
-            if (newValue != slider.value)
-            {
-                slider.value = newValue;
-                slider.onValueChanged.Invoke(newValue);
-            }
+            slider.value = Mathf.Clamp(Num(value), slider.minValue, slider.maxValue);
         }
         else if (control is Button button)
         {

@@ -175,7 +175,10 @@ public static class SceneBuilder
         // The buttons that go from screen to screen.
         GameObject main = screens[0], design = screens[1], menu = screens[4], config = screens[7], modes = screens[9];
         OnClick(main.transform.Find("MainMenuButton"), "Button", Switch(main, menu), universe.EnterMainMenuScreen);
+        OnClick(main.transform.Find("LaunchButton"), "Button", design.transform.Find("Choices/DestinationStarDropdown").GetComponent<DestinationStarDropdown>().SetCurrentSystem);
         OnClick(design.transform, "Back", Switch(design, main), () => universe.MainScreenView(true));
+        OnClick(design.transform, "Details", Switch(design, screens[2]));
+        OnClick(screens[2].transform, "Back", Switch(screens[2], design));
         OnClick(design.transform, "LaunchButton", ships.launchSpaceship, Switch(design, main), () => universe.MainScreenView(true));
         OnClick(screens[3].transform, "Back", universe.ExitObjectInfoScreen);
         Transform m = menu.transform;
@@ -371,7 +374,7 @@ public static class SceneBuilder
         Transform spacecraft = Add("SpacecraftButtons", buttons, typeof(SpaceshipDesignSpacecraftButtons)).transform;
         foreach (string model in new[] { "Shuttle", "Falcon", "Ferry", "Lewis", "Orion", "Daedalus", "Antimatter", "Ramjet", "Warp" })
             Add(model, spacecraft, typeof(Image));
-        Icons(design, "Back", "Back");
+        Icons(design, "Back", "Back", "Details", "Details");
         return design.gameObject;
     }
 
@@ -381,6 +384,7 @@ public static class SceneBuilder
         Txt("Title", details, "");
         Txt("LeftColumn", details, "");
         Txt("RightColumn", details, "");
+        Icons(details, "Back", "Back");
         return details.gameObject;
     }
 

@@ -127,8 +127,8 @@ public class LaunchWindowDropdown : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Setting value to 0 resets only the displayed choice and leaves the launch-window destination
-	/// unchanged.
+	/// Setting value to 0 resets the displayed choice and, through OnValueChanged, clears the
+	/// launch-window destination.
 	/// </summary>
 	public void resetLaunchWindow()
 	{

@@ -104,6 +104,18 @@ public class MissionTests
     }
 
     [Fact]
+    public void TheDesignScreenShowsItsDetailsAndOpensAgainOnTheCurrentSystem()
+    {
+        Host host = Design(false);
+        Show(host, "press Canvas/design/Choices/DestinationStarDropdown 3");
+        string screen = Show(host, "press Canvas/design/Details");
+        Assert.Contains("Canvas/designDetails/Title: ***** Planned Trajectory *****", screen);
+        Assert.DoesNotContain("Canvas/design/", screen);
+        Show(host, "press Canvas/designDetails/Back", "press Canvas/design/Back", "press Canvas/main/LaunchButton/Button");
+        Assert.Contains("DestinationStarDropdown/Label: Solar System", host.ShowScreen());
+    }
+
+    [Fact]
     public void EarthOrbitDesignNeedsNoTripFuelAfterAMoonLandingDesign()
     {
         Host host = Design(false);
@@ -245,6 +257,28 @@ public class MissionTests
         foreach (SpaceshipTrajectory leg in new[] { ship.transitTrajectory, ship.captureTrajectory })
             Assert.InRange(JumpAtEnd(host, ship, leg), 0, 1e6);
         Assert.Contains("In orbit around Phobos", At(host, ship, ship.landingTrajectory, 0.5));
+    }
+
+    [Fact]
+    public void AChosenLaunchWindowIsClearedWhenTheTargetChanges()
+    {
+        Host host = TestHost.MainScreen();
+        Assert.Contains("NextLaunchLine2: from L2 to Mars", Show(host, "press Canvas/main/SpaceshipsStatusTexts/LaunchWindowDropdown 3"));
+        for (int i = 0; i < 4; i++) TestHost.Run(host, "scroll -5");
+        Vector3 moon = Camera.main.WorldToScreenPoint(Host.Find("Moon").transform.position);
+        string screen = Show(host, FormattableString.Invariant($"tap {moon.x} {moon.y}"));
+        Assert.Contains("SelectedObjectName: Moon", screen);
+        Assert.DoesNotContain("NextLaunchLine", screen);
+        Assert.Null(Globals.launchWindowDestination);
+    }
+
+    [Fact]
+    public void FromAMoonTheLaunchWindowsGoToItsSiblingMoons()
+    {
+        Host host = TestHost.MainScreen();
+        Universe.spaceCameraComponent.setNewTarget(Host.Find("Phobos"));
+        Assert.Contains("option 1: From L2 to Deimos", Show(host, "wait 5", "press Canvas/main/SpaceshipsStatusTexts/LaunchWindowDropdown"));
+        Assert.Contains("NextLaunchLine2: from L2 to Deimos", Show(host, "press Canvas/main/SpaceshipsStatusTexts/LaunchWindowDropdown 1"));
     }
 
     [Fact]

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.UI.Dropdown (Unity is not on this machine): the option list, the
 // chosen index shown in the caption Text, the list's items shown while it is open, and what a
-// user's choice calls.
+// change of the chosen index calls (a user's choice or a script's).
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -19,8 +19,10 @@ namespace UnityEngine.UI
             get { return chosen; }
             set
             {
+                if (value == chosen) return;
                 chosen = value;
                 RefreshShownValue();
+                onValueChanged.Invoke(value);
             }
         }
 

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.UI.Slider (Unity is not on this machine): a plain value, and what a
-// user's change of it calls.
+// Stand-in for UnityEngine.UI.Slider (Unity is not on this machine): a value, and what a change
+// of it calls (a user's or a script's).
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -9,7 +9,18 @@ namespace UnityEngine.UI
     {
         public float minValue;
         public float maxValue = 1f;
-        public float value;
         public UnityEvent<float> onValueChanged = new UnityEvent<float>();
+        private float current;
+
+        public float value
+        {
+            get { return current; }
+            set
+            {
+                if (value == current) return;
+                current = value;
+                onValueChanged.Invoke(value);
+            }
+        }
     }
 }

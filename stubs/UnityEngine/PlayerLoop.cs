@@ -25,6 +25,8 @@ namespace UnityEngine
         public static Func<int, GameObject[]> sceneLoader;
         /// <summary>Exceptions thrown by scripts, as Unity's console would show them.</summary>
         public static readonly List<Exception> exceptions = new List<Exception>();
+        /// <summary>A scene was loaded and its objects have not yet had their first Start and Update.</summary>
+        public static bool firstFramePending;
         /// <summary>Callbacks of outside services, run at the start of the next frame.</summary>
         internal static readonly List<Action> nextFrame = new List<Action>();
 
@@ -41,6 +43,7 @@ namespace UnityEngine
             started.Clear();
             coroutines.Clear();
             sceneLoader(index);
+            firstFramePending = true;
         }
 
         internal static AsyncOperation LoadSceneAsync(int index)
@@ -59,6 +62,7 @@ namespace UnityEngine
         public static void RunFrame()
         {
             Time.time = (float)clock.Elapsed.TotalSeconds;
+            firstFramePending = false;
             Action[] callbacks = nextFrame.ToArray();
             nextFrame.Clear();
             foreach (Action callback in callbacks)
