@@ -428,6 +428,7 @@ public class Spaceship {
 				Globals.newMessage = true;
 			}
 			freeFlightTrajectory.disable();
+			spaceshipFlying = false;
 		} else if(distanceFromParent > 1.4959999e14f) {
 			spaceshipObject.eccentricity = 1.0;
 			freeFlightTrajectory.recalculate(this);
@@ -766,6 +767,7 @@ public class Spaceship {
 				Globals.newMessage = true;
 			}
 			freeFlightTrajectory.disable();
+			spaceshipFlying = false;
 		} else {
 			// Eccentricity 1 marks the path as open, so it is redrawn every frame.
 			spaceshipObject.eccentricity = 1.0;

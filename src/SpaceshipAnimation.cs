@@ -138,7 +138,7 @@ public class SpaceshipAnimation : MonoBehaviour {
 			return;
 		}
 		Vector3 side = wanted - nose * Mathf.Cos(angle);
-		if (side.sqrMagnitude < 1e-12f) {
+		if (side.magnitude <= 1e-5f) {
 			side = transform.up;
 		}
 		transform.forward = nose * Mathf.Cos(step) + side.normalized * Mathf.Sin(step);

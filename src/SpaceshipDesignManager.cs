@@ -187,6 +187,7 @@ public class SpaceshipDesignManager : MonoBehaviour
                     changedTravelTimeWarning = true;
                 }
 
+                bool fuelChanged = spaceshipFuelMass != (SpaceshipDesignScreen.transitFuelMass + SpaceshipDesignScreen.captureFuelMass + SpaceshipDesignScreen.landingFuelMass);
                 spaceshipFuelMass = SpaceshipDesignScreen.transitFuelMass + SpaceshipDesignScreen.captureFuelMass +
                     SpaceshipDesignScreen.landingFuelMass;
 
@@ -197,9 +198,7 @@ public class SpaceshipDesignManager : MonoBehaviour
                     fuelMassWarning = true;
                 }
 
-                // The fuel sum is recomputed from the screen, which matches spaceshipFuelMass set
-                // above, so this redraw only runs on a travel time change.
-                if (travelTime != SpaceshipDesignScreen.travelTime || spaceshipFuelMass != (SpaceshipDesignScreen.transitFuelMass + SpaceshipDesignScreen.captureFuelMass + SpaceshipDesignScreen.landingFuelMass))
+                if (travelTime != SpaceshipDesignScreen.travelTime || fuelChanged)
                 {
                     travelTime = SpaceshipDesignScreen.travelTime;
                     if (changedTravelTimeWarning)

@@ -199,6 +199,23 @@ public class FreeFlightTests
     }
 
     [Fact]
+    public void AtItsOwnRotationSpeedTheNoseTurnsRoundToTheOppositeDirection()
+    {
+        Host host = TestHost.MainScreen();
+        TestHost.Run(host, "press Canvas/main/FreeFlightButton/FreeFlight", "wait 2", "press Canvas/main/FreeFlightButton/Shuttle/Button", "wait 2");
+        Spaceship ship = Ship;
+        Func<float> vr = () => Vector3.Dot(Velocity(ship), ship.positionFromParent.normalized);
+        // Unlocked: the burn goes inward along the view; 5 s on, the nose is some 4e-6 rad off the exact opposite of Outward.
+        TestHost.Run(host, "press Canvas/main/EngineButtons/Engine/Button 2", "wait 5s");
+        Assert.True(vr() < -10);
+        Choose(host, "Outward", 1);
+        TestHost.Run(host, "wait 4s");
+        float before = vr();
+        TestHost.Run(host, "press Canvas/main/EngineButtons/Engine/Button 1");
+        Assert.True(vr() > before + 5);
+    }
+
+    [Fact]
     public void ShipsOfTheFullVersionAskForItInsteadOfLaunching()
     {
         Host host = TestHost.MainScreen();
@@ -225,6 +242,16 @@ public class FreeFlightTests
         string end = TestHost.Run(host, "wait 2", "show");
         Assert.Contains("FadingMessage/Message: Spaceship has landed", end);
         Assert.Contains("SelectedObjectName: Earth", end);
+    }
+
+    [Fact]
+    public void ACrashedShipNoLongerCutsTheTimeSpeed()
+    {
+        Host host = Launch("Shuttle");
+        Globals.timeScale = 10000;
+        RunUntil(host, () => host.ShowScreen().Contains("Message:"), 3000);
+        Assert.Contains("FadingMessage/Message: Spaceship has crashed", host.ShowScreen());
+        Assert.Contains("TimeScale: Time speed x 10000000", TestHost.Run(host, "drag 100 700 1100 700", "wait 30", "show"));
     }
 
     [Fact]

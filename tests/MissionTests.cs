@@ -127,6 +127,15 @@ public class MissionTests
     }
 
     [Fact]
+    public void TheTripFuelIsTheSameWhicheverChoiceIsMadeFirst()
+    {
+        string moonFirst = Design(false, "DestinationSatellite", "SpacecraftType").ShowScreen();
+        Assert.Contains("SpacecraftType: Falcon Heavy", moonFirst);
+        string line = Regex.Match(moonFirst, "Travel time: .*").Value;
+        Assert.Contains(line, Design(false, "SpacecraftType", "DestinationSatellite").ShowScreen());
+    }
+
+    [Fact]
     public void LockedModelsAndDestinationsTurnTheLaunchButtonRedAndShowTheStoreButton()
     {
         Host host = Design(false, "SpacecraftType", "SpacecraftType", "SpacecraftType");
