@@ -231,7 +231,7 @@ public class InterfaceManager : MonoBehaviour
         if (Input.touchSupported)
         {
             // While a slider is being dragged, touch 0 is tracked even when more fingers are down.
-            if (Input.touchCount == 1 || Globals.movingSlider)
+            if (Input.touchCount == 1 || (Globals.movingSlider && Input.touchCount > 0))
             {
                 if (Input.GetTouch(0).phase == TouchPhase.Began)
                 {
@@ -285,7 +285,7 @@ public class InterfaceManager : MonoBehaviour
                     }
                 }
 
-                else if (Input.GetTouch(0).phase == TouchPhase.Ended) //finger leaves screen
+                else if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled) //finger leaves screen
                 {
                     Globals.movingSlider = false;
                     Globals.pressingButton = false;

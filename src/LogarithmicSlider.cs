@@ -65,8 +65,8 @@ public class LogarithmicSlider
         points = new Vector2[2];
         // The marker starts as a short stub one tenth of the height long. drawSlider later moves
         // only its second point.
-        points[0] = new Vector2(sliderValue, (y - 0.75f * heightDest));
-        points[1] = new Vector2(sliderValue + heightDest / 10, (y - 0.75f * heightDest));
+        points[0] = new Vector2(x + sliderValue, (y - 0.75f * heightDest));
+        points[1] = new Vector2(x + sliderValue + heightDest / 10, (y - 0.75f * heightDest));
         sliderValueLine = VectorLine.SetLine(Color.red, points);
         sliderValueLine.SetWidth(0.46f * heightDest);
         sliderValueLine.Draw();
@@ -110,7 +110,7 @@ public class LogarithmicSlider
         for (int exponent = startExponent; exponent <= endExponent; exponent++)
         {
             //Get the absolute X position
-            stepPositionX[i] = (int)(sliderValue + exponent * stepSize);
+            stepPositionX[i] = (int)(x + sliderValue + exponent * stepSize);
 
             //Draw major ticks
             points[0] = new Vector2(stepPositionX[i], (y - heightDest));
@@ -124,7 +124,7 @@ public class LogarithmicSlider
             for (int mantissa = 1; (mantissa < 9 && exponent < endExponent) || (mantissa < mantissaEndValue && exponent == endExponent); mantissa++)
             {
                 // log10(1 + mantissa) places the tick for the value mantissa+1 within the decade.
-                int minorTickPosition = (int)(sliderValue + exponent * stepSize + stepSize * System.Math.Log10(1 + mantissa));
+                int minorTickPosition = (int)(x + sliderValue + exponent * stepSize + stepSize * System.Math.Log10(1 + mantissa));
 
                 points[0] = new Vector2(minorTickPosition, (y - heightDest));
 
@@ -288,7 +288,7 @@ public class LogarithmicSlider
 
         // Mathf.Max keeps the marker at least one tenth of the height long, so it stays visible at
         // the lowest value.
-        float pos = Mathf.Max((float)(marginXSize + sliderLogValue * (width - 2 * marginXSize) / logMaxSliderValue), (float)(marginXSize + height/10));
+        float pos = Mathf.Max((float)(x + marginXSize + sliderLogValue * (width - 2 * marginXSize) / logMaxSliderValue), (float)(x + marginXSize + height/10));
 
         sliderValueLine.points2[1] = new Vector2(pos, (y - 0.75f * height));
 
@@ -314,7 +314,7 @@ public class LogarithmicSlider
     {
         // This turns a pixel position into a value, using the spacing of the first two major ticks
         // as one decade. It needs at least two steps.
-        sliderValue = System.Math.Pow(10, ((posX - stepPositionX[0] - x) / (stepPositionX[1] - stepPositionX[0])));
+        sliderValue = System.Math.Pow(10, ((posX - stepPositionX[0]) / (stepPositionX[1] - stepPositionX[0])));
 
         //No values lower than 1
         if (sliderValue < 1) sliderValue = 1;

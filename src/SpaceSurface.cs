@@ -425,8 +425,8 @@ public class SpaceSurface : MonoBehaviour {
 			} 
 		}
 		// Slower rotators spin slower in the preview, but only with the square root of the period;
-		// a period of 0 would divide by zero.
-		objectInfoRotationSpeed = -30f / Mathf.Sqrt((float)parentObject.rotationPeriod);
+		// a negative (retrograde) period spins the other way and a period of 0 gives no spin.
+		objectInfoRotationSpeed = parentObject.rotationPeriod == 0.0 ? 0f : -30f * System.Math.Sign(parentObject.rotationPeriod) / Mathf.Sqrt(Mathf.Abs((float)parentObject.rotationPeriod));
 	}
 
 	public void updateSolarFlares(bool enable) {

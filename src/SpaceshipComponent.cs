@@ -87,7 +87,7 @@ public class SpaceshipComponent : MonoBehaviour {
 			float angularVelocity = Mathf.Log(v) / Mathf.Log(2.9979243e+11f);
 			blinkingIndex += angularVelocity * (float)Globals.timeScale;
 			// Wraps the phase into 0..90 before the short cast so the blink index stays in range.
-			blinkingIndex %= 90f;
+			blinkingIndex = (blinkingIndex % 90f + 90f) % 90f;
 			float blinkingValue = Utils.getBlinkingValue((short)blinkingIndex);
 			Vector3 nextScale = Vector3.one * (30f + 4 * blinkingValue);
 

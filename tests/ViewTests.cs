@@ -66,6 +66,11 @@ public class ViewTests
         start = Globals.date;
         host.RunSeconds(0.5);
         Assert.InRange((start - Globals.date).TotalDays, 10, 200);
+        // On a touch-capable device the mouse drags the slider too.
+        Input.touchSupported = true;
+        try { TestHost.Run(host, "drag 1100 700 10 700"); }
+        finally { Input.touchSupported = false; }
+        Assert.Equal("Time speed x -1", Line(host, "TimeScale"));
         Assert.Empty(PlayerLoop.exceptions);
     }
 
@@ -267,6 +272,11 @@ public class ViewTests
         TestHost.Run(host, "press Canvas/main/InfoButton/Info", "wait 2");
         Assert.Equal("Proxima Centauri b", Line(host, "ObjectInfoScreenTexts/Name"));
         Assert.Contains("Surface Pressure: Unknown", Line(host, "ObjectInfoScreenTexts/Info"));
+        // A retrograde (negative) rotation period still turns the preview.
+        TestHost.Run(host, "press Canvas/objectInfo/Back");
+        Body("Proxima Centauri b").rotationPeriod *= -1;
+        TestHost.Run(host, "press Canvas/main/InfoButton/Info", "wait 1");
+        Assert.False(float.IsNaN(pivot.GetChild(0).rotation.w));
         Assert.Empty(PlayerLoop.exceptions);
     }
 
