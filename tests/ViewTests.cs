@@ -66,11 +66,21 @@ public class ViewTests
         start = Globals.date;
         host.RunSeconds(0.5);
         Assert.InRange((start - Globals.date).TotalDays, 10, 200);
-        // On a touch-capable device the mouse drags the slider too.
+        // On a touch-capable device the mouse drags the slider too, and a cancelled touch lets it go.
         Input.touchSupported = true;
-        try { TestHost.Run(host, "drag 1100 700 10 700"); }
+        try
+        {
+            TestHost.Run(host, "drag 1100 700 10 700");
+            Assert.Equal("Time speed x -1", Line(host, "TimeScale"));
+            foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Canceled })
+            {
+                Input.touches.Add(new Touch { position = new Vector2(600, 700), phase = phase });
+                host.RunFrames(1);
+                Input.touches.Clear();
+            }
+            Assert.False(Globals.movingSlider);
+        }
         finally { Input.touchSupported = false; }
-        Assert.Equal("Time speed x -1", Line(host, "TimeScale"));
         Assert.Empty(PlayerLoop.exceptions);
     }
 
