@@ -123,7 +123,7 @@ public class BasicTrajectory
 
 			for (int watchdog = 0; watchdog < NUMBER_ANGLES; watchdog++)
 			{
-				if (watchdog != trueAnomalyTrail)
+				if (watchdog != trueAnomalyTrail || watchdog == 0)
 				{
 					double a = spaceObject.semimajorAxis * (1 - spaceObject.eccentricity * spaceObject.eccentricity) / (1 + spaceObject.eccentricity * cosA[watchdog]);
 					double xt = sinA[watchdog] * W + w * cosA[watchdog];
@@ -140,7 +140,7 @@ public class BasicTrajectory
 			line.points3[NUMBER_ANGLES] = points3D[0];
 
 			// To make sure the line and the satellite's altitude are in synch, a reference point is calculated and the line drawn to the actual position:            
-			if (trueAnomalyTrail > 0 && trueAnomalyTrail < NUMBER_ANGLES + 1)
+			if (trueAnomalyTrail >= 0 && trueAnomalyTrail < NUMBER_ANGLES + 1)
 			{
 				points3D[trueAnomalyTrail] = spaceship.positionFromParent;
 				line.points3[trueAnomalyTrail] = spaceship.positionFromParent;
@@ -204,7 +204,7 @@ public class BasicTrajectory
 		
 			// e.g. 120 angles and true anomaly pi gives index 60.
 			angleIndex = (long)(trueAnomaly * NUMBER_ANGLES / (2d * Math.PI));
-		radialVariation = (float)((trueAnomaly - (angleIndex - 1) * angleStep) / angleStep);
+		radialVariation = (float)((trueAnomaly - angleIndex * angleStep) / angleStep);
 
 		if (angleIndex > 0)
 		{

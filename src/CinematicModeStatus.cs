@@ -3,6 +3,5 @@ public enum CinematicModeStatus {
 	Active,
 	Full,
 	Off = Inactive,
-	OFF = Inactive,
 	CinematicCamera = Full
 }

@@ -272,9 +272,8 @@ public class GalaxyManager : MonoBehaviour
                 // Star size scales with luminosity and inversely with distance, so stars keep a
                 // steady apparent size while they fade.
                 NearbyStarfield.StarRadiusMax = scaleCorrection * milkyWayLuminosity * 25.0f / (float) distanceFromTarget;
-                // StarRadiusMax is scaled by scaleCorrection a second time here, which makes the
-                // minimum far smaller than a tenth of the maximum.
-                NearbyStarfield.StarRadiusMin = (scaleCorrection * NearbyStarfield.StarRadiusMax) / 10.0f;
+                // The minimum is a tenth of the maximum.
+                NearbyStarfield.StarRadiusMin = NearbyStarfield.StarRadiusMax / 10.0f;
                 // Starfield settings show up only after the meshes are rebuilt, so each change is
                 // followed by an update call.
                 NearbyStarfield.UpdateMeshesAndModels();

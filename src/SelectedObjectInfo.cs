@@ -166,8 +166,8 @@ public class SelectedObjectInfo : MonoBehaviour {
 					float velocityMagnitude = target.spaceshipObject.vMag;
 					float velocityRadialComponent = Vector3.Dot(velocity, target.spaceshipObject.positionFromParent.normalized);
 					// Tangential speed from |V|^2 = Vr^2 + Vt^2, e.g. |V| 5 and Vr 3 give Vt 4.
-					// Float rounding can make the radicand slightly negative, which gives NaN.
-					float velocityTangentialComponent = Mathf.Sqrt(velocityMagnitude*velocityMagnitude-velocityRadialComponent*velocityRadialComponent);
+					// Float rounding can make the radicand slightly negative, so it is taken as 0 then.
+					float velocityTangentialComponent = Mathf.Sqrt(Mathf.Max(0f, velocityMagnitude*velocityMagnitude-velocityRadialComponent*velocityRadialComponent));
 					textSelectedObjectInfo.text += "\n  |V| = " + Utils.speedToString(velocityMagnitude);
 					textSelectedObjectInfo.text += "\n  Vr = " + Utils.speedToString(velocityRadialComponent);
 					textSelectedObjectInfo.text += "\n  Vt = " + Utils.speedToString(velocityTangentialComponent);

@@ -39,7 +39,6 @@ public class SgtDebrisRandomVelocity : MonoBehaviour
 	void Spawn()
 	{
 		body.velocity        = Random.insideUnitSphere * MaxLinearSpeed;
-		// Random.value is in [0,1], so the angular velocity has only non-negative components.
-		body.angularVelocity = new Vector3(Random.value, Random.value, Random.value) * MaxAngularSpeed;
+		body.angularVelocity = Random.insideUnitSphere * MaxAngularSpeed;
 	}
 }

@@ -136,12 +136,12 @@ public class SpaceCamera : MonoBehaviour
             if (Globals.movingCamera)
             {
                 long elapsed = Globals.newTime - Globals.timeClickTicks;
-                // The clamped value is discarded, so Globals.fps is used unclamped below.
-                Mathf.Clamp(Globals.fps, 1f, 100f);
+                // The easing below takes the frame rate clamped to 1..100.
+                float fps = Mathf.Clamp(Globals.fps, 1f, 100f);
                 if (doubleClick)
                 {
                     // this style of approaching to the selected target object will be done once
-                    float k = Mathf.Exp(2f * Mathf.Log(0.01f) / Globals.fps);
+                    float k = Mathf.Exp(2f * Mathf.Log(0.01f) / fps);
                     float zoomFactor = 1f + k / 5f;
                     zoom(zoomFactor);
                     float minDistance = getMinDistance();
@@ -172,7 +172,7 @@ public class SpaceCamera : MonoBehaviour
                         }
                         else
                         {
-                            k = Mathf.Exp(0.5f * Mathf.Log(0.01f) / Globals.fps);
+                            k = Mathf.Exp(0.5f * Mathf.Log(0.01f) / fps);
                             // Moves the target a fraction of the way per frame, easing toward it
                             // as the remaining offset shrinks.
                             _target *= Mathf.Sqrt(1f - k);

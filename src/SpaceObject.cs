@@ -420,7 +420,7 @@ public class SpaceObject : MonoBehaviour
             {
                 // The flare tint ramps with distance from 5 radii, but is clamped to zero while it
                 // is below 0.5/correctedLuminosity, so dim stars show no flare near the surface.
-                float blending = (distRadiusRatio - 5f) / 20f;
+                float blending = (distRadiusRatio - 5f) / 5f;
                 if (blending < 0.5 / correctedLuminosity)
                 {
                     blending = 0;
@@ -585,10 +585,10 @@ public class SpaceObject : MonoBehaviour
 
         double cosValue = Math.Cos(trueAnomaly + argPeriapsis);
         double sinValue = Math.Sin(trueAnomaly + argPeriapsis);
-        // cosValue includes argPeriapsis here, unlike the radius formula in
-        // calculateDistanceFromFocus.
-        double distanceFromFocus = semimajorAxis * (1 - eccentricity * eccentricity) / (1 + eccentricity * cosValue);
-        double elementB = sv1 * semimajorAxis * (1 - eccentricity * eccentricity) * (eccentricity) * -sinValue / (1 + eccentricity * cosValue);
+        // The radius and its rate dr/dt = r e sin(v) dv/dt / (1 + e cos v) take the true anomaly
+        // alone, as calculateDistanceFromFocus does.
+        double distanceFromFocus = semimajorAxis * (1 - eccentricity * eccentricity) / (1 + eccentricity * Math.Cos(trueAnomaly));
+        double elementB = sv1 * distanceFromFocus * (eccentricity) * Math.Sin(trueAnomaly) / (1 + eccentricity * Math.Cos(trueAnomaly));
 
         speedVector.x = (float)(distanceFromFocus * (cosAscendingNode * (-sinValue) * sv1 - sinAscendingNode * cosValue * sv1 * cosInclination) + elementB * (cosAscendingNode * cosValue - sinAscendingNode * sinValue * cosInclination));
         speedVector.y = (float)(distanceFromFocus * sinInclination * cosValue * sv1 + elementB * sinInclination * sinValue);

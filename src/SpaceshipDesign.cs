@@ -1022,11 +1022,11 @@ public class SpaceshipDesign
 			// revolution either way.
 			double diffTrueAnomalies = Math.PI + parentObjectTrueAnomalyCaptureOffset - destinationTrueAnomalyLandingOffset;
 
-			if (diffTrueAnomalies > Math.PI)
+			while (diffTrueAnomalies > Math.PI)
 			{
 				diffTrueAnomalies -= 2.0 * Math.PI;
 			}
-			else if (diffTrueAnomalies < -Math.PI)
+			while (diffTrueAnomalies < -Math.PI)
 			{
 				diffTrueAnomalies += 2.0 * Math.PI;
 			}

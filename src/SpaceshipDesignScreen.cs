@@ -39,7 +39,7 @@ public class SpaceshipDesignScreen {
   public static double   orbitAltitude = 0.0;
   public static double   orbitInclination = 0.0;
   public static string   spacecraftPropulsionMethodName = "Liquid-fuel rocket";
-  public static string   spacecraftPropulsionFuelName = "Liquid Oxygen/Nitrogen";
+  public static string   spacecraftPropulsionFuelName = "Liquid Oxygen/Hydrogen";
   public static double   spacecraftSpecificImpulse = 455.0;
   /// <summary>
   /// The sliders reset deltaV to defaultDeltaV before each recalculation.

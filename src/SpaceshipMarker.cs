@@ -27,7 +27,7 @@ public class SpaceshipMarker : MonoBehaviour {
 		bool visible = false;
 		// Shown when cinematic mode is off, or when this craft is the camera target and cinematic
 		// mode is not Full.
-		if (((cinematicModeStatus == CinematicModeStatus.OFF) || ((Universe.spaceCameraComponent.targetComponent == parentComponent) && (cinematicModeStatus != CinematicModeStatus.Full))) &&
+		if (((cinematicModeStatus == CinematicModeStatus.Off) || ((Universe.spaceCameraComponent.targetComponent == parentComponent) && (cinematicModeStatus != CinematicModeStatus.Full))) &&
 			((spaceshipComponent.spaceshipModelType == SpaceshipModelType.ArtificialSatellite) ? ((distance > (200 * parentComponent.radius)) && (distance < (50 * parentComponent.semimajorAxis))) : ((distance > (200 * parentComponent.radius)) && (distance < 9.46073e+18f))))
 		{
 				visible = true;

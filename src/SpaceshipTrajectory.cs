@@ -252,9 +252,7 @@ public class SpaceshipTrajectory : Trajectory {
 			direction = new Vector3((float)(vx / speed), (float)(vy / speed), (float)(vz / speed));
 		}
 
-		// The drawing half reads one index past the anomaly, so the very end is kept out
-		double last = phaseEnd - 1e-9 * (phaseEnd - phaseIni);
-		update(Math.Max(Math.Min(phaseIni, last), Math.Min(Math.Max(phaseIni, last), nu)), currentPosition);
+		update(nu, currentPosition);
 	}
 
 	public bool isLinearTrajectory() {

@@ -80,7 +80,7 @@ public class Trajectory {
 				points3D[i].z = (float)(magnitude * (spaceObject.sinAscendingNode * cosval + spaceObject.cosAscendingNode * sinval * spaceObject.cosInclination));
 			}
 			// This closes the loop so the last drawn segment meets the first point.
-			points3D [NUMBER_ANGLES] = points3D [0]; //It should not be a big deal
+			points3D [NUMBER_ANGLES + 1] = points3D [0]; //It should not be a big deal
 			line = Vectrosity.VectorLine.SetLine3D(baseColor * 0.5f, points3D);
 			line.lineType = LineType.Continuous;
 			line.joins = Joins.None;
@@ -221,9 +221,9 @@ public class Trajectory {
 			line.points3[tempAngleIndex] = tempPoint3D;
 		}
 		if (angleEnd >= angleStart) {
-			if (trueAnomaly < 0) {
+			if (fullCircle && trueAnomaly < 0) {
 				trueAnomaly += 2 * Math.PI;
-			} else if (trueAnomaly > 2 * Math.PI) {
+			} else if (fullCircle && trueAnomaly > 2 * Math.PI) {
 				trueAnomaly -= 2 * Math.PI;
 			}
 
@@ -232,9 +232,9 @@ public class Trajectory {
 			} else if (trueAnomaly > angleEnd) {
 				trueAnomaly = angleEnd;
 			}
-			// The index is based on the anomaly over the full span; for example 120 angles over
-			// 2*pi with an anomaly of pi gives index 61.
-			long tempAngleIndexLong = (long) ((1 + (long) (trueAnomaly * NUMBER_ANGLES / (angleEnd - angleStart))));
+			// The index counts the steps from angleStart, at most NUMBER_ANGLES so that index + 1 is
+			// read at the end; for example 120 angles over 0..2*pi with an anomaly of pi gives index 61.
+			long tempAngleIndexLong = Math.Min(NUMBER_ANGLES, (long) ((1 + (long) ((trueAnomaly - angleStart) * NUMBER_ANGLES / (angleEnd - angleStart)))));
 			float lerpParameter = (float)((trueAnomaly - (angleStart + (tempAngleIndexLong - 1)* angleStep)) / angleStep);
 			// The direction blends the segments before and after the slot, weighted by how far
 			// along the step the anomaly is.
@@ -247,7 +247,7 @@ public class Trajectory {
 				trueAnomaly = angleEnd;
 			}
 
-			long tempAngleIndexLong = ((long) (1 + (long) ((trueAnomaly - angleStart) / angleStep)));
+			long tempAngleIndexLong = Math.Min(NUMBER_ANGLES, ((long) (1 + (long) ((trueAnomaly - angleStart) / angleStep))));
 			float lerpParameter = (float) ((trueAnomaly - (angleStart + (tempAngleIndexLong - 1)* angleStep)) / angleStep);
 			
 			directionVector = lerpParameter * (points3D[tempAngleIndexLong + 1] - points3D[tempAngleIndexLong]) + (1f - lerpParameter) * (points3D[tempAngleIndexLong] - points3D[tempAngleIndexLong - 1]);
@@ -261,9 +261,9 @@ public class Trajectory {
 		int fadeIndex = this.tempAngleIndex - 1;
 
 		line.SetColor(baseColor * 0.5f);
-		for (int i = 0; i < LENGTH_TAIL; i++) { 
+		for (int i = 0; i < LENGTH_TAIL && (fullCircle || fadeIndex >= 0); i++) { 
 			if (fadeIndex < 0) {
-				// The tail wraps round to the end of the array, for orbits that pass anomaly 0.
+				// The tail of a full orbit wraps round to the end of the array, past anomaly 0.
 				fadeIndex = NUMBER_ANGLES + fadeIndex;
 			}
 
@@ -300,7 +300,7 @@ public class Trajectory {
 		double cosval;
 		double sinval;
 		trueAnomaly += argPeriapsis;
-		magnitude = semimajorAxis * (1 - eccentricity * eccentricity) / (1 + eccentricity * Math.Cos(trueAnomaly));
+		magnitude = semimajorAxis * (1 - eccentricity * eccentricity) / (1 + eccentricity * Math.Cos(trueAnomaly - argPeriapsis));
 		
 		cosval = -Math.Sin(trueAnomaly);
 		sinval = Math.Cos(trueAnomaly);

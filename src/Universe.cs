@@ -226,6 +226,7 @@ public class Universe
                 {
                     for (int k = 0; k < solarSystems[i].nplanets; k++)
                     {
+                        solarSystems[i].planets[k].planetObject.SetActive(true);
                         solarSystems[i].planets[k].planetObjectComponent.updatePosition();
                         if (k == targetPlanet || k == targetDestinationStar || k == targetOriginStar)
                         {

@@ -261,6 +261,10 @@ public class FreeFlightTests
         Spaceship ship = Ship;
         SpaceObject moon = Universe.solarSystems[0].getObject(0, 2, 0);
         Choose(host, "CounterClockwise", 1);
+        Globals.date = new DateTime(2030, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+        host.RunFrames(2);
+        // The Moon's velocity from its own Kepler placement an hour apart
+        Vector3 moonVelocity = (moon.calculatePosition(Globals.date.AddMinutes(30)) - moon.calculatePosition(Globals.date.AddMinutes(-30))) / 3600f;
         Vector3 toMoon = moon.transform.localPosition - Universe.earth.transform.localPosition;
         ship.positionFromParent = toMoon - toMoon.normalized * 2e6f;
         ship.Vx = ship.Vy = ship.Vz = 0;
@@ -269,7 +273,7 @@ public class FreeFlightTests
         Assert.Same(moon, ship.destinationObject);
         Assert.Equal(FreeFlightDirection.Locked, ship.freeFlightLockedDirection);
         Assert.Contains("In orbit around Moon", near);
-        Assert.InRange(ship.vMag, 0.98f * moon.calculateOrbitalSpeed().magnitude, 1.02f * moon.calculateOrbitalSpeed().magnitude);
+        Assert.InRange((Velocity(ship) + moonVelocity).magnitude, 0f, 0.02f * moonVelocity.magnitude);
 
         Vector3 outward = ship.positionFromParent.normalized;
         ship.positionFromParent = outward * (float)(1.01 * moon.realHillSphereRadius);
@@ -277,7 +281,7 @@ public class FreeFlightTests
         string away = TestHost.Run(host, "wait 2", "show");
         Assert.Same(Universe.earth, ship.spaceshipObject.parentSpaceObject);
         Assert.Contains("In orbit around Earth", away);
-        Vector3 expected = moon.calculateOrbitalSpeed() + 100 * outward;
+        Vector3 expected = moonVelocity + 100 * outward;
         Assert.InRange((Velocity(ship) - expected).magnitude, 0f, 0.02f * expected.magnitude);
     }
 
