@@ -128,14 +128,13 @@ public class SpaceshipDesignDetails : MonoBehaviour {
                            SpaceshipDesignScreen.transitFuelMass +
                            SpaceshipDesignScreen.captureFuelMass +
                            SpaceshipDesignScreen.landingFuelMass;
-    // The capture leg adds minCaptureDeltaV to the total, while the left column shows
-    // finalCaptureDeltaV.
+    // The total delta-v adds up the legs as the left column shows them.
     this.textRightColumn.text =
         "Total:" +
         "\n  Delta-v: " + Utils.speedToString(SpaceshipDesignScreen.minLiftOffDeltaV +
                                               SpaceshipDesignScreen.minLaunchDeltaV +
                                               SpaceshipDesignScreen.finalTransitDeltaV +
-                                              SpaceshipDesignScreen.minCaptureDeltaV +
+                                              SpaceshipDesignScreen.finalCaptureDeltaV +
                                               SpaceshipDesignScreen.minLandingDeltaV) +
         "\n  Time: "      + Utils.timeToString((long)(SpaceshipDesignScreen.liftOffTime +
                                                       SpaceshipDesignScreen.launchTime +

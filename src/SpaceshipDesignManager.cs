@@ -175,6 +175,8 @@ public class SpaceshipDesignManager : MonoBehaviour
                 // once a valid choice is made again.
                 deltaV = -1;
                 deltaVRequiredForLaunch = -1;
+                fuelRequiredForLaunch = -1;
+                totalMass = -1;
                 travelTime = -1;
                 launchDate = DateTime.MinValue;
             }
@@ -311,6 +313,8 @@ public class SpaceshipDesignManager : MonoBehaviour
                 changedTravelTimeWarning = true;
                 deltaV = -1;
                 deltaVRequiredForLaunch = -1;
+                fuelRequiredForLaunch = -1;
+                totalMass = -1;
                 travelTime = -1;
                 launchDate = DateTime.MinValue;
             }
@@ -347,9 +351,11 @@ public class SpaceshipDesignManager : MonoBehaviour
                     textLaunchDate.text = "Transit date: " + SpaceshipDesignScreen.transitDate.ToString("R") + " (in " +
                         Utils.timeToString(timeBeforeLaunch) + ")";
 
-                    // Forces the delta-v and travel texts to be rebuilt after this locked preview.
+                    // Forces the delta-v, travel and launch date texts to be rebuilt after this
+                    // locked preview.
                     deltaV = -1;
                     travelTime = -1;
+                    launchDate = DateTime.MinValue;
                 }
                 else
                 {

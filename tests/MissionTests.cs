@@ -101,6 +101,11 @@ public class MissionTests
         Assert.DoesNotContain("Template", screen);
         Assert.Contains("DestinationStar: Proxima Centauri", screen);
         Assert.Contains("Max Speed: ", screen);
+        // The warp ship to Proxima Centauri, then to its own system and back: the launch texts come back.
+        host = Design(true, Enumerable.Repeat("SpacecraftType", 8).Append("DestinationStarDropdown 1").ToArray());
+        string texts = Regex.Match(host.ShowScreen(), "FuelForLaunch: .*\n.*TotalMass: .*").Value;
+        Assert.Contains("This spaceship is only intended for interstellar travel", Show(host, "press Canvas/design/Choices/DestinationStarDropdown 0"));
+        Assert.Contains(texts, Show(host, "press Canvas/design/Choices/DestinationStarDropdown 1"));
     }
 
     [Fact]
@@ -113,6 +118,10 @@ public class MissionTests
         Assert.DoesNotContain("Canvas/design/", screen);
         Show(host, "press Canvas/designDetails/Back", "press Canvas/design/Back", "press Canvas/main/LaunchButton/Button");
         Assert.Contains("DestinationStarDropdown/Label: Solar System", host.ShowScreen());
+        // To Proxima Centauri b the total delta-v is the sum of the legs shown (the last figure is the total).
+        screen = Show(host, "press Canvas/design/Choices/DestinationStarDropdown 1", "press Canvas/design/Details");
+        double[] speeds = Regex.Matches(screen, @"Delta-v: ([\d.]+) (k?)m/s").Select(m => double.Parse(m.Groups[1].Value) * (m.Groups[2].Value == "k" ? 1000 : 1)).ToArray();
+        Assert.Equal(speeds[^1], speeds[..^1].Sum(), speeds[^1] * 1e-3);
     }
 
     [Fact]
@@ -157,6 +166,15 @@ public class MissionTests
         screen = Show(host, "press Canvas/design/Choices/DestinationStarDropdown 1");
         Assert.Contains("UnlockStarSystem: Unlock star system", screen);
         Assert.True(LaunchButtonRed());
+        // Campaign at Proxima Centauri b with the full version: the warp ship there, then to locked Mercury and back.
+        string data = System.IO.Directory.CreateTempSubdirectory("space-tests").FullName;
+        System.IO.File.WriteAllLines(System.IO.Path.Combine(data, "playerprefs.txt"), new[] { "SS1=1", "SS1_P0=1" });
+        host = TestHost.MainScreen(true, data);
+        TestHost.BuyFullVersion();
+        TestHost.Run(host, "press Canvas/main/LaunchButton/Button");
+        string texts = Regex.Match(Show(host, Enumerable.Repeat("press Canvas/design/Choices/SpacecraftType", 8).Append("press Canvas/design/Choices/DestinationStarDropdown 1").ToArray()), "FuelForLaunch: .*\n.*TotalMass: .*").Value;
+        Assert.Contains("UnlockPlanet: Unlock planet", Show(host, "press Canvas/design/Choices/DestinationStarDropdown 0"));
+        Assert.Contains(texts, Show(host, "press Canvas/design/Choices/DestinationStarDropdown 1"));
     }
 
     [Fact]
@@ -164,6 +182,11 @@ public class MissionTests
     {
         Host host = Design(false, "DestinationPlanet");
         Assert.Contains("LaunchDate: Transit date: " + SpaceshipDesignScreen.transitDate.ToString("R") + " (in ", host.ShowScreen());
+        // A locked model's preview, then the same design bought: the launch date comes back.
+        host = Design(false);
+        Assert.Contains("LaunchDate: Transit date: ", Show(host, Enumerable.Repeat("press Canvas/design/Choices/SpacecraftType", 3).ToArray()));
+        TestHost.BuyFullVersion();
+        Assert.Matches(@"LaunchDate: Launch date: .* GMT \(NOW\)", Show(host));
     }
 
     [Fact]
