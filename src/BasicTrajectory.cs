@@ -12,7 +12,7 @@ public class BasicTrajectory
 	Vector3 tempPoint3D = Vector3.zero;
 	Vector3 directionVector;
 	int NUMBER_ANGLES = 120; // Number of segments
-	double angleStep = 2 * Math.PI / (double)120; // The difference in true anomaly between two consecutive positions
+	double angleStep = 2 * Math.PI / 120; // The difference in true anomaly between two consecutive positions
 	int LENGTH_TAIL = 30; // the size in segments of the tail
 	float colorGradient = 0.95f;
 	int tempAngleIndex = -1;
@@ -42,7 +42,7 @@ public class BasicTrajectory
         }
         // The tail is one sixth of the orbit: 20, 30 or 40 segments.
         LENGTH_TAIL = (int)(NUMBER_ANGLES / 6d); // the size in segments of the tail
-        angleStep = 2 * Math.PI / (double)NUMBER_ANGLES; // The difference in true anomaly between two consecutive positions: 3, 2, 1.5 degrees, respectively
+        angleStep = 2 * Math.PI / NUMBER_ANGLES; // The difference in true anomaly between two consecutive positions: 3, 2, 1.5 degrees, respectively
         
         // One extra point repeats the first so the loop closes.
         points3D = new Vector3[NUMBER_ANGLES + 1];
@@ -159,18 +159,18 @@ public class BasicTrajectory
 		{
 			if (spaceObject.parentSpaceObject.objectType == spaceObjectType.STAR_SYSTEM)
 			{
-				// Inside a star system with a near-escape orbit, a straight line 50 times
-				// 9.460731e15 units each way along the velocity is drawn instead.
+				// Inside a star system with a near-escape orbit, a straight line 50 light
+				// years each way along the velocity is drawn instead.
 				Vector3 velocity = new Vector3((float)spaceship.Vx, (float)spaceship.Vy, (float)spaceship.Vz);
 				velocity.Normalize();
-				points3D[0] = spaceship.positionFromParent - (velocity * 50 * 9.460731e15f);
+				points3D[0] = spaceship.positionFromParent - (velocity * 50 * Constants.ly);
 				line.points3[0] = points3D[0];
 				for (int i = 1; i < NUMBER_ANGLES; i++)
 				{
 					points3D[i] = spaceship.positionFromParent;
 					line.points3[i] = points3D[i];
 				}
-				points3D[NUMBER_ANGLES] = spaceship.positionFromParent + velocity * 50 * 9.460731e15f;
+				points3D[NUMBER_ANGLES] = spaceship.positionFromParent + velocity * 50 * Constants.ly;
 				line.points3[NUMBER_ANGLES] = points3D[NUMBER_ANGLES];
 				// Orbital reference:
 				parentGameObject = spaceObject.parentSpaceObject.gameObject;

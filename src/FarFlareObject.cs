@@ -40,7 +40,7 @@ public class FarFlareObject : MonoBehaviour {
 
         if (parentComponent.objectType == spaceObjectType.PLANET || parentComponent.objectType == spaceObjectType.SATELLITE) {
             spriteRender.color = parentComponent.parentStar.color;
-            float r = distance / (float)parentComponent.radius;
+            float r = distance / parentComponent.radius;
             // r is the distance measured in body radii: hidden when closer than 200 radii (the
             // real mesh is visible) or beyond 60 orbit widths.
             if (r > 10000000000 || r < 200 || distance > 60.0 * parentComponent.semimajorAxis) {
@@ -63,7 +63,7 @@ public class FarFlareObject : MonoBehaviour {
         }
 
         if (parentComponent.objectType == spaceObjectType.STAR) {
-            if (distance / (float)parentComponent.radius < 1000) {
+            if (distance / parentComponent.radius < 1000) {
                 spriteRender.enabled = false;
             } else {
                 if (distance < 1892146146631692000f) { // effective distance to see starts	

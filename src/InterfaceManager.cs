@@ -180,7 +180,7 @@ public class InterfaceManager : MonoBehaviour
         // Follows time-scale changes made elsewhere, but not while an ad shows.
         if(mainScreen.activeSelf && !Globals.showingAd && Globals.timeScale != timeSlider.getSliderValue())
 		{
-            timeSlider.setSliderValue((double)Globals.timeScale);
+            timeSlider.setSliderValue(Globals.timeScale);
 		}
     }
 

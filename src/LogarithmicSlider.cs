@@ -288,7 +288,7 @@ public class LogarithmicSlider
 
         // Mathf.Max keeps the marker at least one tenth of the height long, so it stays visible at
         // the lowest value.
-        float pos = Mathf.Max((float)(x + marginXSize + sliderLogValue * (width - 2 * marginXSize) / logMaxSliderValue), (float)(x + marginXSize + height/10));
+        float pos = Mathf.Max((float)(x + marginXSize + sliderLogValue * (width - 2 * marginXSize) / logMaxSliderValue), x + marginXSize + height/10);
 
         sliderValueLine.points2[1] = new Vector2(pos, (y - 0.75f * height));
 

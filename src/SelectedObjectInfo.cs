@@ -144,9 +144,9 @@ public class SelectedObjectInfo : MonoBehaviour {
 								// Whichever apsis date comes first is the one counted down; ticks
 								// divided by 10,000,000 give seconds.
 								if(target.spaceshipObject.periapsisDate <= target.spaceshipObject.apoapsisDate) {
-									textSelectedObjectInfo.text += "\n  Time to periapsis:\n     " + Utils.timeToString((target.spaceshipObject.periapsisDate-Globals.date).Ticks/10000000L);
+									textSelectedObjectInfo.text += "\n  Time to periapsis:\n     " + Utils.timeToString((target.spaceshipObject.periapsisDate-Globals.date).Ticks/Constants.secondsToTicks);
 								} else {
-									textSelectedObjectInfo.text += "\n  Time to apoapsis:\n     " + Utils.timeToString((target.spaceshipObject.apoapsisDate-Globals.date).Ticks/10000000L);
+									textSelectedObjectInfo.text += "\n  Time to apoapsis:\n     " + Utils.timeToString((target.spaceshipObject.apoapsisDate-Globals.date).Ticks/Constants.secondsToTicks);
 								}
 							} else {
 								// Padding keeps the same height when the countdown lines are
@@ -181,13 +181,13 @@ public class SelectedObjectInfo : MonoBehaviour {
 					if(target.spaceshipObject.currentTrajectory.isLinearTrajectory() && target.spaceshipObject.spaceshipModelType != SpaceshipModelType.WarpShip) {
 						// Linear non-warp flights use the ship's own elapsed-time counters, where
 						// 1e-7 turns ticks into seconds.
-						timeToStopAcceleration = (long)((target.spaceshipObject.starshipAccelerationTime-target.spaceshipObject.starshipElapsedTime)*1e-7);
-						timeToArrival = (long)((target.spaceshipObject.starshipTravelTime-target.spaceshipObject.starshipElapsedTime)*1e-7);
+						timeToStopAcceleration = (long)((target.spaceshipObject.starshipAccelerationTime-target.spaceshipObject.starshipElapsedTime)*Constants.ticksToS);
+						timeToArrival = (long)((target.spaceshipObject.starshipTravelTime-target.spaceshipObject.starshipElapsedTime)*Constants.ticksToS);
 					} else {
 						// Adding 1 rounds the seconds up, so the countdown shows 1 s instead of 0
 						// s while some time is still left.
-						timeToStopAcceleration = 1 + (long)((target.spaceshipObject.currentTrajectory.stopAccelerationV1.Ticks-Globals.date.Ticks)*1e-7);
-						timeToArrival = 1 + (long)((target.spaceshipObject.currentTrajectory.endDate.Ticks-Globals.date.Ticks)*1e-7);
+						timeToStopAcceleration = 1 + (long)((target.spaceshipObject.currentTrajectory.stopAccelerationV1.Ticks-Globals.date.Ticks)*Constants.ticksToS);
+						timeToArrival = 1 + (long)((target.spaceshipObject.currentTrajectory.endDate.Ticks-Globals.date.Ticks)*Constants.ticksToS);
 					}
 					textSelectedObjectInfo.text += "\n" + Utils.getSpaceshipStatus(target.spaceshipObject);
 					if(target.spaceshipObject.flightPhase == FlightPhase.Landing) {
@@ -211,9 +211,9 @@ public class SelectedObjectInfo : MonoBehaviour {
 							// Braking starts once total travel time minus acceleration time has
 							// elapsed, e.g. travel 100 s, acceleration 30 s and elapsed 50 s give
 							// 1 + 20 s.
-							timeToStartAcceleration = 1 + (long)((target.spaceshipObject.starshipTravelTime-target.spaceshipObject.starshipAccelerationTime-target.spaceshipObject.starshipElapsedTime)*1e-7);
+							timeToStartAcceleration = 1 + (long)((target.spaceshipObject.starshipTravelTime-target.spaceshipObject.starshipAccelerationTime-target.spaceshipObject.starshipElapsedTime)*Constants.ticksToS);
 						} else {
-							timeToStartAcceleration = 1 + (long)((target.spaceshipObject.currentTrajectory.startAccelerationV2.Ticks-Globals.date.Ticks)*1e-7);
+							timeToStartAcceleration = 1 + (long)((target.spaceshipObject.currentTrajectory.startAccelerationV2.Ticks-Globals.date.Ticks)*Constants.ticksToS);
 						}
 						textSelectedObjectInfo.text += "\nStart Engine in " + Utils.timeToString(timeToStartAcceleration);
 					} else {

@@ -38,7 +38,7 @@ public class SolarSystem {
         // distance in light years to get metres.
         position = Quaternion.Euler(0, -solarSystemComponent.rightAscension, solarSystemComponent.declination) * position;
 
-        position *= solarSystemComponent.distanceFromSun * (float)Constants.ly;
+        position *= solarSystemComponent.distanceFromSun * Constants.ly;
 
         solarSystemObject.transform.localPosition = position;
         solarSystemComponent.newtonianPosition = position;

@@ -188,10 +188,10 @@ public class SpaceCamera : MonoBehaviour
 
                         // Keeps the camera at 1.06 scene units by shrinking the scale instead of
                         // moving farther out.
-                        if (distanceFromTarget > 1.06f)
+                        if (distanceFromTarget > Constants.DefaultCameraDistance)
                         {
-                            Globals.Scale *= 1.06f / distanceFromTarget;
-                            distanceFromTarget = 1.06f;
+                            Globals.Scale *= Constants.DefaultCameraDistance / distanceFromTarget;
+                            distanceFromTarget = Constants.DefaultCameraDistance;
                         }
                     }
                     else
@@ -332,10 +332,10 @@ public class SpaceCamera : MonoBehaviour
             distanceFromTarget *= 650E-5f / Globals.Scale;
             Globals.Scale = 650E-5f;
         }
-        else if (this.distanceFromTarget < 1.06f)
+        else if (this.distanceFromTarget < Constants.DefaultCameraDistance)
         {
-            Globals.Scale *= 1.06f / distanceFromTarget;
-            this.distanceFromTarget = 1.06f;
+            Globals.Scale *= Constants.DefaultCameraDistance / distanceFromTarget;
+            this.distanceFromTarget = Constants.DefaultCameraDistance;
         }
     }
 
@@ -389,7 +389,7 @@ public class SpaceCamera : MonoBehaviour
         
         double newDistanceFromTarget = this.distanceFromTarget / zoomFactor;
         // The camera stays at 1.06 units; the zoom is carried out by changing Scale below.
-        distanceFromTarget = 1.06f;
+        distanceFromTarget = Constants.DefaultCameraDistance;
         double minDistance = getMinDistance();
         if (newDistanceFromTarget < minDistance)
         {

@@ -229,20 +229,20 @@ public class SpaceObject : MonoBehaviour
                     translationPeriodMilliseconds = (long)(translationPeriod * 24 * 3600 * 1000);
                 }
 
-                meanAnomaly2000 = meanAnomaly2000 * (Math.PI / 180);
+                meanAnomaly2000 = meanAnomaly2000 * Constants.degToRad;
                 // The J2000 epoch in milliseconds is reduced modulo the period, so meanAnomaly0 is
                 // the mean anomaly at time zero; the same modulo is applied to Globals.timeMs
                 // later, keeping the product small enough for double precision.
-                meanAnomaly0 = meanAnomaly2000 - translation_w * ((new DateTime(2000, 1, 1).Ticks / 10000) % translationPeriodMilliseconds);
+                meanAnomaly0 = meanAnomaly2000 - translation_w * ((new DateTime(2000, 1, 1).Ticks / Constants.millisecondsToTicks) % translationPeriodMilliseconds);
 
                 if (radius > 0)
                 {
-                    surfaceGravity = (6.67384E-11f * mass) / Mathf.Pow(radius, 2f);
+                    surfaceGravity = (Constants.G * mass) / Mathf.Pow(radius, 2f);
                 }
-                inclination = inclination * (Math.PI / 180);
-                argPeriapsis = argPeriapsis * (Math.PI / 180);
-                longAscendingNode = longAscendingNode * (Math.PI / 180);
-                axialTilt = axialTilt * (Math.PI / 180);
+                inclination = inclination * Constants.degToRad;
+                argPeriapsis = argPeriapsis * Constants.degToRad;
+                longAscendingNode = longAscendingNode * Constants.degToRad;
+                axialTilt = axialTilt * Constants.degToRad;
 
                 cosInclination = Math.Cos(inclination);
                 sinInclination = Math.Sin(inclination);
@@ -377,7 +377,7 @@ public class SpaceObject : MonoBehaviour
 
                     // Relativistic Doppler factor 1/(γ(1 − v·cosθ/c)), with v in m/s; looking
                     // forward (cosθ > 0) gives a factor above 1.
-                    relativisticLuminosityFactor = (float)(1f / (Globals.lorentzFactor * (1f - Globals.spaceshipSpeed * cosineOfAngle / 299792458f)));
+                    relativisticLuminosityFactor = (float)(1f / (Globals.lorentzFactor * (1f - Globals.spaceshipSpeed * cosineOfAngle / Constants.c)));
                     float newPeakFrequency = surfaceTemperature * 0.10352f * relativisticLuminosityFactor;
 
                     // Only the difference from the rest-frame correction is added, so a factor of
@@ -446,7 +446,7 @@ public class SpaceObject : MonoBehaviour
 
     public double calculateTrueAnomaly(DateTime date)
     {
-        return calculateTrueAnomaly(date.Ticks / 10000);
+        return calculateTrueAnomaly(date.Ticks / Constants.millisecondsToTicks);
     }
 
     public double calculateTrueAnomaly(long time)
@@ -466,7 +466,7 @@ public class SpaceObject : MonoBehaviour
 
     public double calculateMeanAnomaly(DateTime date)
     {
-        return calculateMeanAnomaly(date.Ticks / 10000);
+        return calculateMeanAnomaly(date.Ticks / Constants.millisecondsToTicks);
     }
 
 
@@ -529,7 +529,7 @@ public class SpaceObject : MonoBehaviour
     public Vector3 calculatePositionAndUpdate(DateTime date)
     {
 
-        meanAnomaly = meanAnomaly0 + translation_w * ((date.Ticks / 10000) % translationPeriodMilliseconds);
+        meanAnomaly = meanAnomaly0 + translation_w * ((date.Ticks / Constants.millisecondsToTicks) % translationPeriodMilliseconds);
         double eccAnomaly = Utils.calculateEccentricAnomaly(meanAnomaly, eccentricity);
         trueAnomaly = (Math.Atan2(Math.Sqrt(1 - eccentricity * eccentricity) * Math.Sin(eccAnomaly), Math.Cos(eccAnomaly) - eccentricity));
         return calculatePosition(trueAnomaly);
@@ -633,7 +633,7 @@ public class SpaceObject : MonoBehaviour
     // g = G * (m1)/r^2
     public float calculateGravity(float distance)
     {
-        return 6.67384E-11f * mass / (distance * distance);
+        return Constants.G * mass / (distance * distance);
     }
 
     public float calculateApparentMagnitude()
@@ -824,13 +824,13 @@ public class SpaceObject : MonoBehaviour
                 break;
             case LagrangePoint.L4:
                 {
-                    position = calculatePosition(trueAnomaly + 60 * Math.PI / 180);
+                    position = calculatePosition(trueAnomaly + 60 * Constants.degToRad);
                     position = position - calculatePosition(trueAnomaly);
                 }
                 break;
             case LagrangePoint.L5:
                 {
-                    position = calculatePosition(trueAnomaly - 60 * Math.PI / 180);
+                    position = calculatePosition(trueAnomaly - 60 * Constants.degToRad);
                     position = position - calculatePosition(trueAnomaly);
                 }
                 break;

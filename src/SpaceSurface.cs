@@ -147,7 +147,7 @@ public class SpaceSurface : MonoBehaviour {
 		long overflow = (Globals.timeMs - timeMs) % rotationPeriodMilliseconds;
 		// rotation_w is in radians per millisecond; this converts the step to degrees, negated so
 		// the surface turns the same way as the orbit.
-		double rotationAngle = (-rotation_w * (double)overflow) * 180 / System.Math.PI;
+		double rotationAngle = (-rotation_w * overflow) * 180 / System.Math.PI;
 
 		if (tidalLockedSurface) {
 			this.transform.LookAt (parentObject.parentSpaceObject.transform.localPosition, parentObject.parentSpaceObject.getRotationAxis());
@@ -187,7 +187,7 @@ public class SpaceSurface : MonoBehaviour {
 				Vector3 cameraDistance = parentObject.transform.position - Universe.spaceCameraComponent.transform.position;
 				// The distance is measured from the surface, not the centre, so the fade bands do
 				// not depend on the planet size.
-				float fadeDistance = cameraDistance.magnitude - parentObject.radius * (float)Globals.Scale;
+				float fadeDistance = cameraDistance.magnitude - parentObject.radius * Globals.Scale;
 				if (fadeDistance < 290000) {
 					if (fadeDistance < 14500) {
 						atmosphereComponent.Height = 0.03f;
@@ -195,10 +195,10 @@ public class SpaceSurface : MonoBehaviour {
 					} else if (fadeDistance < 29000) {
 						// Between 14,500 and 29,000 units the height grows linearly; at 21,750 it
 						// is halfway to the far value, which scales with Globals.Scale divided by
-						// 0.0065.
-						atmosphereComponent.Height = 0.03f + (fadeDistance - 14500) / 14500 * 0.04f  * (float)Globals.Scale / 0.0065f;
+						// MaxScale.
+						atmosphereComponent.Height = 0.03f + (fadeDistance - 14500) / 14500 * 0.04f  * Globals.Scale / Constants.MaxScale;
 					} else {
-						atmosphereComponent.Height = 0.03f + 0.04f  * (float)Globals.Scale / 0.0065f;
+						atmosphereComponent.Height = 0.03f + 0.04f  * Globals.Scale / Constants.MaxScale;
 					}
 
 					atmosphereComponent.UpdateOuters ();
@@ -211,9 +211,9 @@ public class SpaceSurface : MonoBehaviour {
 					if (fadeDistance < 14500) {
 						cloudsComponent.Radius = 1.0025f;
 					} else if (fadeDistance < 29000) {
-						cloudsComponent.Radius = 1.0025f + (fadeDistance - 14500) / 14500 * 0.03f  * (float)Globals.Scale / 0.0065f;
+						cloudsComponent.Radius = 1.0025f + (fadeDistance - 14500) / 14500 * 0.03f  * Globals.Scale / Constants.MaxScale;
 					} else {
-						cloudsComponent.Radius = 1.0025f + 0.03f * (float)Globals.Scale / 0.0065f;
+						cloudsComponent.Radius = 1.0025f + 0.03f * Globals.Scale / Constants.MaxScale;
 					}
 					// The cloud meshes are rebuilt after each radius change so the new size is
 					// used.
@@ -451,7 +451,7 @@ public class SpaceSurface : MonoBehaviour {
 			float rotationSpeed = objectInfoRotationSpeed / Globals.fps;
 			transform.Rotate (0f, (float)rotationSpeed, 0f);
 			if (cloudsObject != null) {
-				cloudsObject.transform.Rotate (0f, (float)cloudSpeedFactor * (float)rotationSpeed, 0f);
+				cloudsObject.transform.Rotate (0f, cloudSpeedFactor * rotationSpeed, 0f);
 			}
 		}
 		if (solarFlares != null) {

@@ -118,7 +118,7 @@ public class Spaceship {
 		bool spaceshipHasEngine = false;
 		// Globals.timeIncrement is in .NET ticks (100 ns each), so the 1e-7 factor gives seconds.
 		// For example, 10,000,000 ticks makes a 1 s step.
-		float deltaTime = (float)(Globals.timeIncrement * 1e-7);
+		float deltaTime = (float)(Globals.timeIncrement * Constants.ticksToS);
 
 		distanceAtPeriapsis = 4.4e26f;
 		distanceAtApoapsis = 4.4e26f;
@@ -173,7 +173,7 @@ public class Spaceship {
 			inStableTrajectory = false;
 			// Thrust is one standard gravity for the step's length, divided by lorentzFactor. For
 			// example, a 0.5 s step at factor 1 adds about 4.9 m/s.
-			double acceleration = 9.80665f * deltaTime / lorentzFactor;
+			double acceleration = Constants.g0 * deltaTime / lorentzFactor;
 			// The last burn is clipped to the remaining budget so usedDeltaV never passes
 			// MaxDeltaV. BussardRamjet is exempt and keeps its engine on.
 			if(spaceshipModelType != SpaceshipModelType.BussardRamjet && usedDeltaV + Math.Abs(acceleration) > MaxDeltaV) {
@@ -280,7 +280,7 @@ public class Spaceship {
 					}
 				}
 			} else if(spaceshipObject.parentSpaceObject.objectType == spaceObjectType.STAR) {
-				Star star = solarSystem.stars[(int)spaceshipObject.starIndex];
+				Star star = solarSystem.stars[spaceshipObject.starIndex];
 
 				// Planet SOI?
 				for(int i=0; i<star.nplanets; i++) {
@@ -459,7 +459,7 @@ public class Spaceship {
 					double specificMechanicalEnergy = vel.sqrMagnitude / 2f - mu / (positionFromParent.magnitude);
 
 					spaceshipObject.semimajorAxis = -mu / (2.0 * specificMechanicalEnergy);
-					spaceshipObject.inclination = (double)Math.Acos(momentum.y/hMag);
+					spaceshipObject.inclination = Math.Acos(momentum.y/hMag);
 
 					// With zero node vector the orbit is equatorial, so the node longitude is
 					// fixed at 0.
@@ -468,18 +468,18 @@ public class Spaceship {
 					} else {
 						// The Acos result is mirrored for negative z so the node covers the full
 						// circle.
-						spaceshipObject.longAscendingNode = (double)Math.Acos(r0.x/r0mag) + Math.PI;
+						spaceshipObject.longAscendingNode = Math.Acos(r0.x/r0mag) + Math.PI;
 						if(r0.z < 0) {
-							spaceshipObject.longAscendingNode = 2.0 * Math.PI - spaceshipObject.longAscendingNode;
+							spaceshipObject.longAscendingNode = Constants.PIx2 - spaceshipObject.longAscendingNode;
 						}
 					}
 
 					if(spaceshipObject.eccentricity == 0.0 || r0mag == 0.0) {
 						spaceshipObject.argPeriapsis = 0.0;
 					} else {
-						spaceshipObject.argPeriapsis = (double)Math.PI - Math.Acos(Vector3.Dot(r0,eVec)/(r0mag * spaceshipObject.eccentricity));
+						spaceshipObject.argPeriapsis = Math.PI - Math.Acos(Vector3.Dot(r0,eVec)/(r0mag * spaceshipObject.eccentricity));
 						if(eVec.y < 0.0) {
-							spaceshipObject.argPeriapsis = 2.0 * Math.PI - spaceshipObject.argPeriapsis;
+							spaceshipObject.argPeriapsis = Constants.PIx2 - spaceshipObject.argPeriapsis;
 						}
 					}
 
@@ -494,17 +494,17 @@ public class Spaceship {
 						} else if(acosParam < -1.0) {
 							acosParam = -1.0;
 						}
-						spaceshipObject.trueAnomaly = (double)Math.Acos(acosParam);
+						spaceshipObject.trueAnomaly = Math.Acos(acosParam);
 						// Moving outward, the anomaly is reflected. It is then wrapped into (−π,
 						// π].
 						if(Vector3.Dot(positionFromParent, vel) > 0) {
-							spaceshipObject.trueAnomaly = 2.0 * Math.PI - spaceshipObject.trueAnomaly;
+							spaceshipObject.trueAnomaly = Constants.PIx2 - spaceshipObject.trueAnomaly;
 						}
 					}
 					if(spaceshipObject.trueAnomaly < -Math.PI) {
-						spaceshipObject.trueAnomaly += 2.0 * Math.PI;
+						spaceshipObject.trueAnomaly += Constants.PIx2;
 					} else if(spaceshipObject.trueAnomaly > Math.PI) {
-						spaceshipObject.trueAnomaly -= 2.0 * Math.PI;
+						spaceshipObject.trueAnomaly -= Constants.PIx2;
 					}
 
 					spaceshipObject.cosAscendingNode = Math.Cos(spaceshipObject.longAscendingNode);
@@ -518,11 +518,11 @@ public class Spaceship {
 					spaceshipObject.meanAnomaly = E - spaceshipObject.eccentricity * Math.Sin(E);
 					// The period is in milliseconds. For example, a = 7e6 m with mu = 3.986e14
 					// gives about 5,830 s, or about 5.83e6 ms.
-					double P = 2.0 * Math.PI * 1000.0 * Math.Sqrt(spaceshipObject.semimajorAxis * spaceshipObject.semimajorAxis*spaceshipObject.semimajorAxis/mu);
+					double P = Constants.PIx2 * 1000.0 * Math.Sqrt(spaceshipObject.semimajorAxis * spaceshipObject.semimajorAxis*spaceshipObject.semimajorAxis/mu);
 
 					// The angular rate is stored negative; calculateMinDistanceFromTarget divides
 					// by its magnitude.
-					spaceshipObject.translation_w = -2.0*Math.PI / P;
+					spaceshipObject.translation_w = -Constants.PIx2 / P;
 					spaceshipObject.translationPeriodMilliseconds = (long)P;
 					// The epoch mean anomaly backs out the time elapsed in the current period, so
 					// evaluating at Globals.timeMs gives back the current mean anomaly.
@@ -595,8 +595,8 @@ public class Spaceship {
 		// Always aim for the destination
 		double acceleration = 0.0;
 		// Seconds since warp began; it drives both ramps below.
-		double elapsedtime = (Globals.date.Ticks - Globals.warpDate.Ticks)* 1e-7; // In seconds
-		float deltaTime = (float)(Globals.timeIncrement * 1e-7);
+		double elapsedtime = (Globals.date.Ticks - Globals.warpDate.Ticks)* Constants.ticksToS; // In seconds
+		float deltaTime = (float)(Globals.timeIncrement * Constants.ticksToS);
 
 		switch(Globals.warpState) {
 		case WarpState.Warp_On:
@@ -684,7 +684,7 @@ public class Spaceship {
 					}
 				}
 			} else if(spaceshipObject.parentSpaceObject.objectType == spaceObjectType.STAR) {
-				Star star = solarSystem.stars[(int)spaceshipObject.starIndex];
+				Star star = solarSystem.stars[spaceshipObject.starIndex];
 
 				// Planet SOI?
 				for(int i=0; i<star.nplanets; i++) {
@@ -791,10 +791,10 @@ public class Spaceship {
 			double minMeanDate1 = (spaceshipObject.meanAnomaly - meanAnomalyAtApoapsis) % (2 * Math.PI);
 			double minMeanDate2 = (spaceshipObject.meanAnomaly - meanAnomalyAtPeriapsis) % (2 * Math.PI);
 			if(minMeanDate1 < 0) {
-				minMeanDate1 += 2.0 * Math.PI;
+				minMeanDate1 += Constants.PIx2;
 			}
 			if(minMeanDate2 < 0) {
-				minMeanDate2 += 2.0 * Math.PI;
+				minMeanDate2 += Constants.PIx2;
 			}
 			double minDate1;
 			double minDate2;
@@ -1160,7 +1160,7 @@ public class Spaceship {
 		starshipElapsedTime = 0L;
 		// This is a negative light-travel delay from Earth, in ticks. For example, 1.5e11 m gives
 		// about 500 s, or about −5.0e9 ticks.
-		initialOffsetTime = (long)(-(10000000 * Universe.earth.transform.localPosition.magnitude / 299792450));
+		initialOffsetTime = (long)(-(Constants.secondsToTicks * Universe.earth.transform.localPosition.magnitude / Constants.c));
 		spaceshipDate = Globals.date.AddTicks(initialOffsetTime);
 
 		Px = positionFromParent.x;
@@ -1179,41 +1179,41 @@ public class Spaceship {
 		long t2 = 0;
 
 		if(elapsedTicks < 0) {
-			starshipElapsedTime = (long)(elapsedTicks * 1e-4);
+			starshipElapsedTime = (long)(elapsedTicks * Constants.ticksToMs);
 		} else {
 			// t is in ms, the same unit as T_acc and T_vmax.
-			t = (long)(elapsedTicks * 1e-4);
-			double dt = elapsedTicks * 1e-7;
+			t = (long)(elapsedTicks * Constants.ticksToMs);
+			double dt = elapsedTicks * Constants.ticksToS;
 
 			if(t < transitTrajectory.T_acc) {
 				// Proper time under constant 1 g grows as asinh(g·t/c), not linearly.
-				starshipElapsedTime = (long)(30570321920.0 * Utils.asinh(dt * 9.80665016174316406 / Constants.c));
+				starshipElapsedTime = (long)(30570321920.0 * Utils.asinh(dt * Constants.g0 / Constants.c));
 			} else if(t < transitTrajectory.T_acc + transitTrajectory.T_vmax) {
 				double dt2 = transitTrajectory.T_acc / 1000.0;
-				long t3 = (long)(30570321920.0 * Utils.asinh(dt2 * 9.80665016174316406 / Constants.c));
+				long t3 = (long)(30570321920.0 * Utils.asinh(dt2 * Constants.g0 / Constants.c));
 				dt -= dt2;
 				// While coasting at Vmax, ship time runs at sqrt(1 − v²/c²) of coordinate time.
 				starshipElapsedTime = t3 + (long)(1000.0 * dt * Math.Sqrt(1 - transitTrajectory.Vmax * transitTrajectory.Vmax / Constants.c2));
 			} else if(elapsedTicks < transitTrajectory.endDate.Ticks - transitTrajectory.startDate.Ticks) {
 				double dt2 = transitTrajectory.T_acc / 1000.0;
-				long t3 = (long)(30570321920.0 * Utils.asinh(dt2 * 9.80665016174316406 / Constants.c));
+				long t3 = (long)(30570321920.0 * Utils.asinh(dt2 * Constants.g0 / Constants.c));
 				double dt3 = transitTrajectory.T_vmax / 1000.0;
 				long t4 = (long)(1000.0 * dt3 * Math.Sqrt(1 - transitTrajectory.Vmax * transitTrajectory.Vmax / Constants.c2));
 				dt -= (dt2 + dt3);
 				// Deceleration mirrors acceleration: a full acceleration's proper time, minus what
 				// remains of it.
-				starshipElapsedTime = t3 + t4 + t3 - (long)(30570321920.0 * Utils.asinh((dt2 - dt) * 9.80665016174316406 / Constants.c));
+				starshipElapsedTime = t3 + t4 + t3 - (long)(30570321920.0 * Utils.asinh((dt2 - dt) * Constants.g0 / Constants.c));
 			} else {
 				// After arrival, the ship clock resumes at coordinate rate. Dividing by 10000
 				// turns ticks into ms, to match the other branches.
-				starshipElapsedTime = (starshipTravelTime + (Globals.date.Ticks - transitTrajectory.endDate.Ticks)) / 10000;
+				starshipElapsedTime = (starshipTravelTime + (Globals.date.Ticks - transitTrajectory.endDate.Ticks)) / Constants.millisecondsToTicks;
 			}
 		}
 		// Every branch above yields ms; this converts them back to ticks.
-		starshipElapsedTime *= 10000L;
+		starshipElapsedTime *= Constants.millisecondsToTicks;
 		// The light delay from Earth is cast to whole seconds before conversion to ticks, so
 		// fractions of a second drop.
-		t2 = (long)((originObject.transform.localPosition - Universe.earth.transform.localPosition).magnitude / Constants.c) * 10000000L;
+		t2 = (long)((originObject.transform.localPosition - Universe.earth.transform.localPosition).magnitude / Constants.c) * Constants.secondsToTicks;
 		spaceshipDate = transitTrajectory.startDate.AddTicks(starshipElapsedTime - t2); 
 	}
 
@@ -1333,10 +1333,10 @@ public class Spaceship {
 			trajectoryPeriod = 2 * Math.PI * Math.Sqrt(semimajorAxis * semimajorAxis * semimajorAxis / mu);
 		}
 		// Angles arrive in degrees. Inclination is made relative to the parent's axial tilt.
-		inclination *= Math.PI / 180.0;
+		inclination *= Constants.degToRad;
 		inclination -= parentSpaceObject.axialTilt;
-		ascendingNode *= Math.PI / 180.0;
-		argPeriapsis *= Math.PI / 180.0;
+		ascendingNode *= Constants.degToRad;
+		argPeriapsis *= Constants.degToRad;
 		freeFlightMode = false;
 		spaceshipModelType = SpaceshipModelType.ArtificialSatellite;
 		spaceshipModelObject = spaceshipGameObject;
@@ -1366,7 +1366,7 @@ public class Spaceship {
 		} else {
 			pos2 = originObject.parentStar.transform.localPosition + originObject.calculatePosition(liftOffTrajectory.startDate) - pos1;
 		}
-		initialOffsetTime = (long)(-(10000000 * pos2.magnitude / 299792450));
+		initialOffsetTime = (long)(-(Constants.secondsToTicks * pos2.magnitude / Constants.c));
 
 		spaceshipAnimation = spaceshipModelObject.GetComponent<SpaceshipAnimation>();
 		spaceshipAnimation.init(this, null, null, null, null, spaceshipGameObject);
@@ -1414,11 +1414,11 @@ public class Spaceship {
 				// Satellite?
 				if(originSatelliteIndex == destinationSatelliteIndex) {
 					// It's the same SOI
-					inclinationFromTarget = (double)SpaceshipDesignScreen.orbitInclination * Math.PI / 180.0 + originObject.axialTilt;
+					inclinationFromTarget = SpaceshipDesignScreen.orbitInclination * Constants.degToRad + originObject.axialTilt;
 					if(originObject.objectType == spaceObjectType.PLANET) {
 						phaseStartingp1p2 = originObject.longAscendingNode + originObject.argPeriapsis + originObject.calculateTrueAnomaly(liftOffDate) + Math.PI * 126.0 / 180.0;
 						// Bodies tilted beyond 135° orbit the other way.
-						if(originObject.axialTilt > 135.0 * Math.PI / 180.0) {
+						if(originObject.axialTilt > 135.0 * Constants.degToRad) {
 							phaseStartingp1p2 = -phaseStartingp1p2;
 						}
 					} else {
@@ -1434,13 +1434,13 @@ public class Spaceship {
 					launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, originObject.radius + SpaceshipDesignScreen.orbitAltitude, inclinationFromTarget, phaseStartingp1p2, longAscendingNode0, 1, false);
 					double mu = Constants.G * originObject.mass;
 					double orbitRadius0 = originObject.radius + SpaceshipDesignScreen.orbitAltitude;
-					double P0 = 2.0 * Math.PI * Math.Sqrt(orbitRadius0 * orbitRadius0 * orbitRadius0 / mu);
+					double P0 = Constants.PIx2 * Math.Sqrt(orbitRadius0 * orbitRadius0 * orbitRadius0 / mu);
 
 					// The first launch burn lasts deltaV/(2 g) seconds, converted to ticks. For
 					// example, 9,806.65 m/s gives 500 s, or 5e9 ticks.
-					launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / 19.61330032348633f / 1e-7/*nanoseconds*/));
+					launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / Constants.launchAcceleration / 1e-7/*nanoseconds*/));
 					// The second burn ends at the trajectory's end date and runs at 1 g.
-					launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/9.80665016174316f/1e-7/*nanoseconds*/));
+					launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/Constants.g0/Constants.ticksToS));
 					launchTrajectory.invertedStartingRoll = true;
 
 					// The parking orbit is circular and starts opposite the launch phase, with one
@@ -1462,15 +1462,15 @@ public class Spaceship {
 						argPeriapsis0 = phaseStartingp1p2 + planet2.argPeriapsis;
 						longAscendingNode0 = destinationObject.longAscendingNode; // La misma orbita que el destino
 						launchTrajectory.createTrajectory(planet1, planet1, planet1, launchDate, transitDate, planet1.radius * 1.015678644, planet1.radius * 1.065, inclinationFromTarget, argPeriapsis0, longAscendingNode0, 1, false);
-						launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / 19.61330032348633f / 1e-7/*nanoseconds*/));
-						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/9.80665016174316f/1e-7/*nanoseconds*/));
+						launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / Constants.launchAcceleration / 1e-7/*nanoseconds*/));
+						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/Constants.g0/Constants.ticksToS));
 						launchTrajectory.invertedStartingRoll = true;
 
 						phaseStartingp1p2 = argPeriapsis0 + Math.PI;
 						double L1DistFromP1 = SpaceshipTrajectory.calculateL1(planet1, planet2, argPeriapsis0 - planet2.argPeriapsis);
 						transitTrajectory.createTrajectory(planet1, planet1, planet1, transitDate, captureDate, planet1.radius * 1.065, L1DistFromP1, inclinationFromTarget, phaseStartingp1p2, longAscendingNode0, transitSpeedFactor, false);
-						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / 9.80665016174316f/1e-7/*nanoseconds*/));
+						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / Constants.g0/Constants.ticksToS));
+						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / Constants.g0/Constants.ticksToS));
 						transitTrajectory.destinationName = originObject.name + "-" + destinationObject.name + " L1";
 						// Capture starts at the moon's distance minus the L1 distance.
 						L1DistFromP1 = planet2.calculateDistanceFromFocus(argPeriapsis0 - planet2.argPeriapsis) - L1DistFromP1;
@@ -1481,8 +1481,8 @@ public class Spaceship {
 							orbitRadius2 = planet2.radius + SpaceshipDesignScreen.orbitAltitude;
 						}
 						captureTrajectory.createTrajectory(planet2, planet2, planet2, captureDate, landingDate, L1DistFromP1, orbitRadius2, inclinationFromTarget, phaseStartingp1p2, longAscendingNode0, captureSpeedFactor, true);
-						captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-						captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / 9.80665016174316f/1e-7/*nanoseconds*/));
+						captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / Constants.g0/Constants.ticksToS));
+						captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / Constants.g0/Constants.ticksToS));
 						phaseStartingp1p2 += Math.PI;
 						// A slow transit (factor below 0.5) flips a different set of orientation
 						// flags.
@@ -1499,12 +1499,12 @@ public class Spaceship {
 							// inclination, so capture must be created first; the burn times set
 							// after it overwrite the stop and start dates it assigned.
 							createLandingTrajectory();
-							landingTrajectory.stopAccelerationV1 = landingTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLandingDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-							landingTrajectory.startAccelerationV2 = landingTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLandingDeltaV2/9.80665016174316f/1e-7/*nanoseconds*/));
+							landingTrajectory.stopAccelerationV1 = landingTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLandingDeltaV1 / Constants.g0/Constants.ticksToS));
+							landingTrajectory.startAccelerationV2 = landingTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLandingDeltaV2/Constants.g0/Constants.ticksToS));
 						} else { // Orbit Insertion
 							double mu = Constants.G * destinationObject.mass;
 							double orbitRadius = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
-							double P = 2.0 * Math.PI * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
+							double P = Constants.PIx2 * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
 							landingTrajectory.createStableTrajectory(spaceshipObject, destinationObject, orbitRadius, 0, inclinationFromTarget, phaseStartingp1p2, longAscendingNode0, landingDate, P, true);
 							landingTrajectory.invertedStartingYaw = true;
 							// Orbit insertion is open-ended, so the mission never ends.
@@ -1519,15 +1519,15 @@ public class Spaceship {
 						longAscendingNode0 = planet1.longAscendingNode;
 						launchTrajectory.createTrajectory(planet1, planet1, planet1, launchDate, transitDate, planet1.radius * 1.015678644, planet1.radius * 1.065, inclinationFromTarget, argPeriapsis0, longAscendingNode0, 1, false);
 						launchTrajectory.invertedStartingRoll = true;
-						launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / 19.61330032348633f / 1e-7/*nanoseconds*/));
-						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/9.80665016174316f/1e-7/*nanoseconds*/));
+						launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / Constants.launchAcceleration / 1e-7/*nanoseconds*/));
+						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/Constants.g0/Constants.ticksToS));
 						launchTrajectory.invertedStartingRoll = true;
 
 						phaseStartingp1p2 = argPeriapsis0 + Math.PI;
 						double hillSpherePlanet2OrbitPlanet1 = Utils.calculateHillSphere(planet2, planet1);
 						transitTrajectory.createTrajectory(planet1, planet1, planet1, transitDate, captureDate, planet1.radius * 1.065, hillSpherePlanet2OrbitPlanet1, inclinationFromTarget, phaseStartingp1p2, longAscendingNode0, transitSpeedFactor, false);
-						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / 9.80665016174316f/1e-7/*nanoseconds*/));
+						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / Constants.g0/Constants.ticksToS));
+						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / Constants.g0/Constants.ticksToS));
 						transitTrajectory.destinationName = destinationObject.name + "-" + originObject.name + " L1";
 						// The capture start is the moon's orbital distance minus that Hill
 						// distance.
@@ -1539,8 +1539,8 @@ public class Spaceship {
 							orbitRadius2 = planet2.radius + SpaceshipDesignScreen.orbitAltitude;
 						}
 						captureTrajectory.createTrajectory(planet2, planet2, planet2, captureDate, landingDate, hillSpherePlanet2OrbitPlanet1, orbitRadius2, inclinationFromTarget, phaseStartingp1p2, longAscendingNode0, captureSpeedFactor, true);
-						captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-						captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / 9.80665016174316f/1e-7/*nanoseconds*/));
+						captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / Constants.g0/Constants.ticksToS));
+						captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / Constants.g0/Constants.ticksToS));
 						phaseStartingp1p2 += Math.PI;
 						if(transitSpeedFactor < 0.5) {
 							transitTrajectory.invertedStartingRoll = true;
@@ -1552,12 +1552,12 @@ public class Spaceship {
 						}
 						if(mission == MissionType.Landing) { // Landing
 							createLandingTrajectory();
-							landingTrajectory.stopAccelerationV1 = landingTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLandingDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-							landingTrajectory.startAccelerationV2 = landingTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLandingDeltaV2/9.80665016174316f/1e-7/*nanoseconds*/));
+							landingTrajectory.stopAccelerationV1 = landingTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLandingDeltaV1 / Constants.g0/Constants.ticksToS));
+							landingTrajectory.startAccelerationV2 = landingTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLandingDeltaV2/Constants.g0/Constants.ticksToS));
 						} else {
 							double mu = Constants.G * destinationObject.mass;
 							double orbitRadius = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
-							double P = 2.0 * Math.PI * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
+							double P = Constants.PIx2 * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
 							landingTrajectory.createStableTrajectory(spaceshipObject, destinationObject, orbitRadius, 0, inclinationFromTarget, phaseStartingp1p2, longAscendingNode0, landingDate, P, true);
 							landingTrajectory.invertedStartingYaw = true;
 							arrivalDate = landingTrajectory.endDate = DateTime.MaxValue;
@@ -1591,8 +1591,8 @@ public class Spaceship {
 							transitTrajectory.createTrajectory(orbitCenter, startPos, endPos, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
 							argPeriapsis0 = transitTrajectory.argPeriapsis;
 							transitTrajectory.destinationName = destinationObject.name;
-							transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-							transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / 9.80665016174316f/1e-7/*nanoseconds*/));
+							transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / Constants.g0/Constants.ticksToS));
+							transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / Constants.g0/Constants.ticksToS));
 
 							dist1 -= hillSpherePlanet1OrbitPlanet2;
 							dist2 += hillSphere3;
@@ -1607,8 +1607,8 @@ public class Spaceship {
 
 							argPeriapsis0 = transitTrajectory.phaseIni + transitTrajectory.argPeriapsis;
 							launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, hillSpherePlanet1OrbitPlanet2, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, 1, changeSignYaw);
-							launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / 19.61330032348633f / 1e-7/*nanoseconds*/));
-							launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/19.61330032348633f/1e-7/*nanoseconds*/));
+							launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / Constants.launchAcceleration / 1e-7/*nanoseconds*/));
+							launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/Constants.launchAcceleration/Constants.ticksToS));
 							launchTrajectory.invertedStartingRoll = true;
 							argPeriapsis0 = transitTrajectory.phaseEnd + transitTrajectory.argPeriapsis;
 						} else {							
@@ -1620,8 +1620,8 @@ public class Spaceship {
 							transitTrajectory.createTrajectory(orbitCenter, startPos, endPos, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
 							argPeriapsis0 = transitTrajectory.argPeriapsis;
 							transitTrajectory.destinationName = destinationObject.name;
-							transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-							transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / 9.80665016174316f/1e-7/*nanoseconds*/));
+							transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / Constants.g0/Constants.ticksToS));
+							transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / Constants.g0/Constants.ticksToS));
 
 							dist1 += hillSpherePlanet1OrbitPlanet2;
 							dist2 -= hillSphere3;
@@ -1634,8 +1634,8 @@ public class Spaceship {
 
 							argPeriapsis0 = transitTrajectory.phaseIni + transitTrajectory.argPeriapsis + Math.PI;
 							launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, hillSpherePlanet1OrbitPlanet2, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, 1, transitTrajectory.retrograde);
-							launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / 19.61330032348633f / 1e-7/*nanoseconds*/));
-							launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/19.61330032348633f/1e-7/*nanoseconds*/));
+							launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / Constants.launchAcceleration / 1e-7/*nanoseconds*/));
+							launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/Constants.launchAcceleration/Constants.ticksToS));
 							launchTrajectory.invertedStartingRoll = true;
 							argPeriapsis0 = Math.PI + transitTrajectory.phaseEnd + transitTrajectory.argPeriapsis;
 						}
@@ -1648,8 +1648,8 @@ public class Spaceship {
 							orbitRadius2 = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
 						}
 						captureTrajectory.createTrajectory(destinationObject, destinationObject, destinationObject, captureDate, landingDate, MoonHillSphere, orbitRadius2, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, captureSpeedFactor, false);
-						captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-						captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / 9.80665016174316f/1e-7/*nanoseconds*/));
+						captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / Constants.g0/Constants.ticksToS));
+						captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / Constants.g0/Constants.ticksToS));
 						if(changeSignRoll == false) {
 							captureTrajectory.invertedStartingYaw = true;
 						} else {
@@ -1662,12 +1662,12 @@ public class Spaceship {
 						argPeriapsis0 += Math.PI;
 						if(mission == MissionType.Landing) {
 							createLandingTrajectory();
-							landingTrajectory.stopAccelerationV1 = landingTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLandingDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-							landingTrajectory.startAccelerationV2 = landingTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLandingDeltaV2/9.80665016174316f/1e-7/*nanoseconds*/));
+							landingTrajectory.stopAccelerationV1 = landingTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLandingDeltaV1 / Constants.g0/Constants.ticksToS));
+							landingTrajectory.startAccelerationV2 = landingTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLandingDeltaV2/Constants.g0/Constants.ticksToS));
 						} else {
 							double mu = Constants.G * destinationObject.mass;
 							double orbitRadius = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
-							double P = 2.0 * Math.PI * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
+							double P = Constants.PIx2 * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
 							landingTrajectory.createStableTrajectory(spaceshipObject, destinationObject, orbitRadius, 0, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, landingDate, P, false);
 							landingTrajectory.invertedStartingYaw = true;
 							arrivalDate = landingTrajectory.endDate = DateTime.MaxValue;
@@ -1704,8 +1704,8 @@ public class Spaceship {
 						transitTrajectory.createTrajectory(star, startPos, endPos, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
 						argPeriapsis0 = transitTrajectory.argPeriapsis;
 						transitTrajectory.destinationName = destinationObject.name;
-						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / 9.80665016174316f/1e-7/*nanoseconds*/));
+						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / Constants.g0/Constants.ticksToS));
+						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / Constants.g0/Constants.ticksToS));
 						dist1 -= hillSpherePlanet1OrbitPlanet2;
 						dist2 += planet2HillSphere;
 						changeSignYaw = transitTrajectory.retrograde;
@@ -1718,8 +1718,8 @@ public class Spaceship {
 						}
 						argPeriapsis0 = transitTrajectory.phaseIni + transitTrajectory.argPeriapsis;
 						launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, hillSpherePlanet1OrbitPlanet2, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, 1, changeSignYaw);
-						launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / 19.61330032348633f / 1e-7/*nanoseconds*/));
-						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/19.61330032348633f/1e-7/*nanoseconds*/));
+						launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / Constants.launchAcceleration / 1e-7/*nanoseconds*/));
+						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/Constants.launchAcceleration/Constants.ticksToS));
 						launchTrajectory.invertedStartingRoll = true;
 						argPeriapsis0 = transitTrajectory.phaseEnd + transitTrajectory.argPeriapsis;
 					} else {
@@ -1732,8 +1732,8 @@ public class Spaceship {
 						transitTrajectory.createTrajectory(star, startPos, endPos, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
 						argPeriapsis0 = transitTrajectory.argPeriapsis;
 						transitTrajectory.destinationName = destinationObject.name;
-						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / 9.80665016174316f/1e-7/*nanoseconds*/));
+						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / Constants.g0/Constants.ticksToS));
+						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / Constants.g0/Constants.ticksToS));
 						dist1 += hillSpherePlanet1OrbitPlanet2;
 						dist2 -= planet2HillSphere;
 						transitTrajectory.invertedStartingRoll = true;
@@ -1744,8 +1744,8 @@ public class Spaceship {
 						changeSignRoll = true;
 						argPeriapsis0 = transitTrajectory.phaseIni + transitTrajectory.argPeriapsis + Math.PI;
 						launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, hillSpherePlanet1OrbitPlanet2, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, 1, transitTrajectory.retrograde);
-						launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / 19.61330032348633f / 1e-7/*nanoseconds*/));
-						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/19.61330032348633f/1e-7/*nanoseconds*/));
+						launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / Constants.launchAcceleration / 1e-7/*nanoseconds*/));
+						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/Constants.launchAcceleration/Constants.ticksToS));
 						launchTrajectory.invertedStartingRoll = true;
 						argPeriapsis0 = Math.PI + transitTrajectory.phaseEnd + transitTrajectory.argPeriapsis;
 					}
@@ -1757,8 +1757,8 @@ public class Spaceship {
 						orbitRadius2 = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
 					}
 					captureTrajectory.createTrajectory(destinationObject, destinationObject, destinationObject, captureDate, landingDate, planet2HillSphere2, orbitRadius2, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, captureSpeedFactor, false);
-					captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-					captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / 9.80665016174316f/1e-7/*nanoseconds*/));
+					captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / Constants.g0/Constants.ticksToS));
+					captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / Constants.g0/Constants.ticksToS));
 					if(changeSignRoll == false) {
 						captureTrajectory.invertedStartingYaw = true;
 					} else {
@@ -1771,12 +1771,12 @@ public class Spaceship {
 					argPeriapsis0 += Math.PI;
 					if(mission == MissionType.Landing) {
 						createLandingTrajectory();
-						landingTrajectory.stopAccelerationV1 = landingTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLandingDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-						landingTrajectory.startAccelerationV2 = landingTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLandingDeltaV2/9.80665016174316f/1e-7/*nanoseconds*/));
+						landingTrajectory.stopAccelerationV1 = landingTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLandingDeltaV1 / Constants.g0/Constants.ticksToS));
+						landingTrajectory.startAccelerationV2 = landingTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLandingDeltaV2/Constants.g0/Constants.ticksToS));
 					} else {
 						double mu = Constants.G * destinationObject.mass;
 						double orbitRadius = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
-						double P = 2.0 * Math.PI * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
+						double P = Constants.PIx2 * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
 						landingTrajectory.createStableTrajectory(spaceshipObject, destinationObject, orbitRadius, 0, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, landingDate, P, false);
 						landingTrajectory.invertedStartingYaw = true;
 						arrivalDate = landingTrajectory.endDate = DateTime.MaxValue;
@@ -1811,8 +1811,8 @@ public class Spaceship {
 						transitTrajectory.createTrajectory(orbitCenter, startPos, endPos, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
 						argPeriapsis0 = transitTrajectory.argPeriapsis;
 						transitTrajectory.destinationName = destinationObject.parentSpaceObject.name;
-						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / 9.80665016174316f/1e-7/*nanoseconds*/));
+						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / Constants.g0/Constants.ticksToS));
+						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / Constants.g0/Constants.ticksToS));
 						dist1 -= hillSpherePlanet1OrbitPlanet2;
 						dist2 += hillSphere3;
 						changeSignYaw = transitTrajectory.retrograde;
@@ -1825,8 +1825,8 @@ public class Spaceship {
 						}
 						argPeriapsis0 = transitTrajectory.phaseIni + transitTrajectory.argPeriapsis;
 						launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, hillSpherePlanet1OrbitPlanet2, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, 1, changeSignYaw);
-						launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / 19.61330032348633f / 1e-7/*nanoseconds*/));
-						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/19.61330032348633f/1e-7/*nanoseconds*/));
+						launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / Constants.launchAcceleration / 1e-7/*nanoseconds*/));
+						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/Constants.launchAcceleration/Constants.ticksToS));
 						launchTrajectory.invertedStartingRoll = true;
 					} else {
 						double dist1Scale = 1.0 + hillSpherePlanet1OrbitPlanet2 / startPos.magnitude;
@@ -1836,8 +1836,8 @@ public class Spaceship {
 						transitTrajectory.createTrajectory(orbitCenter, startPos, endPos, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
 						argPeriapsis0 = transitTrajectory.argPeriapsis;
 						transitTrajectory.destinationName = destinationObject.parentSpaceObject.name;
-						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / 9.80665016174316f/1e-7/*nanoseconds*/));
+						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / Constants.g0/Constants.ticksToS));
+						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / Constants.g0/Constants.ticksToS));
 						dist1 += hillSpherePlanet1OrbitPlanet2;
 						dist2 += hillSphere3;
 						transitTrajectory.invertedStartingRoll = true;
@@ -1848,8 +1848,8 @@ public class Spaceship {
 						changeSignRoll = true;
 						argPeriapsis0 = transitTrajectory.phaseIni + transitTrajectory.argPeriapsis + Math.PI;
 						launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, hillSpherePlanet1OrbitPlanet2, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, 1, transitTrajectory.retrograde);
-						launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / 19.61330032348633f / 1e-7/*nanoseconds*/));
-						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/19.61330032348633f/1e-7/*nanoseconds*/));
+						launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / Constants.launchAcceleration / 1e-7/*nanoseconds*/));
+						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/Constants.launchAcceleration/Constants.ticksToS));
 						launchTrajectory.invertedStartingRoll = true;
 					}
 					double orbitRadius2 = destinationObject.calculateDistanceFromFocus(destinationObject.calculateTrueAnomaly(landingDate));
@@ -1862,8 +1862,8 @@ public class Spaceship {
 					inclinationFromTarget = moon.inclination;
 					longAscendingNode0 = moon.longAscendingNode;
 					captureTrajectory.createTrajectory(planet2, planet2, planet2, captureDate, landingDate, hillSphere3, orbitRadius2, moon.inclination, argPeriapsis0, moon.longAscendingNode, captureSpeedFactor, false);
-					captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-					captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / 9.80665016174316f/1e-7/*nanoseconds*/));
+					captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / Constants.g0/Constants.ticksToS));
+					captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / Constants.g0/Constants.ticksToS));
 					if(transitTrajectory.invertYaw == true || transitTrajectory.invertedStartingYaw == true) {
 						captureTrajectory.invertedStartingYaw = true;
 					}
@@ -1876,12 +1876,12 @@ public class Spaceship {
 					}
 					if(mission == MissionType.Landing) {
 						createLandingTrajectory();
-						landingTrajectory.stopAccelerationV1 = landingTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLandingDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-						landingTrajectory.startAccelerationV2 = landingTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLandingDeltaV2/9.80665016174316f/1e-7/*nanoseconds*/));
+						landingTrajectory.stopAccelerationV1 = landingTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLandingDeltaV1 / Constants.g0/Constants.ticksToS));
+						landingTrajectory.startAccelerationV2 = landingTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLandingDeltaV2/Constants.g0/Constants.ticksToS));
 					} else {
 						double mu = Constants.G * destinationObject.mass;
 						double orbitRadius = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
-						double P = 2.0 * Math.PI * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
+						double P = Constants.PIx2 * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
 						argPeriapsis0 += Math.PI;
 						landingTrajectory.createStableTrajectory(spaceshipObject, destinationObject, orbitRadius, 0, inclinationFromTarget, argPeriapsis0, longAscendingNode0, landingDate, P, false);
 						landingTrajectory.invertedStartingYaw = true;
@@ -1901,8 +1901,8 @@ public class Spaceship {
 			destinationPlaceName = destinationObject.name;
 			double hillSphereOrbitStar1 = Utils.calculateHillSphere(originObject.parentSpaceObject, originObject);
 			launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, hillSphereOrbitStar1, inclinationFromTarget, argPeriapsis0, longAscendingNode0, 1, false);
-			launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / 19.61330032348633f / 1e-7/*nanoseconds*/));
-			launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2 / 19.61330032348633f / 1e-7/*nanoseconds*/));
+			launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / Constants.launchAcceleration / 1e-7/*nanoseconds*/));
+			launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2 / Constants.launchAcceleration / 1e-7/*nanoseconds*/));
 			launchTrajectory.invertedStartingRoll = false;
 
 			// Deceleration
@@ -1914,8 +1914,8 @@ public class Spaceship {
 				orbitRadius2 = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
 			}
 			captureTrajectory.createTrajectory(destinationObject, destinationObject, destinationObject, captureDate, landingDate, hillSphereCentauri, orbitRadius2, inclinationFromTarget, argPeriapsis0 + Math.PI, longAscendingNode0, captureSpeedFactor, false);
-			captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-			captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / 9.80665016174316f/1e-7/*nanoseconds*/));
+			captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / Constants.g0/Constants.ticksToS));
+			captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / Constants.g0/Constants.ticksToS));
 			captureTrajectory.invertedStartingYaw = true;
 
 			// Interstellar trayectory
@@ -1929,7 +1929,7 @@ public class Spaceship {
 			// The start speed is the circular speed at the origin's Hill radius, with the distance
 			// taken out of scene scale.
 			double speed = Math.Sqrt(Constants.G * originObject.mass / (hillSphereOrbitStar1/ Globals.Scale));
-			transitTrajectory.createInterstellarTrajectory(positionFromDepartment, originObject, positionFromDestination, destinationObject, transitDate, captureDate, speed, finalTransitDeltaV, 9.80665016174316f, true);
+			transitTrajectory.createInterstellarTrajectory(positionFromDepartment, originObject, positionFromDestination, destinationObject, transitDate, captureDate, speed, finalTransitDeltaV, Constants.g0, true);
 			if(spaceshipModelType != SpaceshipModelType.BussardRamjet && spaceshipModelType != SpaceshipModelType.WarpShip) {
 				transitTrajectory.invertYaw = true;
 			}
@@ -1937,12 +1937,12 @@ public class Spaceship {
 			// Landing to planet
 			if(mission == MissionType.Landing) {
 				createLandingTrajectory();
-				landingTrajectory.stopAccelerationV1 = landingTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLandingDeltaV1 / 9.80665016174316f/1e-7/*nanoseconds*/));
-				landingTrajectory.startAccelerationV2 = landingTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLandingDeltaV2/9.80665016174316f/1e-7/*nanoseconds*/));
+				landingTrajectory.stopAccelerationV1 = landingTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLandingDeltaV1 / Constants.g0/Constants.ticksToS));
+				landingTrajectory.startAccelerationV2 = landingTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLandingDeltaV2/Constants.g0/Constants.ticksToS));
 			} else { // Orbit Insertion
 				double mu = Constants.G * destinationObject.mass;
 				double orbitRadius = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
-				double P = 2.0 * Math.PI * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
+				double P = Constants.PIx2 * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
 				double orbitRadius5 = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
 				landingTrajectory.createStableTrajectory(spaceshipObject, destinationObject, orbitRadius5, 0, inclinationFromTarget, argPeriapsis0, longAscendingNode0, landingDate, P, false);
 				landingTrajectory.invertedStartingYaw = true;
@@ -1955,8 +1955,8 @@ public class Spaceship {
 			double deltaTimeMaximumVelocitySeconds = transitTrajectory.T_vmax / 1000.0;
 			// Ship proper time is acceleration plus deceleration (a doubled asinh term) plus the
 			// dilated coast, in ticks.
-			starshipTravelTime = (long)((6.1140644e7 * Utils.asinh(deltaTimeAccelerationSeconds * 9.80665016174316406 / Constants.c) + deltaTimeMaximumVelocitySeconds * Math.Sqrt(1 - maximumVelocity * maximumVelocity / Constants.c2)) * 10000000);
-			starshipAccelerationTime = (long)(3.0570322e7 * Utils.asinh(deltaTimeAccelerationSeconds * 9.80665016174316406 / Constants.c) * 10000000);
+			starshipTravelTime = (long)((6.1140644e7 * Utils.asinh(deltaTimeAccelerationSeconds * Constants.g0 / Constants.c) + deltaTimeMaximumVelocitySeconds * Math.Sqrt(1 - maximumVelocity * maximumVelocity / Constants.c2)) * Constants.secondsToTicks);
+			starshipAccelerationTime = (long)(3.0570322e7 * Utils.asinh(deltaTimeAccelerationSeconds * Constants.g0 / Constants.c) * Constants.secondsToTicks);
 		}
 
 		// Create lift-off trajectory
@@ -1970,7 +1970,7 @@ public class Spaceship {
 		} else {
 			pos2 = originObject.parentStar.transform.localPosition + originObject.calculatePosition(liftOffTrajectory.startDate) - pos1;
 		}
-		initialOffsetTime = (long)(-(10000000 * (pos2.magnitude) / Constants.c));
+		initialOffsetTime = (long)(-(Constants.secondsToTicks * (pos2.magnitude) / Constants.c));
 
 		spaceshipLaunched = true;
 	}

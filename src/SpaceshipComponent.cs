@@ -85,7 +85,7 @@ public class SpaceshipComponent : MonoBehaviour {
 			// Log of speed over Log of 2.9979243e+11, so the blink advances faster as speed grows;
 			// e.g. v = 2.9979243e+11 gives 1 per unit of time scale.
 			float angularVelocity = Mathf.Log(v) / Mathf.Log(2.9979243e+11f);
-			blinkingIndex += angularVelocity * (float)Globals.timeScale;
+			blinkingIndex += angularVelocity * Globals.timeScale;
 			// Wraps the phase into 0..90 before the short cast so the blink index stays in range.
 			blinkingIndex = (blinkingIndex % 90f + 90f) % 90f;
 			float blinkingValue = Utils.getBlinkingValue((short)blinkingIndex);

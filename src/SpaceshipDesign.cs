@@ -251,7 +251,7 @@ public class SpaceshipDesign
 				}
 				else
 				{
-					tmpDeltaV = spacecraftSpecificImpulse * 9.80665f * Math.Log(tmpWetMass/tmpDryMass);
+					tmpDeltaV = spacecraftSpecificImpulse * Constants.g0 * Math.Log(tmpWetMass/tmpDryMass);
 				}
 			}
 		}
@@ -268,7 +268,7 @@ public class SpaceshipDesign
 			}
 			else
 			{
-				tmpDeltaV = spacecraftSpecificImpulse * 9.80665f * Math.Log(Math.Sqrt(tmpWetMass/tmpDryMass));
+				tmpDeltaV = spacecraftSpecificImpulse * Constants.g0 * Math.Log(Math.Sqrt(tmpWetMass/tmpDryMass));
 			}
 		}
 		
@@ -691,8 +691,8 @@ public class SpaceshipDesign
 		// subtracted as help from rotation, and its sin part is added back as a cost. At 0°
 		// inclination the full surface speed is saved.
 		double launchOrbitalSpeed = Math.Sqrt(gravitationalConstant * originMass/liftOffRadius)
-			- origin.radius * 2.0f * Math.PI/(origin.rotationPeriod * (24.0 * 3600.0)) * Math.Cos(orbitInclination * (Math.PI/180.0))
-			+ origin.radius * 2.0f * Math.PI/(origin.rotationPeriod * (24.0 * 3600.0)) * Math.Sin(orbitInclination * (Math.PI/180.0));
+			- origin.radius * 2.0f * Math.PI/(origin.rotationPeriod * Constants.daysToS) * Math.Cos(orbitInclination * Constants.degToRad)
+			+ origin.radius * 2.0f * Math.PI/(origin.rotationPeriod * Constants.daysToS) * Math.Sin(orbitInclination * Constants.degToRad);
 
 		// The launch target radius depends on the route. Same object: the chosen orbit radius.
 		// Between a planet and its moon: 1.2 × the origin radius. Between star systems: the Hill
@@ -720,7 +720,7 @@ public class SpaceshipDesign
 		launchTime = Math.PI * Math.Sqrt(Math.Pow(originRadius + target_radius, 3.0f)/(8.0f * mu));
 		// This is 1.5 times a fall time over the lift-off height at g. Because of the 2 in the
 		// denominator, the height is counted as if under 2g.
-		liftOffTime = 1.5f*Math.Sqrt(2.0f*(liftOffRadius - originRadius)/(9.80665f * 2.0f));
+		liftOffTime = 1.5f*Math.Sqrt(2.0f*(liftOffRadius - originRadius)/(Constants.g0 * 2.0f));
 		
 		double liftOffIsp;
 		double launchIsp = 455.0;
@@ -740,7 +740,7 @@ public class SpaceshipDesign
 		// Fuel is sized from the last phase backwards. Each earlier phase must carry the dry mass
 		// plus all later fuel, so the order landing, capture, transit, launch, lift-off must stay
 		// as it is.
-		landingFuelMass = spacecraftMass * (Math.Exp(minLandingDeltaV/(landingIsp * 9.80665f)) - 1.0f);
+		landingFuelMass = spacecraftMass * (Math.Exp(minLandingDeltaV/(landingIsp * Constants.g0)) - 1.0f);
 		
 		// The warp ship and the Bussard ramjet get fixed transit fuel and no capture fuel, without
 		// using the rocket equation. The ramjet only gets it when there is any transit burn.
@@ -758,8 +758,8 @@ public class SpaceshipDesign
 		{
 			if (spacecraftSpecificImpulse < 1000000.0)
 			{
-				captureFuelMass = (spacecraftMass + landingFuelMass) * (Math.Exp(finalCaptureDeltaV/(spacecraftSpecificImpulse * 9.80665f)) - 1.0f);
-				transitFuelMass = (spacecraftMass + landingFuelMass + captureFuelMass) * (Math.Exp(finalTransitDeltaV/(spacecraftSpecificImpulse * 9.80665f)) - 1.0f);
+				captureFuelMass = (spacecraftMass + landingFuelMass) * (Math.Exp(finalCaptureDeltaV/(spacecraftSpecificImpulse * Constants.g0)) - 1.0f);
+				transitFuelMass = (spacecraftMass + landingFuelMass + captureFuelMass) * (Math.Exp(finalTransitDeltaV/(spacecraftSpecificImpulse * Constants.g0)) - 1.0f);
 			}
 			else
 			{
@@ -772,8 +772,8 @@ public class SpaceshipDesign
 		
 		// The launch phase also lifts the second launcher stage. The lift-off phase lifts both
 		// stages and the launch fuel.
-		launchFuelMass = (spacecraftMass + landingFuelMass + captureFuelMass + transitFuelMass + launcherPhase2Mass) * (Math.Exp(minLaunchDeltaV/(launchIsp * 9.80665f)) - 1.0f);
-		liftOffFuelMass = (spacecraftMass + landingFuelMass + captureFuelMass + transitFuelMass + launchFuelMass + launcherPhase1Mass + launcherPhase2Mass) * (Math.Exp(minLiftOffDeltaV/(liftOffIsp * 9.80665f)) - 1.0f);
+		launchFuelMass = (spacecraftMass + landingFuelMass + captureFuelMass + transitFuelMass + launcherPhase2Mass) * (Math.Exp(minLaunchDeltaV/(launchIsp * Constants.g0)) - 1.0f);
+		liftOffFuelMass = (spacecraftMass + landingFuelMass + captureFuelMass + transitFuelMass + launchFuelMass + launcherPhase1Mass + launcherPhase2Mass) * (Math.Exp(minLiftOffDeltaV/(liftOffIsp * Constants.g0)) - 1.0f);
 		// The launcher stage masses are not part of totalMass.
 		totalMass = spacecraftMass + liftOffFuelMass + launchFuelMass + transitFuelMass + captureFuelMass + landingFuelMass;
 		totalTravelTime += launchTime + liftOffTime;
@@ -900,7 +900,7 @@ public class SpaceshipDesign
 		}
 
 		// This is the ground speed of the surface from rotation, with the rotation period in days.
-		double rTangSpeed = destinationOrbitRadius * 2.0f * Math.PI/(destinationObjectTmp.rotationPeriod * 24.0 * 3600.0);
+		double rTangSpeed = destinationOrbitRadius * 2.0f * Math.PI/(destinationObjectTmp.rotationPeriod * Constants.daysToS);
 
 		double circleSpeed = Math.Sqrt(gravitationalConstant * destinationObjectTmp.mass/destinationOrbitRadius);
 		
@@ -931,7 +931,7 @@ public class SpaceshipDesign
 			{
 				// This is set after the total is summed, so it raises the displayed second burn
 				// but not minLandingDeltaV.
-				minLandingDeltaV2 = Math.Max(minLandingDeltaV2, 9.80665f * landingTime * 0.15f);
+				minLandingDeltaV2 = Math.Max(minLandingDeltaV2, Constants.g0 * landingTime * 0.15f);
 			}
 		}
 		else
@@ -986,19 +986,19 @@ public class SpaceshipDesign
 		
 		// Ticks are 100 ns, so multiplying by 10000 treats waitTime as milliseconds. The later
 		// phase times are in seconds and use 10000000 ticks per second.
-		liftOffDate = new DateTime(Globals.date.Ticks + waitTime * 10000);
-		launchDate = new DateTime(liftOffDate.Ticks + (long) (liftOffTime * 10000000));
+		liftOffDate = new DateTime(Globals.date.Ticks + waitTime * Constants.millisecondsToTicks);
+		launchDate = new DateTime(liftOffDate.Ticks + (long) (liftOffTime * Constants.secondsToTicks));
 		
-		transitDate = new DateTime(launchDate.Ticks + (long) (launchTime * 10000000));
+		transitDate = new DateTime(launchDate.Ticks + (long) (launchTime * Constants.secondsToTicks));
 
 		// The sum is checked in double before any cast to long, so a very long trip cannot
 		// overflow the DateTime constructor. When the sum would pass DateTime.MaxValue, the last
 		// three dates are pinned to MaxValue instead.
-		if (transitDate.Ticks + (transitTime + captureTime + landingTime) * 10000000 < DateTime.MaxValue.Ticks)
+		if (transitDate.Ticks + (transitTime + captureTime + landingTime) * Constants.secondsToTicks < DateTime.MaxValue.Ticks)
 		{
-			captureDate = new DateTime(transitDate.Ticks + (long) (transitTime * 10000000));
-			landingDate = new DateTime(captureDate.Ticks + (long) (captureTime * 10000000));
-			arrivalDate = new DateTime(landingDate.Ticks + (long) (landingTime * 10000000));
+			captureDate = new DateTime(transitDate.Ticks + (long) (transitTime * Constants.secondsToTicks));
+			landingDate = new DateTime(captureDate.Ticks + (long) (captureTime * Constants.secondsToTicks));
+			arrivalDate = new DateTime(landingDate.Ticks + (long) (landingTime * Constants.secondsToTicks));
 		}
 		else
 		{
@@ -1024,11 +1024,11 @@ public class SpaceshipDesign
 
 			while (diffTrueAnomalies > Math.PI)
 			{
-				diffTrueAnomalies -= 2.0 * Math.PI;
+				diffTrueAnomalies -= Constants.PIx2;
 			}
 			while (diffTrueAnomalies < -Math.PI)
 			{
-				diffTrueAnomalies += 2.0 * Math.PI;
+				diffTrueAnomalies += Constants.PIx2;
 			}
 
 			// The angle difference divided by the satellite's angular rate gives the time for the
@@ -1041,8 +1041,8 @@ public class SpaceshipDesign
 			// are left as they were.
 			captureTime += transitWaitTime/1000.0;
 
-			landingDate = new DateTime(captureDate.Ticks + (long) (captureTime * 10000000));
-			arrivalDate = new DateTime(landingDate.Ticks + (long) (landingTime * 10000000));
+			landingDate = new DateTime(captureDate.Ticks + (long) (captureTime * Constants.secondsToTicks));
+			arrivalDate = new DateTime(landingDate.Ticks + (long) (landingTime * Constants.secondsToTicks));
 		}
 		
 		SpaceshipDesignScreen.liftOffDate = liftOffDate;
@@ -1304,7 +1304,7 @@ public class SpaceshipDesign
 			{
 				if (SpaceshipDesignScreen.spacecraftSpecificImpulse < 299792.448)
 				{
-					tmpDeltaV = SpaceshipDesignScreen.spacecraftSpecificImpulse * 9.80665f * Math.Log(defaultWetMass/defaultDryMass);
+					tmpDeltaV = SpaceshipDesignScreen.spacecraftSpecificImpulse * Constants.g0 * Math.Log(defaultWetMass/defaultDryMass);
 				}
 				else
 				{
@@ -1315,7 +1315,7 @@ public class SpaceshipDesign
 			{
 				if (SpaceshipDesignScreen.spacecraftSpecificImpulse < 299792.448)
 				{
-					tmpDeltaV = SpaceshipDesignScreen.spacecraftSpecificImpulse * 9.80665f * Math.Log(Math.Sqrt(defaultWetMass/defaultDryMass));
+					tmpDeltaV = SpaceshipDesignScreen.spacecraftSpecificImpulse * Constants.g0 * Math.Log(Math.Sqrt(defaultWetMass/defaultDryMass));
 				}
 				else
 				{

@@ -249,7 +249,7 @@ public class SpaceshipDesignManager : MonoBehaviour
                     long timeBeforeLaunch = launchDate.Ticks - Globals.date.Ticks;
                     // Ticks to whole seconds: 10,000,000 ticks per second, so 25,000,000 ticks
                     // gives 2 s.
-                    timeBeforeLaunch = timeBeforeLaunch / 10000000;
+                    timeBeforeLaunch = timeBeforeLaunch / Constants.secondsToTicks;
 
                     // Launch within the current second shows NOW, and no busy warning is shown in
                     // this case.
@@ -346,7 +346,7 @@ public class SpaceshipDesignManager : MonoBehaviour
 
                     // Shows transitDate and counts down to it.
                     long timeBeforeLaunch = SpaceshipDesignScreen.transitDate.Ticks - Globals.date.Ticks;
-                    timeBeforeLaunch = timeBeforeLaunch / 10000000;
+                    timeBeforeLaunch = timeBeforeLaunch / Constants.secondsToTicks;
 
                     textLaunchDate.text = "Transit date: " + SpaceshipDesignScreen.transitDate.ToString("R") + " (in " +
                         Utils.timeToString(timeBeforeLaunch) + ")";

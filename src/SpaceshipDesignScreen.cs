@@ -11,12 +11,12 @@ public class SpaceshipDesignScreen {
   /// Index -1 for a satellite means none. Planet index 2 with name Earth is the starting trip:
   /// Earth to Earth, orbit only.
   /// </summary>
-  public static short    originSolarSystemIndex = (short)0;
-  public static short    originPlanetIndex = (short)2;
-  public static short    originSatelliteIndex = (short)-1;
-  public static short    destinationSolarSystemIndex = (short)0;
-  public static short    destinationPlanetIndex = (short)2;
-  public static short    destinationSatelliteIndex = (short)-1;
+  public static short    originSolarSystemIndex = 0;
+  public static short    originPlanetIndex = 2;
+  public static short    originSatelliteIndex = -1;
+  public static short    destinationSolarSystemIndex = 0;
+  public static short    destinationPlanetIndex = 2;
+  public static short    destinationSatelliteIndex = -1;
   public static string   originName = "Earth";
   public static string   destinationSolarSystemName = "Solar System";
   public static string   destinationPlanetName = "Earth";

@@ -346,7 +346,7 @@ public class SpaceshipList : MonoBehaviour {
 		for (int i=0; i<nSpaceships; i++)
 		{
 			// 10,000,000 ticks of 100 ns each equal one second.
-			if (Math.Abs(launchDate.Ticks - spaceships[i].liftOffDate.Ticks) < 10000000L)
+			if (Math.Abs(launchDate.Ticks - spaceships[i].liftOffDate.Ticks) < Constants.secondsToTicks)
 			{
 				busy = true;
 				break;

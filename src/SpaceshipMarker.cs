@@ -16,7 +16,7 @@ public class SpaceshipMarker : MonoBehaviour {
 
 	void Start () {
 		parentObject = transform.parent.gameObject;
-		parentComponent = (parentObject.GetComponent<SpaceObject>() as SpaceObject);
+		parentComponent = parentObject.GetComponent<SpaceObject>();
 		spriteRender = gameObject.GetComponent<SpriteRenderer>();
 		// Assumes the parent has a SpaceObject with a spaceship set; otherwise Update throws.
 		spaceshipComponent = parentComponent.spaceshipObject;

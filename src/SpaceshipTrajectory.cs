@@ -172,7 +172,7 @@ public class SpaceshipTrajectory : Trajectory {
 		acceleration = accel;
 		initialSpeed = v0;
 		cruiseSpeed = Vmax = vmax;
-		double seconds = (end.Ticks - start.Ticks) * 1e-7;
+		double seconds = (end.Ticks - start.Ticks) * Constants.ticksToS;
 		double accelerationTime;
 		if (vmax >= Constants.c) {
 			accelerationTime = Math.Log(vmax);
@@ -426,8 +426,8 @@ public class SpaceshipTrajectory : Trajectory {
 	}
 
 	private void updateStraightLeg(long ticks) {
-		double seconds = (ticks - startDate.Ticks) * 1e-7;
-		double total = (endDate.Ticks - startDate.Ticks) * 1e-7;
+		double seconds = (ticks - startDate.Ticks) * Constants.ticksToS;
+		double total = (endDate.Ticks - startDate.Ticks) * Constants.ticksToS;
 		double accelerationTime = T_acc / 1000;
 		double distance;
 		double speed;

@@ -94,17 +94,17 @@ public class SpaceshipsStatusTexts : MonoBehaviour {
 					}
 				}
 			} else if(nextLaunchTimeDifference < DateTime.MaxValue.Ticks) {
-				textNextLaunchLine1.text = "Next Launch in " + Utils.timeToString(nextLaunchTimeDifference/10000000L);
+				textNextLaunchLine1.text = "Next Launch in " + Utils.timeToString(nextLaunchTimeDifference/Constants.secondsToTicks);
 				textNextLaunchLine2.text = "from " + nextLaunchSpaceship.originObject.name + " to " + nextLaunchSpaceship.destinationObject.name;
 				textMinDistance.text = "";
 			} else {
 				if(Globals.cinematicModeStatus == CinematicModeStatus.Off) {
 					if(Globals.date < Globals.nextLaunchWindowDate) {
-						textNextLaunchLine1.text = "Launch Window in " + Utils.timeToString((Globals.nextLaunchWindowDate.Ticks - Globals.date.Ticks)/10000000L);
+						textNextLaunchLine1.text = "Launch Window in " + Utils.timeToString((Globals.nextLaunchWindowDate.Ticks - Globals.date.Ticks)/Constants.secondsToTicks);
 						textNextLaunchLine2.text = "from " + Globals.launchWindowDestinationText;
 						textMinDistance.text = "";
 					} else if(Globals.date < Globals.nextLaunchWindowEnd) {
-						textNextLaunchLine1.text = "<color=green>Window ends in " + Utils.timeToString((Globals.nextLaunchWindowEnd.Ticks - Globals.date.Ticks)/10000000L) + "</color>";
+						textNextLaunchLine1.text = "<color=green>Window ends in " + Utils.timeToString((Globals.nextLaunchWindowEnd.Ticks - Globals.date.Ticks)/Constants.secondsToTicks) + "</color>";
 						textNextLaunchLine2.text = "";
 						textMinDistance.text = "";
 					} else {

@@ -20,7 +20,7 @@ public class TimeFastForwardControl : MonoBehaviour {
 		// Rewinding, full cinematic mode, or a non-ship view within one second (10,000,000 ticks)
 		// of launch with the window passed all disable fast-forward.
 		if(Globals.timeDirection < 0 ||
-		   (Globals.timeToNextLaunch <= 10000000L && Globals.nextLaunchWindowDate < Globals.date && Universe.spaceCameraComponent.targetComponent.objectType != spaceObjectType.SPACESHIP) ||
+		   (Globals.timeToNextLaunch <= Constants.secondsToTicks && Globals.nextLaunchWindowDate < Globals.date && Universe.spaceCameraComponent.targetComponent.objectType != spaceObjectType.SPACESHIP) ||
 		   (Globals.cinematicModeStatus == CinematicModeStatus.Full)) {
 			activateFastForwardButton = false;
 		} else if(Universe.spaceCameraComponent.targetComponent.objectType == spaceObjectType.SPACESHIP && Universe.spaceCameraComponent.targetComponent.spaceshipObject != null) {
@@ -60,9 +60,9 @@ public class TimeFastForwardControl : MonoBehaviour {
 					if(timeToStop < timeToArrive) {
 						// Ticks times 1e-7 gives seconds used as the time scale, so at most one
 						// event-interval passes per real second.
-						maxTimeScale = (long)(timeToStop*1e-7);
+						maxTimeScale = (long)(timeToStop*Constants.ticksToS);
 					} else {
-						maxTimeScale = (long)(timeToArrive*1e-7);
+						maxTimeScale = (long)(timeToArrive*Constants.ticksToS);
 					}
 					// A zero cap in free flight switches fast-forward off, so it cannot stall at
 					// the apsis.
@@ -70,9 +70,9 @@ public class TimeFastForwardControl : MonoBehaviour {
 						Globals.fastforward = false;
 					}
 				} else if(Globals.timeToNextLaunch > 0L) {
-					maxTimeScale = (long)(Globals.timeToNextLaunch*1e-7);
+					maxTimeScale = (long)(Globals.timeToNextLaunch*Constants.ticksToS);
 				} else if(Globals.nextLaunchWindowDate > Globals.date) {
-					maxTimeScale = (long)((Globals.nextLaunchWindowDate-Globals.date).Ticks*1e-7);
+					maxTimeScale = (long)((Globals.nextLaunchWindowDate-Globals.date).Ticks*Constants.ticksToS);
 				}
 			} else {
 				fastForwardButtonInactive.SetActive(true);

@@ -23,7 +23,7 @@ public class TimeManager : MonoBehaviour
 
         // Simulated time starts at the real current UTC time.
         Globals.date = DateTime.SpecifyKind(DateTime.UtcNow, DateTimeKind.Utc);
-        Globals.timeMs = (Globals.date - Globals.epochStart).Ticks / 10000;
+        Globals.timeMs = (Globals.date - Globals.epochStart).Ticks / Constants.millisecondsToTicks;
         Globals.oldTime = Globals.date.Ticks;
         Globals.localDate = DateTime.SpecifyKind(Globals.date, DateTimeKind.Utc);
 
@@ -151,7 +151,7 @@ public class TimeManager : MonoBehaviour
             {
                 // distance/c in seconds, times 1000 to ms, truncated, times 10,000 to ticks; 3e8
                 // gives about -1000 ms, -10,000,000 ticks.
-                long timeSun = (long)(-1000*distance/2.99792448e8)*10000;
+                long timeSun = (long)(-1000*distance/Constants.c)*Constants.millisecondsToTicks;
 
                 // Keeps AddTicks from going below DateTime.MinValue; past that, localDate becomes
                 // MinValue.
@@ -179,7 +179,7 @@ public class TimeManager : MonoBehaviour
 
         // Frame gaps of 1 ms (10,000 ticks) or less keep the 50 fps default, avoiding division by
         // zero.
-        if (Globals.newTime - Globals.oldTime > 10000)
+        if (Globals.newTime - Globals.oldTime > Constants.millisecondsToTicks)
         {
             framerate = 1e7f/(Globals.newTime - Globals.oldTime);
         }
@@ -240,7 +240,7 @@ public class TimeManager : MonoBehaviour
             Globals.date = Globals.date.AddTicks(Globals.timeIncrement);
             calculateLocalTime();
 
-            Globals.timeMs = Globals.date.Ticks / 10000;
+            Globals.timeMs = Globals.date.Ticks / Constants.millisecondsToTicks;
         }
         else
         {

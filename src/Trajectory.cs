@@ -56,7 +56,7 @@ public class Trajectory {
 			points3D = new Vector3[NUMBER_ANGLES + 2];
 			angleValues = new double[NUMBER_ANGLES + 2];
 
-			LENGTH_TAIL = (int) (NUMBER_ANGLES / 4);
+			LENGTH_TAIL = NUMBER_ANGLES / 4;
 			// Each tail step multiplies the colour by this value, so after LENGTH_TAIL steps it is
 			// colorAttenuation; for example 0.5^(1/30) is about 0.977.
 			colorGradient = Mathf.Pow(colorAttenuation, 1f / LENGTH_TAIL);
@@ -189,7 +189,7 @@ public class Trajectory {
 			}
 
 			magnitude = semimajorAxis * (1 - eccentricity * eccentricity) / (1 + eccentricity * Math.Cos(trueAnomaly));
-			angleValues[i] = (double)trueAnomaly;
+			angleValues[i] = trueAnomaly;
 			trueAnomaly += argPeriapsis;
 
 			points3D[i].x =  (float) (magnitude * (cosAscendingNode * Math.Cos(trueAnomaly) - sinAscendingNode * Math.Sin(trueAnomaly) * cosInclination));
@@ -234,7 +234,7 @@ public class Trajectory {
 			}
 			// The index counts the steps from angleStart, at most NUMBER_ANGLES so that index + 1 is
 			// read at the end; for example 120 angles over 0..2*pi with an anomaly of pi gives index 61.
-			long tempAngleIndexLong = Math.Min(NUMBER_ANGLES, (long) ((1 + (long) ((trueAnomaly - angleStart) * NUMBER_ANGLES / (angleEnd - angleStart)))));
+			long tempAngleIndexLong = Math.Min(NUMBER_ANGLES, 1 + (long) ((trueAnomaly - angleStart) * NUMBER_ANGLES / (angleEnd - angleStart)));
 			float lerpParameter = (float)((trueAnomaly - (angleStart + (tempAngleIndexLong - 1)* angleStep)) / angleStep);
 			// The direction blends the segments before and after the slot, weighted by how far
 			// along the step the anomaly is.
@@ -247,7 +247,7 @@ public class Trajectory {
 				trueAnomaly = angleEnd;
 			}
 
-			long tempAngleIndexLong = Math.Min(NUMBER_ANGLES, ((long) (1 + (long) ((trueAnomaly - angleStart) / angleStep))));
+			long tempAngleIndexLong = Math.Min(NUMBER_ANGLES, 1 + (long) ((trueAnomaly - angleStart) / angleStep));
 			float lerpParameter = (float) ((trueAnomaly - (angleStart + (tempAngleIndexLong - 1)* angleStep)) / angleStep);
 			
 			directionVector = lerpParameter * (points3D[tempAngleIndexLong + 1] - points3D[tempAngleIndexLong]) + (1f - lerpParameter) * (points3D[tempAngleIndexLong] - points3D[tempAngleIndexLong - 1]);

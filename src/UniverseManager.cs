@@ -63,7 +63,7 @@ public class UniverseManager : MonoBehaviour {
 			Universe.relativisticSpace.transform.up = Globals.spaceshipDirection;
 			// Space is squashed only along the travel axis, which the previous line aligned with
 			// local up.
-			lorentzTransformScale.y = 1.0f - (float)Globals.lengthContraction;
+			lorentzTransformScale.y = 1.0f - Globals.lengthContraction;
 			Universe.relativisticSpace.transform.localScale = lorentzTransformScale;
 
 			Universe.observableUniverse.transform.rotation = Quaternion.identity;

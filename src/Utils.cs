@@ -160,8 +160,8 @@ public class Utils {
 	}
 	
 	public static double calculateHillSphere(SpaceObject parentObject, SpaceObject targetObject) {
-		double mass1 = (double)parentObject.mass;
-		double mass2 = (double)targetObject.mass;
+		double mass1 = parentObject.mass;
+		double mass2 = targetObject.mass;
 		// Hill radius at periapsis is a(1-e)*cbrt(m/3M). It is clamped between 1.1 radii and,
 		// except for stars, 240 radii.
 		double hillSphereRadius = targetObject.semimajorAxis*(1.0-targetObject.eccentricity)*Math.Pow(mass2/(3f*mass1), 1.0/3.0);
@@ -175,8 +175,8 @@ public class Utils {
 	}
 
 	public static double calculateRealHillSphere(SpaceObject parentObject, SpaceObject targetObject) {
-		double mass1 = (double)parentObject.mass;
-		double mass2 = (double)targetObject.mass;
+		double mass1 = parentObject.mass;
+		double mass2 = targetObject.mass;
 		double hillSphereRadius = targetObject.semimajorAxis*(1.0-targetObject.eccentricity)*Math.Pow(mass2/(3f*mass1), 1.0/3.0);
 		if (hillSphereRadius < 1.4*targetObject.radius) {
 			hillSphereRadius = 1.4*targetObject.radius;
@@ -291,12 +291,12 @@ public class Utils {
 	public static string distanceToString(double distance) {
 		string text = null;
 		// Thresholds mix float and double constants, so boundaries sit slightly off round values.
-		if (distance > 9.460730904537215e24) {
-			text = string.Format ("{0:f0} million ly", distance/9.460730877515617e21f);
-		} else if (distance > 9.460730877515617e21f) {
-			text = string.Format ("{0:f2} million ly", distance/9.460730877515617e21f);
+		if (distance > Constants.Bly) {
+			text = string.Format ("{0:f0} million ly", distance/Constants.Mly);
+		} else if (distance > Constants.Mly) {
+			text = string.Format ("{0:f2} million ly", distance/Constants.Mly);
 		} else if (distance > 1.49599985598464e14f) {
-			text = string.Format ("{0:f2} ly", distance/9.460730621329408e15f);
+			text = string.Format ("{0:f2} ly", distance/Constants.ly);
 		} else if (distance > 1.49599997132800e12f) {
 			text = string.Format ("{0:f2} AU", distance/1.49599993856E11f);
 		} else if (distance > 1.49599993856e9f) {
@@ -315,8 +315,8 @@ public class Utils {
 
 	public static string daysToString(double days) {
 		string text = null;
-		if (days > 365.2563781738281) {
-			text = string.Format ("{0:f2} years", days/365.2563781738281);
+		if (days > Constants.Earth_Year) {
+			text = string.Format ("{0:f2} years", days/Constants.Earth_Year);
 		} else if (days > 1) {
 			text = string.Format ("{0:f2} days", days);
 		} else {
@@ -523,11 +523,11 @@ public class Utils {
 		}
 		distance = originObject.semimajorAxis + destinationObject.semimajorAxis + hillSphereThreshold;
 		// Synodic period 2*pi/|w1 - w2|, in milliseconds. Equal angular speeds divide by zero.
-		synodicPeriod = 2.0*Math.PI/Math.Abs(originObject.translation_w- destinationObject.translation_w);
+		synodicPeriod = Constants.PIx2/Math.Abs(originObject.translation_w- destinationObject.translation_w);
 
 		transferTime = Math.PI*1000*Math.Sqrt( Math.Pow(distance, 3.0)/(8.0*safeRadius) );
 		launchWaitTimeInMilis = 0;
-		auxDate = Globals.date.AddMilliseconds((double)launchWaitTimeInMilis);
+		auxDate = Globals.date.AddMilliseconds(launchWaitTimeInMilis);
 		double recalculateDoubleTransferTime = transferTime;
 		// Fixed-point refinement: the destination is sampled at the arrival time, and that time
 		// depends on distance.
@@ -544,7 +544,7 @@ public class Utils {
 
 		diffPosition = totalOriginPosition - totalDestinationPosition2 - Math.PI;
 		diffPosition = Math.Abs(diffPosition);
-		diffPosition %= 2.0*Math.PI;
+		diffPosition %= Constants.PIx2;
 
 		double minimumDistance = diffPosition;
 		long lowLaunchWindow = launchWaitTimeInMilis;
@@ -553,9 +553,9 @@ public class Utils {
 		// Brute-force search over one synodic period in 2000 steps for the launch time whose
 		// alignment is closest to opposition (pi).
 		for (count = 0; count < 2000; count++) {
-			double percent = ((double)count)/2000.0;
+			double percent = count/2000.0;
 			launchWaitTimeInMilis = (long)(synodicPeriod*percent);
-			auxDate = Globals.date.AddMilliseconds((double)launchWaitTimeInMilis);
+			auxDate = Globals.date.AddMilliseconds(launchWaitTimeInMilis);
 			recalculateDoubleTransferTime = transferTime;
 			
 			for (int i = 0; i < 5; i++) {
@@ -570,7 +570,7 @@ public class Utils {
 
 			diffPosition = totalOriginPosition2 - totalDestinationPosition2 - Math.PI;
 			diffPosition = Math.Abs(diffPosition);
-			diffPosition %= 2.0*Math.PI;
+			diffPosition %= Constants.PIx2;
 
 			if (diffPosition < minimumDistance) {
 				minimumDistance = diffPosition;
@@ -587,7 +587,7 @@ public class Utils {
 		Globals.launchWindowDestinationText = "";
 		if (origin != null && destination != null && (origin.objectType == spaceObjectType.PLANET || origin.objectType == spaceObjectType.SATELLITE)) {
 			long launchWaitTimeInMilis = calculateLaunchWaitTime (origin, destination);
-			Globals.nextLaunchWindowDate = Globals.date.AddTicks((long)launchWaitTimeInMilis * 10000);
+			Globals.nextLaunchWindowDate = Globals.date.AddTicks(launchWaitTimeInMilis * Constants.millisecondsToTicks);
 			// The window lasts as long as the faster body takes to sweep this small fixed angle.
 			double endSpan = 0.00872664625997164800/(1000*Math.Max(origin.translation_w, destination.translation_w));
 
