@@ -111,7 +111,7 @@ public class BasicTrajectory
 	{
 		SpaceObject spaceObject = spaceship.spaceshipObject;
 
-		if (Math.Abs(spaceObject.eccentricity) < 0.98)
+		if (Math.Abs(spaceObject.eccentricity) < Constants.MaxEccentricity)
 		{
 			// Index of the segment holding the ship's current true anomaly; that point is replaced
 			// with the ship's actual position.

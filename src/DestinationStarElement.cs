@@ -37,7 +37,7 @@ public class DestinationStarElement : MonoBehaviour {
         // See distance & planets in star
         destinationStarIndex = i;
         // Distances at or below this threshold show a dash instead of a formatted value.
-        if (Universe.solarSystems[i].barycenter.transform.localPosition.magnitude > 1.4959999e+14f)
+        if (Universe.solarSystems[i].barycenter.transform.localPosition.magnitude > Constants.InterstellarSpace)
         {
           destinationStarDistance.text = "Distance: " + Utils.distanceToString(Universe.solarSystems[i].barycenter.transform.localPosition.magnitude);
         } else

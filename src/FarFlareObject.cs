@@ -29,7 +29,7 @@ public class FarFlareObject : MonoBehaviour {
         if (parentComponent.solarSystemIndex < 0) {
             return;
         }
-        if (Universe.spaceCameraComponent.getDistaceFromTarget() > 2.8382192e+20f) {
+        if (Universe.spaceCameraComponent.getDistaceFromTarget() > Constants.IntergalacticSpace) {
             spriteRender.enabled = false;
             return;
         }
@@ -68,10 +68,10 @@ public class FarFlareObject : MonoBehaviour {
             } else {
                 if (distance < 1892146146631692000f) { // effective distance to see starts	
                     spriteRender.color = parentComponent.color;
-                    if (distance > 946073073315846000f) { //stars start disappearing
+                    if (distance > Constants.LocalInterstellarCloud) { //stars start disappearing
                         // Linear fade across the outer band: at 1.5 times the inner threshold the
                         // color is at half strength, and at twice the threshold it reaches zero.
-                        spriteRender.color = spriteRender.color * (1 - (distance - 946073073315846000f) / 946073073315846000f);
+                        spriteRender.color = spriteRender.color * (1 - (distance - Constants.LocalInterstellarCloud) / Constants.LocalInterstellarCloud);
                     }
                     spriteRender.enabled = true;
                     scale = 0.004f * (12 - parentComponent.apparentMagnitude + Utils.getBlinkingValue(blinkingIndex));

@@ -126,7 +126,7 @@ public class InterfaceManager : MonoBehaviour
         rectTransfromSpaceshipDesign.localScale = Vector3.one;
         
         warpSlider = new LogarithmicSlider();
-        // The warp slider works in multiples of 299792448.0, the factor used to convert it to and
+        // The warp slider works in multiples of c, the factor used to convert it to and
         // from deltaV, and tops out just under 1000.
         warpSlider.initSlider(0, Screen.height/2, Screen.width, Globals.FONT_SIZE*2, 1.0, 999.9999f, false, warpSliderParent, Color.white);
     }
@@ -174,7 +174,7 @@ public class InterfaceManager : MonoBehaviour
         
         if(warpSliderActive)
         {
-            warpSlider.setSliderValue(SpaceshipDesignScreen.deltaV/299792448.0);
+            warpSlider.setSliderValue(SpaceshipDesignScreen.deltaV/Constants.c);
         }
         
         // Follows time-scale changes made elsewhere, but not while an ad shows.
@@ -202,7 +202,7 @@ public class InterfaceManager : MonoBehaviour
         Universe.spaceshipDesign.calculateTravelParameters();
 
         deltaVSlider.setSliderValue(SpaceshipDesignScreen.deltaV);
-        warpSlider.setSliderValue(SpaceshipDesignScreen.deltaV/299792448.0);
+        warpSlider.setSliderValue(SpaceshipDesignScreen.deltaV/Constants.c);
     }
 
     public void ButtonPressed()
@@ -258,7 +258,7 @@ public class InterfaceManager : MonoBehaviour
                     else if (warpSliderActive && warpSlider.checkSlider(firstTouchX, firstTouchY))
                     {
                         warpSlider.setSlider(firstTouchX);
-                        setDeltaV(299792448.0 * warpSlider.getSliderValue());
+                        setDeltaV(Constants.c * warpSlider.getSliderValue());
                         
                         Globals.movingSlider = true;
                     }
@@ -281,7 +281,7 @@ public class InterfaceManager : MonoBehaviour
                     if (warpSliderActive)
                     {
                         warpSlider.setSlider(firstTouchX);
-                        setDeltaV(299792448.0 * warpSlider.getSliderValue());
+                        setDeltaV(Constants.c * warpSlider.getSliderValue());
                     }
                 }
 
@@ -321,7 +321,7 @@ public class InterfaceManager : MonoBehaviour
                 else if (warpSliderActive && warpSlider.checkSlider(firstTouchX, firstTouchY))
                 {
                     warpSlider.setSlider(firstTouchX);
-                    setDeltaV(299792448.0 * warpSlider.getSliderValue());
+                    setDeltaV(Constants.c * warpSlider.getSliderValue());
                     
                     Globals.movingSlider = true;
                 }
@@ -345,7 +345,7 @@ public class InterfaceManager : MonoBehaviour
                 if (warpSliderActive)
                 {
                     warpSlider.setSlider(firstTouchX);
-                    setDeltaV(299792448.0 * warpSlider.getSliderValue());
+                    setDeltaV(Constants.c * warpSlider.getSliderValue());
                 }
             }
 

@@ -77,7 +77,7 @@ public class LabelObject : MonoBehaviour {
                 break;
             case spaceObjectType.STAR:
                 if (targetSolarSystem == parentComponent.solarSystemIndex &&
-                    (cameraDistance < 2.9919998e+13f)) {
+                    (cameraDistance < Constants.SolarSystemLimit)) {
                     // A star with a zero orbit width is the single central star and is labelled
                     // whenever zoom allows.
                     if ((parentComponent.semimajorAxis == 0) || (cameraDistance < 10.0 * parentComponent.semimajorAxis)) {
@@ -89,7 +89,7 @@ public class LabelObject : MonoBehaviour {
             case spaceObjectType.STAR_SYSTEM:
                 // System labels appear in the band between star scale and interstellar scale, or
                 // always while choosing a ship target.
-                if (((cameraDistance < 3.784292e+19f) && (cameraDistance > 2.9919998e+13f)) || Globals.selectSpaceshipTarget) {
+                if (((cameraDistance < Constants.OrionSpiralArm) && (cameraDistance > Constants.SolarSystemLimit)) || Globals.selectSpaceshipTarget) {
                     if (targetSolarSystem == parentComponent.solarSystemIndex) {
                         scale = cameraDistance;
                     } else if (parentComponent.solarSystemIndex != 1 || targetSolarSystem == 2) { //hide alpha cen b label from sun's position
@@ -122,7 +122,7 @@ public class LabelObject : MonoBehaviour {
                 }
                 break;
             case spaceObjectType.UNIVERSE:
-                if (cameraDistance > 4.4e+26f) {
+                if (cameraDistance > Constants.Runiverse) {
                     scale = cameraDistance;
                 }
                 break;

@@ -57,8 +57,8 @@ public class SelectedObjectInfo : MonoBehaviour {
 				textSelectedObjectInfo.text = "Distance: " + Utils.distanceToString(Universe.spaceCameraComponent.getDistaceFromTarget());
 				if(target.spaceshipObject.freeFlightMode) {
 					// A ship counts as in interstellar space only when its parent is a star system
-					// and it is farther than 1.4959999e14 from it.
-					bool leavingSolarSystem = target.spaceshipObject.spaceshipObject.parentSpaceObject.objectType == spaceObjectType.STAR_SYSTEM && target.spaceshipObject.distanceFromParent > 1.4959999e14f;
+					// and it is farther than InterstellarSpace from it.
+					bool leavingSolarSystem = target.spaceshipObject.spaceshipObject.parentSpaceObject.objectType == spaceObjectType.STAR_SYSTEM && target.spaceshipObject.distanceFromParent > Constants.InterstellarSpace;
 					// Bussard ramjets never show "Out of fuel" and show no percentage, since their
 					// branch skips the MaxDeltaV ratio.
 					if(target.spaceshipObject.usedDeltaV < target.spaceshipObject.MaxDeltaV || target.spaceshipObject.spaceshipModelType == SpaceshipModelType.BussardRamjet) {
@@ -96,7 +96,7 @@ public class SelectedObjectInfo : MonoBehaviour {
 					// Above a Lorentz factor of 1.00005 the distance is shortened by length
 					// contraction, weighted by how far the position lines up with the ship's
 					// direction of travel.
-					if(Globals.lorentzFactor > 1.00005) {
+					if(Globals.lorentzFactor > Constants.lorentzFactorThreshold) {
 						// Dividing by r gives a unit vector, so this value is a cosine in [-1, 1],
 						// not a distance; r of zero would divide by zero.
 						float spaceshipRealDistance = Vector3.Dot(target.spaceshipObject.positionFromParent/r, Globals.spaceshipDirection);
@@ -119,7 +119,7 @@ public class SelectedObjectInfo : MonoBehaviour {
 						// Periapsis and apoapsis are listed only for eccentricity under 0.98;
 						// near-parabolic orbits would push the apoapsis denominator 1 - e toward
 						// zero.
-						if(System.Math.Abs(target.spaceshipObject.spaceshipObject.eccentricity) < 0.98) {
+						if(System.Math.Abs(target.spaceshipObject.spaceshipObject.eccentricity) < Constants.MaxEccentricity) {
 							double rPeriapsis = target.spaceshipObject.semiLatusRectum/(1.0 + target.spaceshipObject.spaceshipObject.eccentricity);
 							double rApoapsis = target.spaceshipObject.semiLatusRectum/(1.0 - target.spaceshipObject.spaceshipObject.eccentricity);
 							if(target.spaceshipObject.spaceshipObject.parentSpaceObject.objectType != spaceObjectType.STAR_SYSTEM) {
@@ -156,7 +156,7 @@ public class SelectedObjectInfo : MonoBehaviour {
 						} else {
 							textSelectedObjectInfo.text += "\n\n\n\n";
 						}
-					} else if(Globals.lorentzFactor > 1.00005) {
+					} else if(Globals.lorentzFactor > Constants.lorentzFactorThreshold) {
 						textSelectedObjectInfo.text += string.Format("\n  Time dilation: {0:f2} %", (100.0*(Globals.lorentzFactor-1.0)));
 						textSelectedObjectInfo.text += string.Format("\n  Length contraction: {0:f2} %", 100f*Globals.lengthContraction);
 						textSelectedObjectInfo.text += "\n\n\n\n";
@@ -227,7 +227,7 @@ public class SelectedObjectInfo : MonoBehaviour {
 							SpaceObject destinationObject = target.spaceshipObject.destinationObject;
 							Vector3 originPosition = target.transform.localPosition-originObject.transform.localPosition;
 							Vector3 destinationPosition = target.transform.localPosition-destinationObject.transform.localPosition;
-							if(Globals.lorentzFactor > 1.00005) {
+							if(Globals.lorentzFactor > Constants.lorentzFactorThreshold) {
 								originPosition *= (1f-Globals.lengthContraction);
 								destinationPosition *= (1f-Globals.lengthContraction);
 							}
@@ -236,7 +236,7 @@ public class SelectedObjectInfo : MonoBehaviour {
 							textSelectedObjectInfo.text += "\nDistance from " + originObject.name + ": " + Utils.distanceToString(originDistance-originObject.radius);
 							textSelectedObjectInfo.text += "\nDistance to " + destinationObject.name + ": " + Utils.distanceToString(destinationDistance-destinationObject.radius);
 							textSelectedObjectInfo.text += "\nV = " + Utils.speedToString(target.spaceshipObject.currentTrajectory.getVr());
-							if(Globals.lorentzFactor > 1.00005) {
+							if(Globals.lorentzFactor > Constants.lorentzFactorThreshold) {
 								textSelectedObjectInfo.text += string.Format("\n Time dilation: {0:f2} %", (100.0*(Globals.lorentzFactor-1.0)));
 								textSelectedObjectInfo.text += string.Format("\n Length contraction: {0:f2} %", 100f*Globals.lengthContraction);
 								lineBreaks ++;

@@ -53,9 +53,9 @@ public class SolarSystem {
 
             // Star masses and radii are stored in solar units and converted to kilograms and
             // metres here.
-            barycenter.mass += stars[i].starComponent.mass * 1.98910000e+30f;
+            barycenter.mass += stars[i].starComponent.mass * Constants.Msun;
 
-            barycenter.radius = Mathf.Max(barycenter.radius, stars[i].starComponent.radius * 6.96342e+8f);
+            barycenter.radius = Mathf.Max(barycenter.radius, stars[i].starComponent.radius * Constants.Rsun);
             barycenter.radius = Mathf.Max(barycenter.radius, (float)stars[i].starComponent.semimajorAxis);
             for (int j = 0; j < stars[i].nplanets; j++) {
                 barycenter.radius = Mathf.Max(barycenter.radius, (float)stars[i].planets[j].planetObjectComponent.semimajorAxis);

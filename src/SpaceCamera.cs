@@ -12,7 +12,7 @@ public class SpaceCamera : MonoBehaviour
     public float angle_alt = (float)(0.7853982d); // 45 degrees
     public float angle_az;
 
-    private float distanceFromTarget = (float)(1.06d);
+    private float distanceFromTarget = Constants.DefaultCameraDistance;
     private Vector3 cameraOffset = new Vector3(0f, 0f, 0f);
     public float MaxDistance = (float)(1.1e27);
 
@@ -327,10 +327,10 @@ public class SpaceCamera : MonoBehaviour
     {
         // Scale is capped at 650E-5; beyond it the camera distance grows instead, keeping distance
         // times Scale unchanged.
-        if (Globals.Scale >= 650E-5f)
+        if (Globals.Scale >= Constants.MaxScale)
         {
-            distanceFromTarget *= 650E-5f / Globals.Scale;
-            Globals.Scale = 650E-5f;
+            distanceFromTarget *= Constants.MaxScale / Globals.Scale;
+            Globals.Scale = Constants.MaxScale;
         }
         else if (this.distanceFromTarget < Constants.DefaultCameraDistance)
         {

@@ -131,15 +131,15 @@ public class SpaceObject : MonoBehaviour
         if (objectType == spaceObjectType.STAR_SYSTEM)
         {
             // HYPOTETICAL
-            hillSphereRadius = 149600000f * 1000f;
-            realHillSphereRadius = 149600000f * 1000f;
+            hillSphereRadius = Constants.AU;
+            realHillSphereRadius = Constants.AU;
             label = gameObject.transform.GetChild(0).gameObject;
         }
         else if (objectType == spaceObjectType.STAR)
         {
             // CONVERT TO KG AND M
-            mass = mass * 1.9891e+30f;
-            radius = radius * 696342000f;
+            mass = mass * Constants.Msun;
+            radius = radius * Constants.Rsun;
             color = Utils.getStarColor(surfaceTemperature, 1.0f);
 
             lensFlareComponent = GetComponent<LensFlare>();
@@ -153,18 +153,18 @@ public class SpaceObject : MonoBehaviour
 
             // Stefan–Boltzmann luminosity in solar units; radius is already in metres here, so it
             // is divided by the solar radius again.
-            luminosity = Mathf.Pow(radius / 696342000f, 2) * Mathf.Pow(surfaceTemperature / 5778f, 4);
+            luminosity = Mathf.Pow(radius / Constants.Rsun, 2) * Mathf.Pow(surfaceTemperature / Constants.Tsun, 4);
             // The eighth root compresses the luminosity range; a luminosity of 256 gives 10·2 =
             // 20.
             correctedLuminosity = 10f * Mathf.Pow(luminosity, (float)1.0 / 8.0f);
-            lightComponent.range = luminosity * 2f * 1.496e11f * Globals.Scale;
+            lightComponent.range = luminosity * 2f * Constants.AU * Globals.Scale;
             lightComponent.intensity = 2f * luminosity;
             lensFlareComponent.brightness = 2f * luminosity;
 
             surfaceSphereColider = surfaceObject.transform.GetComponent<SphereCollider>();
 
             // COMPUTE STAR ABSOLUTE MAGNITUDE
-            absoluteMagnitude = 4.83f - 2.5f * Mathf.Log10(luminosity);
+            absoluteMagnitude = Constants.AbsoluteMagnitudeSun - 2.5f * Mathf.Log10(luminosity);
 
 
             // Scales temperature to the blackbody peak frequency used by the magnitude correction.
@@ -206,8 +206,8 @@ public class SpaceObject : MonoBehaviour
                 // from the parent.
                 if (objectType == spaceObjectType.STAR && Universe.solarSystems[ss].nstars == 1)
                 {
-                    hillSphereRadius = 149600000f * 1000f;
-                    realHillSphereRadius = 149600000f * 1000f;
+                    hillSphereRadius = Constants.AU;
+                    realHillSphereRadius = Constants.AU;
                 }
                 else
                 {
@@ -267,7 +267,7 @@ public class SpaceObject : MonoBehaviour
                 {
                     // Planet magnitude from the star's magnitude, the albedo and the radius in AU;
                     // a zero albedo makes the Log10 argument zero.
-                    absoluteMagnitude = parentStar.absoluteMagnitude - 31.57f - 5f * Mathf.Log10(Mathf.Sqrt(albedo) * this.radius / 1.496e11f);
+                    absoluteMagnitude = parentStar.absoluteMagnitude - 31.57f - 5f * Mathf.Log10(Mathf.Sqrt(albedo) * this.radius / Constants.AU);
                 }
             }
         }
@@ -367,11 +367,11 @@ public class SpaceObject : MonoBehaviour
             if (dist < 1.8921461e18f)
             {
                 // CALCULATE APPARENT MAGNITUDE
-                apparentMagnitude = absoluteMagnitude - 5f * (1f - Mathf.Log10(dist / 3.09e16f));
+                apparentMagnitude = absoluteMagnitude - 5f * (1f - Mathf.Log10(dist / Constants.parsec));
 
                 float relativisticLuminosityFactor = 1.0f;
                 // RELATIVISTIC TEMPERATURE
-                if (Globals.lorentzFactor > 1.00005)
+                if (Globals.lorentzFactor > Constants.lorentzFactorThreshold)
                 {
                     float cosineOfAngle = Vector3.Dot(Globals.spaceshipDirection, transform.localPosition / transform.localPosition.magnitude);
 
@@ -415,7 +415,7 @@ public class SpaceObject : MonoBehaviour
                 surfaceSphereColider.enabled = false;
             }
 
-            lensFlareComponent.brightness = 1.4142135f * correctedLuminosity / Mathf.Sqrt(distRadiusRatio); // THIS COMPENSATES THE HALVING OF BRIGHTNESS WHEN THE LENSFLARE IS ACTIVE
+            lensFlareComponent.brightness = Constants.sqrt2 * correctedLuminosity / Mathf.Sqrt(distRadiusRatio); // THIS COMPENSATES THE HALVING OF BRIGHTNESS WHEN THE LENSFLARE IS ACTIVE
             if (distRadiusRatio < 10)
             {
                 // The flare tint ramps with distance from 5 radii, but is clamped to zero while it
@@ -435,7 +435,7 @@ public class SpaceObject : MonoBehaviour
             }
 
             lightComponent.range = 1.496f * 100000000000000f * Globals.Scale;
-            lightComponent.intensity = 1.4142135f * lensFlareComponent.brightness; // THIS COMPENSATES THE HALVING OF BRIGHTNESS WHEN THE LENSFLARE IS ACTIVE;
+            lightComponent.intensity = Constants.sqrt2 * lensFlareComponent.brightness; // THIS COMPENSATES THE HALVING OF BRIGHTNESS WHEN THE LENSFLARE IS ACTIVE;
         }
     }
 
@@ -652,7 +652,7 @@ public class SpaceObject : MonoBehaviour
 
             // The product of observer and star distances in AU², as used in the planetary
             // magnitude formula.
-            float rayLenght = d1 * d2 / (1.496e11f * 1.496e11f);
+            float rayLenght = d1 * d2 / Constants.AU2;
 
             apparentMagnitude = absoluteMagnitude + 2.5f * Mathf.Log10(rayLenght * rayLenght / phase);
         }
@@ -662,7 +662,7 @@ public class SpaceObject : MonoBehaviour
             {
                 Vector3 tmp = this.transform.position - Universe.spaceCameraComponent.transform.position;
                 float dist = tmp.magnitude / Globals.Scale;
-                apparentMagnitude = absoluteMagnitude - 5f * (1f - Mathf.Log10(dist / 3.09e16f));
+                apparentMagnitude = absoluteMagnitude - 5f * (1f - Mathf.Log10(dist / Constants.parsec));
             }
             else
             {

@@ -25,8 +25,8 @@ public class Spaceship {
 	public float vMag;
 
 	public double escapeVelocity = 1e99;
-	public float distanceAtPeriapsis = 4.4e26f;
-	public float distanceAtApoapsis = 4.4e26f;
+	public float distanceAtPeriapsis = Constants.Runiverse;
+	public float distanceAtApoapsis = Constants.Runiverse;
 	public float distanceFromParent;
 	public float distanceFromTarget;
 	public DateTime periapsisDate;
@@ -120,8 +120,8 @@ public class Spaceship {
 		// For example, 10,000,000 ticks makes a 1 s step.
 		float deltaTime = (float)(Globals.timeIncrement * Constants.ticksToS);
 
-		distanceAtPeriapsis = 4.4e26f;
-		distanceAtApoapsis = 4.4e26f;
+		distanceAtPeriapsis = Constants.Runiverse;
+		distanceAtApoapsis = Constants.Runiverse;
 
 		// The periapsis and apoapsis distances are reset to "far" before this early return, so
 		// they read as far even while time is paused.
@@ -210,7 +210,7 @@ public class Spaceship {
 				// Drag applies only in a thin shell just above the body's radius. The remap below
 				// makes relativeDist 1 at the surface and 0 at the top of the shell. For example,
 				// a ratio of 1.0078393 gives about 0.5, and 0.25 after squaring.
-				if(relativeDist < 1.0156786f) {
+				if(relativeDist < Constants.landingOrbitRadius) {
 					float pressureFactor = 1f;
 					float speed = Mathf.Sqrt((float)(Vx * Vx + Vy * Vy + Vz * Vz));
 					if(spaceshipObject.parentSpaceObject.atmosphericPressure > 0f) {
@@ -238,7 +238,7 @@ public class Spaceship {
 		if(spaceshipObject.parentSpaceObject.objectType == spaceObjectType.STAR_SYSTEM) {
 			// Within this distance, star and planet spheres are tested at 90% of their Hill
 			// radius. A later match overwrites an earlier one, so a planet wins over a star.
-			if(distSqr < 1.4959999e14f) {
+			if(distSqr < Constants.InterstellarSpace) {
 				for(int i=0; i<solarSystem.nstars; i++) {
 					if((spaceshipObject.transform.localPosition - solarSystem.stars[i].starObject.transform.localPosition).magnitude < 0.9 * solarSystem.stars[i].starComponent.realHillSphereRadius) {
 						parentSpaceObjectCopy = solarSystem.stars[i].starComponent;
@@ -339,7 +339,7 @@ public class Spaceship {
 		}
 
 		// Gravity
-		if(distanceFromParent < 1.4959999e14f) {
+		if(distanceFromParent < Constants.InterstellarSpace) {
 			Vector3 grav = directionFromParent * (float)spaceshipObject.parentSpaceObject.calculateGravity(distanceFromParent);
 			Vx -= grav.x * deltaTime;
 			Vy -= grav.y * deltaTime;
@@ -429,7 +429,7 @@ public class Spaceship {
 			}
 			freeFlightTrajectory.disable();
 			spaceshipFlying = false;
-		} else if(distanceFromParent > 1.4959999e14f) {
+		} else if(distanceFromParent > Constants.InterstellarSpace) {
 			spaceshipObject.eccentricity = 1.0;
 			freeFlightTrajectory.recalculate(this);
 			inStableTrajectory = false;
@@ -449,7 +449,7 @@ public class Spaceship {
 
 				// Orbits at or beyond eccentricity 0.98 skip the element fit and hide the drawn
 				// path.
-				if(Math.Abs(spaceshipObject.eccentricity) > 0.98) {
+				if(Math.Abs(spaceshipObject.eccentricity) > Constants.MaxEccentricity) {
 					showObject = false;
 				} else {
 					double hMag = momentum.magnitude;
@@ -543,7 +543,7 @@ public class Spaceship {
 					// Recalculate the trajectory with the new parameters
 					freeFlightTrajectory.recalculate(this);
 				}
-			} else if(Math.Abs(spaceshipObject.eccentricity) < 0.98) {
+			} else if(Math.Abs(spaceshipObject.eccentricity) < Constants.MaxEccentricity) {
 				// In the unperturbed bound case, position and velocity are overwritten from the
 				// elements every frame, so float drift from Euler steps does not build up.
 				inStableTrajectory = true;
@@ -579,11 +579,11 @@ public class Spaceship {
 					IAP_Manager.unlockObject(spaceshipObject.parentSpaceObject);
 				}
 			} else if(spaceshipObject.parentSpaceObject.objectType == spaceObjectType.STAR_SYSTEM) {
-				if(distanceFromParent < 1.4959999e14f) {
+				if(distanceFromParent < Constants.InterstellarSpace) {
 					IAP_Manager.unlockObject(spaceshipObject.parentSpaceObject);
 				}
 			} else if(spaceshipObject.parentSpaceObject.objectType == spaceObjectType.STAR) {
-				if(distanceFromParent < 1.4959999e14f) {
+				if(distanceFromParent < Constants.InterstellarSpace) {
 					IAP_Manager.unlockObject(spaceshipObject.parentSpaceObject.parentSpaceObject);
 				}
 			}
@@ -600,20 +600,20 @@ public class Spaceship {
 
 		switch(Globals.warpState) {
 		case WarpState.Warp_On:
-			acceleration = 2997924352; // 10 times speed of light
+			acceleration = Constants.DefaultWarpSpeed; // 10 times speed of light
 			break;
 		case WarpState.Warp_Starting:
 			// The exponential ramp hits the cap once elapsed time reaches ln(2997924352), about
 			// 21.8 s.
 			acceleration = Math.Exp(elapsedtime);
-			if(acceleration >= 2997924352) {
-				acceleration = 2997924352;
+			if(acceleration >= Constants.DefaultWarpSpeed) {
+				acceleration = Constants.DefaultWarpSpeed;
 				Globals.warpState = WarpState.Warp_On;
 			}
 			break;
 		case WarpState.Warp_Stopping:
 			// The decay falls to 0.1 after about 24 s and then snaps to zero, ending warp.
-			acceleration = 2997924352 * Math.Exp(-elapsedtime);
+			acceleration = Constants.DefaultWarpSpeed * Math.Exp(-elapsedtime);
 			if(acceleration <= 0.1) {
 				acceleration = 0;
 				Globals.warpState = WarpState.Warp_Off;
@@ -642,7 +642,7 @@ public class Spaceship {
 
 		// Does it go to other SOI?
 		if(spaceshipObject.parentSpaceObject.objectType == spaceObjectType.STAR_SYSTEM) {
-			if(distSqr < 1.4959999e14f) {
+			if(distSqr < Constants.InterstellarSpace) {
 				for(int i=0; i<solarSystem.nstars; i++) {
 					if((spaceshipObject.transform.localPosition - solarSystem.stars[i].starObject.transform.localPosition).magnitude < 0.9 * solarSystem.stars[i].starComponent.realHillSphereRadius) {
 						parentSpaceObjectCopy = solarSystem.stars[i].starComponent;
@@ -814,12 +814,12 @@ public class Spaceship {
 					Vector3 spaceshipPosition = spaceshipObject.calculatePosition(Globals.date.AddSeconds(minDate1));
 					Vector3 position = destinationObject.calculatePosition(Globals.date.AddSeconds(minDate1));
 					distanceAtApoapsis = (spaceshipPosition - position).magnitude;
-					distanceAtPeriapsis = 4.4e26f;
+					distanceAtPeriapsis = Constants.Runiverse;
 				} else {
 					Vector3 spaceshipPosition = spaceshipObject.calculatePosition(Globals.date.AddSeconds(minDate2));
 					Vector3 position = destinationObject.calculatePosition(Globals.date.AddSeconds(minDate2));
 					distanceAtPeriapsis = (spaceshipPosition - position).magnitude;
-					distanceAtApoapsis = 4.4e26f;
+					distanceAtApoapsis = Constants.Runiverse;
 				}
 			}
 			periapsisDate = Globals.date.AddSeconds(minDate2);
@@ -1144,7 +1144,7 @@ public class Spaceship {
 			break;
 		case SpaceshipModelType.BussardRamjet:
 			spaceshipObject.radius = 150f;
-			MaxDeltaV = 296794528;
+			MaxDeltaV = Constants.MaxDeltaV;
 			break;
 		case SpaceshipModelType.WarpShip:
 			spaceshipObject.radius = 50f;
@@ -1228,7 +1228,7 @@ public class Spaceship {
 		tempStartPosition.y = (float)(startingRadius * launchTrajectory.sinInclination * sinOmegat2);
 		tempStartPosition.z = (float)(startingRadius * (launchTrajectory.sinAscendingNode * cosOmegat2 + launchTrajectory.cosAscendingNode * sinOmegat2 * launchTrajectory.cosInclination));
 		// Scale 1.015678644f is added to avoid z-buffering display problems with the object landing
-		Vector3 tempLiftOffEndPosition = tempStartPosition * (float)(1.015678644);
+		Vector3 tempLiftOffEndPosition = tempStartPosition * Constants.launchOrbitRadius;
 		startingRadius = originObject.radius + spaceshipModelOffset;
 		// The path begins about 0.3° back along the launch arc, at the radius raised by the model
 		// offset.
@@ -1400,7 +1400,7 @@ public class Spaceship {
 		spaceshipModelOffset = spaceshipAnimation.liftOffPositionOffset;
 
 		// Check if atmosphere
-		if(destinationObject.atmosphericPressure < 0f || destinationObject.atmosphericPressure > 0.01) {
+		if(destinationObject.atmosphericPressure < 0f || destinationObject.atmosphericPressure > Constants.minAtmosphereValue) {
 			destinationAtmosphere = true;
 		} else {
 			destinationAtmosphere = false;
@@ -1486,7 +1486,7 @@ public class Spaceship {
 						phaseStartingp1p2 += Math.PI;
 						// A slow transit (factor below 0.5) flips a different set of orientation
 						// flags.
-						if(transitSpeedFactor < 0.5) {
+						if(transitSpeedFactor < Constants.speedFactorLimit) {
 							transitTrajectory.invertedStartingRoll = true;
 							transitTrajectory.invertYaw = true;
 							captureTrajectory.invertedStartingYaw = true;
@@ -1542,7 +1542,7 @@ public class Spaceship {
 						captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / Constants.g0/Constants.ticksToS));
 						captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / Constants.g0/Constants.ticksToS));
 						phaseStartingp1p2 += Math.PI;
-						if(transitSpeedFactor < 0.5) {
+						if(transitSpeedFactor < Constants.speedFactorLimit) {
 							transitTrajectory.invertedStartingRoll = true;
 							transitTrajectory.invertYaw = true;
 							captureTrajectory.invertedStartingYaw = true;
@@ -1597,7 +1597,7 @@ public class Spaceship {
 							dist1 -= hillSpherePlanet1OrbitPlanet2;
 							dist2 += hillSphere3;
 							changeSignYaw = transitTrajectory.retrograde;
-							if(transitSpeedFactor < 0.5) {
+							if(transitSpeedFactor < Constants.speedFactorLimit) {
 								transitTrajectory.invertYaw = true;
 								captureTrajectory.invertedStartingYaw = true;
 								changeSignYaw = !changeSignYaw;
@@ -1628,7 +1628,7 @@ public class Spaceship {
 							transitTrajectory.invertedStartingRoll = true;
 							transitTrajectory.invertedStartingYaw = false;
 							changeSignRoll = true;
-							if(transitSpeedFactor < 0.5) {
+							if(transitSpeedFactor < Constants.speedFactorLimit) {
 								transitTrajectory.invertYaw = true;
 							}
 
@@ -1653,7 +1653,7 @@ public class Spaceship {
 						if(changeSignRoll == false) {
 							captureTrajectory.invertedStartingYaw = true;
 						} else {
-							if(transitSpeedFactor < 0.5) {
+							if(transitSpeedFactor < Constants.speedFactorLimit) {
 								captureTrajectory.invertedStartingYaw = true;
 							} else {
 								captureTrajectory.invertYaw = true;
@@ -1709,7 +1709,7 @@ public class Spaceship {
 						dist1 -= hillSpherePlanet1OrbitPlanet2;
 						dist2 += planet2HillSphere;
 						changeSignYaw = transitTrajectory.retrograde;
-						if(transitSpeedFactor < 0.5) {
+						if(transitSpeedFactor < Constants.speedFactorLimit) {
 							transitTrajectory.invertYaw = true;
 							captureTrajectory.invertedStartingYaw = true;
 							changeSignYaw = !changeSignYaw;
@@ -1738,7 +1738,7 @@ public class Spaceship {
 						dist2 -= planet2HillSphere;
 						transitTrajectory.invertedStartingRoll = true;
 						transitTrajectory.invertedStartingYaw = false;
-						if(transitSpeedFactor < 0.5) {
+						if(transitSpeedFactor < Constants.speedFactorLimit) {
 							transitTrajectory.invertYaw = true;
 						}
 						changeSignRoll = true;
@@ -1762,7 +1762,7 @@ public class Spaceship {
 					if(changeSignRoll == false) {
 						captureTrajectory.invertedStartingYaw = true;
 					} else {
-						if(transitSpeedFactor < 0.5) {
+						if(transitSpeedFactor < Constants.speedFactorLimit) {
 							captureTrajectory.invertedStartingYaw = true;
 						} else {
 							captureTrajectory.invertYaw = true;
@@ -1816,7 +1816,7 @@ public class Spaceship {
 						dist1 -= hillSpherePlanet1OrbitPlanet2;
 						dist2 += hillSphere3;
 						changeSignYaw = transitTrajectory.retrograde;
-						if(transitSpeedFactor < 0.5) {
+						if(transitSpeedFactor < Constants.speedFactorLimit) {
 							transitTrajectory.invertYaw = true;
 							captureTrajectory.invertedStartingYaw = true;
 							changeSignYaw = !changeSignYaw;
@@ -1842,7 +1842,7 @@ public class Spaceship {
 						dist2 += hillSphere3;
 						transitTrajectory.invertedStartingRoll = true;
 						transitTrajectory.invertedStartingYaw = false;
-						if(transitSpeedFactor < 0.5) {
+						if(transitSpeedFactor < Constants.speedFactorLimit) {
 							transitTrajectory.invertYaw = true;
 						}
 						changeSignRoll = true;

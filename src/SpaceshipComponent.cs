@@ -84,7 +84,7 @@ public class SpaceshipComponent : MonoBehaviour {
 		} else {
 			// Log of speed over Log of 2.9979243e+11, so the blink advances faster as speed grows;
 			// e.g. v = 2.9979243e+11 gives 1 per unit of time scale.
-			float angularVelocity = Mathf.Log(v) / Mathf.Log(2.9979243e+11f);
+			float angularVelocity = Mathf.Log(v) / Mathf.Log(Constants.MaxWarpSpeed);
 			blinkingIndex += angularVelocity * Globals.timeScale;
 			// Wraps the phase into 0..90 before the short cast so the blink index stays in range.
 			blinkingIndex = (blinkingIndex % 90f + 90f) % 90f;
@@ -94,11 +94,11 @@ public class SpaceshipComponent : MonoBehaviour {
 			this.singularity[0].transform.localScale = nextScale;
 			this.singularity[0].transform.gameObject.SetActive(true);
 
-			if (v < 2.9979245e+08f)
+			if (v < Constants.c)
 			{
 				// Pinch falls from 20 toward 2 as v rises to 2.9979245e+08; e.g. v = 1 gives 20,
 				// halfway in log scale gives 11.
-				this.singularity[0].PinchPower = 20f - 18f * Mathf.Log(v) / Mathf.Log(2.9979245e+08f);
+				this.singularity[0].PinchPower = 20f - 18f * Mathf.Log(v) / Mathf.Log(Constants.c);
 				this.singularity[0].UpdateMaterial();
 			} else if ((this.singularity[0].PinchPower != 2f))
 			{

@@ -138,7 +138,7 @@ public class SpaceshipDesign
 		SpaceshipDesignScreen.destinationSatelliteName = destinationSatelliteName;
 
 		// The lowest allowed orbit is 5.33% of the body's radius above its surface.
-		SpaceshipDesignScreen.minOrbitAltitude = spaceObject.radius * 0.0533;
+		SpaceshipDesignScreen.minOrbitAltitude = spaceObject.radius * Constants.minOrbitRadius;
 		SpaceshipDesignScreen.maxOrbitAltitude = Utils.maxOrbitAltitude(spaceObject);
 		
 		SpaceshipDesignScreen.orbitAltitude = SpaceshipDesignScreen.minOrbitAltitude;
@@ -160,7 +160,7 @@ public class SpaceshipDesign
 
 	public void initOrbitAltitude()
 	{
-		SpaceshipDesignScreen.minOrbitAltitude = destination.radius * 0.0533;
+		SpaceshipDesignScreen.minOrbitAltitude = destination.radius * Constants.minOrbitRadius;
 		SpaceshipDesignScreen.maxOrbitAltitude = Utils.maxOrbitAltitude(destination);
 		Globals.resetAltitudeSlide = true;
 		Globals.resetInclinationSlide = true;
@@ -208,7 +208,7 @@ public class SpaceshipDesign
 
 		orbitAltitude = SpaceshipDesignScreen.orbitAltitude;
 
-		SpaceshipDesignScreen.minOrbitAltitude = destination.radius * (0.0533);
+		SpaceshipDesignScreen.minOrbitAltitude = destination.radius * Constants.minOrbitRadius;
 		SpaceshipDesignScreen.maxOrbitAltitude = Utils.maxOrbitAltitude(destination);
 
 		if (orbitAltitude < SpaceshipDesignScreen.minOrbitAltitude)
@@ -224,13 +224,13 @@ public class SpaceshipDesign
 		SpaceshipDesignScreen.orbitAltitude = orbitAltitude;
 		orbitInclination = 0.0;
 		
-		double speedOfLight = 299792448.0;
+		double speedOfLight = Constants.c;
 
 		double tmpDeltaV = speedOfLight;
 
 		// A hypothetical 1e9 kg of extra propellant gives an upper bound on what the drive could
 		// ever reach. That bound is maxSpaceshipDeltaV, not the chosen deltaV.
-		double tmpWetMass = spacecraftMass + 1.0e9;
+		double tmpWetMass = spacecraftMass + Constants.MaxFuelMass;
 		double tmpDryMass = spacecraftMass;
 		
 		if (destinationSolarSystemIndex == originSolarSystemIndex)
@@ -285,7 +285,7 @@ public class SpaceshipDesign
 		{
 			// The warp ship is capped at 1000 c, so its chosen deltaV is effectively never clipped
 			// here.
-			maxSpaceshipDeltaV = 299792448.0f * 1000.0f;
+			maxSpaceshipDeltaV = Constants.c * 1000.0f;
 		}
 
 		if (deltaV > maxSpaceshipDeltaV)
@@ -314,7 +314,7 @@ public class SpaceshipDesign
 				// For landing missions the capture orbit sits just above the surface instead of at
 				// the chosen orbit altitude. The same factor marks the start of the landing
 				// descent below.
-				destinationOrbitRadius = destinationObjectTmp.radius * 1.0156786f;
+				destinationOrbitRadius = destinationObjectTmp.radius * Constants.landingOrbitRadius;
 			}
 
 			// These are Hohmann transfer burns: leaving a circular orbit at r1 and circularising
@@ -333,7 +333,7 @@ public class SpaceshipDesign
 				// The landing leg runs from that low orbit down to the surface radius.
 				// calculateLandingParameters reads these two fields, so they must be set before
 				// the call.
-				originOrbitRadius = destinationObjectTmp.radius * 1.0156786f;
+				originOrbitRadius = destinationObjectTmp.radius * Constants.landingOrbitRadius;
 				destinationOrbitRadius = destinationObjectTmp.radius;
 				
 				calculateLandingParameters();
@@ -470,7 +470,7 @@ public class SpaceshipDesign
 					if (originSatelliteIndex < 0)
 					{
 						mu = gravitationalConstant * destinationPlanet.planetObjectComponent.mass;
-						originOrbitRadius = destinationPlanet.planetObjectComponent.radius * 1.065f;
+						originOrbitRadius = destinationPlanet.planetObjectComponent.radius * Constants.lowOrbitRadius;
 						
 						parentRadius = destinationObjectTmp.semimajorAxis;
 						double transferOrbitRadius = parentRadius - Utils.calculateHillSphere(destinationPlanet.planetObjectComponent, destinationObjectTmp);
@@ -490,14 +490,14 @@ public class SpaceshipDesign
 						}
 						else
 						{
-							destinationOrbitRadius = destinationObjectTmp.radius * 1.0156786f;
+							destinationOrbitRadius = destinationObjectTmp.radius * Constants.landingOrbitRadius;
 						}
 						
 						calculateCaptureParameters();
 
 						if (mission == MissionType.Landing)
 						{
-							originOrbitRadius = destinationObjectTmp.radius * 1.0156786f;
+							originOrbitRadius = destinationObjectTmp.radius * Constants.landingOrbitRadius;
 							destinationOrbitRadius = destinationObjectTmp.radius;
 							
 							calculateLandingParameters();
@@ -516,7 +516,7 @@ public class SpaceshipDesign
 						parentRadius = Utils.calculateHillSphere(destinationObjectTmp, spaceObject);
 						
 						mu = gravitationalConstant * spaceObject.mass;
-						originOrbitRadius = spaceObject.radius * 1.065f;
+						originOrbitRadius = spaceObject.radius * Constants.lowOrbitRadius;
 						destinationOrbitRadius = parentRadius;
 						
 						calculateTransitParameters();
@@ -530,14 +530,14 @@ public class SpaceshipDesign
 						}
 						else
 						{
-							destinationOrbitRadius = originPlanet.planetObjectComponent.radius * 1.0156786f;
+							destinationOrbitRadius = originPlanet.planetObjectComponent.radius * Constants.landingOrbitRadius;
 						}
 						
 						calculateCaptureParameters();
 
 						if (mission == MissionType.Landing)
 						{
-							originOrbitRadius = originPlanet.planetObjectComponent.radius * 1.0156786f;
+							originOrbitRadius = originPlanet.planetObjectComponent.radius * Constants.landingOrbitRadius;
 							destinationOrbitRadius = originPlanet.planetObjectComponent.radius;
 							
 							calculateLandingParameters();
@@ -570,14 +570,14 @@ public class SpaceshipDesign
 						}
 						else
 						{
-							destinationOrbitRadius = destinationObjectTmp.radius * 1.0156786f;
+							destinationOrbitRadius = destinationObjectTmp.radius * Constants.landingOrbitRadius;
 						}
 						
 						calculateCaptureParameters();
 
 						if (mission == MissionType.Landing)
 						{
-							originOrbitRadius = destinationObjectTmp.radius * 1.0156786f;
+							originOrbitRadius = destinationObjectTmp.radius * Constants.landingOrbitRadius;
 							destinationOrbitRadius = destinationObjectTmp.radius;
 							
 							calculateLandingParameters();
@@ -636,14 +636,14 @@ public class SpaceshipDesign
 					}
 					else
 					{
-						destinationOrbitRadius = parentPlanet.planetObjectComponent.radius * 1.0156786f;
+						destinationOrbitRadius = parentPlanet.planetObjectComponent.radius * Constants.landingOrbitRadius;
 					}
 					
 					calculateCaptureParameters();
 
 					if (mission == MissionType.Landing)
 					{
-						originOrbitRadius = parentPlanet.planetObjectComponent.radius * 1.0156786f;
+						originOrbitRadius = parentPlanet.planetObjectComponent.radius * Constants.landingOrbitRadius;
 						destinationOrbitRadius = parentPlanet.planetObjectComponent.radius;
 						
 						calculateLandingParameters();
@@ -665,7 +665,7 @@ public class SpaceshipDesign
 					if (mission == MissionType.Landing)
 					{
 						mu = gravitationalConstant * destinationObjectTmp.mass;
-						originOrbitRadius = destinationObjectTmp.radius * 1.0156786f;
+						originOrbitRadius = destinationObjectTmp.radius * Constants.landingOrbitRadius;
 						destinationOrbitRadius = destinationObjectTmp.radius;
 						
 						calculateLandingParameters();
@@ -683,9 +683,9 @@ public class SpaceshipDesign
 
 		// From here on, μ belongs to the origin body. Every branch above leaves μ set to some
 		// other body, so this reset must stay after them.
-		mu = 6.673839952897609e-11 * originMass;
+		mu = gravitationalConstant * originMass;
 
-		double liftOffRadius = originRadius * 1.0156786f;
+		double liftOffRadius = originRadius * Constants.launchOrbitRadius;
 		
 		// The surface speed is 2πR/(rotation period in days × 86400). Its cos(inclination) part is
 		// subtracted as help from rotation, and its sin part is added back as a cost. At 0°
@@ -1285,11 +1285,11 @@ public class SpaceshipDesign
 		double tmpDeltaV = 0.0;
 		if (spaceshipType == SpaceshipModelType.WarpShip) // Warp ship: 10c
 		{
-			tmpDeltaV = 10.0f * 299792448.0f;
+			tmpDeltaV = 10.0f * Constants.c;
 		}
 		else if (spaceshipType == SpaceshipModelType.BussardRamjet) // Bussard Ramjet: 0.99c
 		{
-			tmpDeltaV = 0.99f * 299792448.0f;
+			tmpDeltaV = 0.99f * Constants.c;
 		}
 		else if (spaceshipType == SpaceshipModelType.STS || spaceshipType == SpaceshipModelType.FalconHeavy)
 		{
@@ -1302,24 +1302,24 @@ public class SpaceshipDesign
 			
 			if (originSolarSystemIndex == destinationSolarSystemIndex)
 			{
-				if (SpaceshipDesignScreen.spacecraftSpecificImpulse < 299792.448)
+				if (SpaceshipDesignScreen.spacecraftSpecificImpulse < Constants.c/1000.0)
 				{
 					tmpDeltaV = SpaceshipDesignScreen.spacecraftSpecificImpulse * Constants.g0 * Math.Log(defaultWetMass/defaultDryMass);
 				}
 				else
 				{
-					tmpDeltaV = 299792448.0 * Math.Tanh(SpaceshipDesignScreen.spacecraftSpecificImpulse/299792448.0 * Math.Log(defaultWetMass/defaultDryMass));
+					tmpDeltaV = Constants.c * Math.Tanh(SpaceshipDesignScreen.spacecraftSpecificImpulse/Constants.c * Math.Log(defaultWetMass/defaultDryMass));
 				}
 			}
 			else
 			{
-				if (SpaceshipDesignScreen.spacecraftSpecificImpulse < 299792.448)
+				if (SpaceshipDesignScreen.spacecraftSpecificImpulse < Constants.c/1000.0)
 				{
 					tmpDeltaV = SpaceshipDesignScreen.spacecraftSpecificImpulse * Constants.g0 * Math.Log(Math.Sqrt(defaultWetMass/defaultDryMass));
 				}
 				else
 				{
-					tmpDeltaV = 299792448.0 * Math.Tanh(SpaceshipDesignScreen.spacecraftSpecificImpulse/299792448.0 * Math.Log(Math.Sqrt(defaultWetMass/defaultDryMass)));
+					tmpDeltaV = Constants.c * Math.Tanh(SpaceshipDesignScreen.spacecraftSpecificImpulse/Constants.c * Math.Log(Math.Sqrt(defaultWetMass/defaultDryMass)));
 				}
 			}
 		}

@@ -184,7 +184,7 @@ public class SpaceshipDesignManager : MonoBehaviour
             {
                 // Compared in seconds as doubles: a tick is 1e-7 s, so adding travelTime in ticks
                 // could overflow a long.
-                if (SpaceshipDesignScreen.liftOffDate.Ticks*0.0000001 + SpaceshipDesignScreen.travelTime > DateTime.MaxValue.Ticks * 0.0000001)
+                if (SpaceshipDesignScreen.liftOffDate.Ticks*Constants.ticksToS + SpaceshipDesignScreen.travelTime > DateTime.MaxValue.Ticks * Constants.ticksToS)
                 {
                     changedTravelTimeWarning = true;
                 }
@@ -325,8 +325,8 @@ public class SpaceshipDesignManager : MonoBehaviour
                 if (SpaceshipDesignScreen.originSolarSystemIndex == SpaceshipDesignScreen.destinationSolarSystemIndex &&
                     (int)SpaceshipDesignScreen.spaceshipModelType < (int)SpaceshipModelType.STS_Fuel)
                 {
-                    if (SpaceshipDesignScreen.liftOffDate.Ticks * 0.0000001 + SpaceshipDesignScreen.travelTime >
-                        DateTime.MaxValue.Ticks * 0.0000001)
+                    if (SpaceshipDesignScreen.liftOffDate.Ticks * Constants.ticksToS + SpaceshipDesignScreen.travelTime >
+                        DateTime.MaxValue.Ticks * Constants.ticksToS)
                     {
                         changedTravelTimeWarning = true;
                     }

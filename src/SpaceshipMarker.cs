@@ -28,7 +28,7 @@ public class SpaceshipMarker : MonoBehaviour {
 		// Shown when cinematic mode is off, or when this craft is the camera target and cinematic
 		// mode is not Full.
 		if (((cinematicModeStatus == CinematicModeStatus.Off) || ((Universe.spaceCameraComponent.targetComponent == parentComponent) && (cinematicModeStatus != CinematicModeStatus.Full))) &&
-			((spaceshipComponent.spaceshipModelType == SpaceshipModelType.ArtificialSatellite) ? ((distance > (200 * parentComponent.radius)) && (distance < (50 * parentComponent.semimajorAxis))) : ((distance > (200 * parentComponent.radius)) && (distance < 9.46073e+18f))))
+			((spaceshipComponent.spaceshipModelType == SpaceshipModelType.ArtificialSatellite) ? ((distance > (200 * parentComponent.radius)) && (distance < (50 * parentComponent.semimajorAxis))) : ((distance > (200 * parentComponent.radius)) && (distance < Constants.InterstellarNeighborhood))))
 		{
 				visible = true;
 		}

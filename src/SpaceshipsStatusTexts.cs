@@ -85,7 +85,7 @@ public class SpaceshipsStatusTexts : MonoBehaviour {
 					textNextLaunchLine2.text = "<color=yellow>Distance: " + Utils.distanceToString(Universe.spaceCameraComponent.targetComponent.spaceshipObject.distanceFromTarget) + "</color>";
 					// 4.4e26 works as a "no encounter" cap; only a value below it is reported, and
 					// the smaller of the two is chosen.
-					if(Universe.spaceCameraComponent.targetComponent.spaceshipObject.distanceAtPeriapsis < 4.4e26f || Universe.spaceCameraComponent.targetComponent.spaceshipObject.distanceAtApoapsis < 4.4e26f) {
+					if(Universe.spaceCameraComponent.targetComponent.spaceshipObject.distanceAtPeriapsis < Constants.Runiverse || Universe.spaceCameraComponent.targetComponent.spaceshipObject.distanceAtApoapsis < Constants.Runiverse) {
 						if(Universe.spaceCameraComponent.targetComponent.spaceshipObject.distanceAtApoapsis < Universe.spaceCameraComponent.targetComponent.spaceshipObject.distanceAtPeriapsis) {
 							textMinDistance.text = "Distance at Apoapsis:\n   " + Utils.distanceToString(Universe.spaceCameraComponent.targetComponent.spaceshipObject.distanceAtApoapsis);
 						} else {

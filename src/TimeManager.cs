@@ -195,7 +195,7 @@ public class TimeManager : MonoBehaviour
 
             // The Lorentz factor is only applied above 1.00005, so near-1 values leave the
             // increment unchanged.
-            if(Globals.lorentzFactor > 1.00005)
+            if(Globals.lorentzFactor > Constants.lorentzFactorThreshold)
             {
                 Globals.timeIncrement = (long)(Globals.timeIncrement*Globals.lorentzFactor);
             }

@@ -167,7 +167,7 @@ public class Universe
 
         // Beyond this camera distance no star, planet or satellite positions are updated, and only
         // ships and the camera move.
-        if (spaceCameraComponent.getDistaceFromTarget() < 9.4607306E+17f)
+        if (spaceCameraComponent.getDistaceFromTarget() < Constants.LocalInterstellarCloud)
         {
             for (int i = 0; i < nSolarSystems; i++)
             {
@@ -461,7 +461,7 @@ public class Universe
         {
             // The second clause can never be true here, because selectSpaceshipTarget has already
             // returned above.
-            if (distanceFromTarget > 1.4959999E+14f || (Globals.selectSpaceshipTarget && distanceFromTarget > 2.9919998E+13f))
+            if (distanceFromTarget > Constants.InterstellarSpace || (Globals.selectSpaceshipTarget && distanceFromTarget > Constants.SolarSystemLimit))
             {
                 for (int i = 0; i < nSolarSystems; i++)
                 {
@@ -629,18 +629,18 @@ public class Universe
                 }
             }
         }
-        if (distanceFromTarget < 9.46073E+18f && !Globals.selectSpaceshipTarget)
+        if (distanceFromTarget < Constants.InterstellarNeighborhood && !Globals.selectSpaceshipTarget)
         {
             for (int i = 0; i < spaceshipList.nSpaceships; i++)
             {
                 bool check = false;
                 // Far out, only free-flying ships well away from their parent, or ships on a
                 // linear trajectory, are offered.
-                if (distanceFromTarget > 1.4959999E+14f)
+                if (distanceFromTarget > Constants.InterstellarSpace)
                 {
                     if (spaceshipList.spaceships[i].freeFlightMode)
                     {
-                        if (spaceshipList.spaceships[i].distanceFromParent > 1.4959999E+14f)
+                        if (spaceshipList.spaceships[i].distanceFromParent > Constants.InterstellarSpace)
                         {
                             check = true;
                         }
@@ -656,7 +656,7 @@ public class Universe
                     int targetPlanetID = spaceshipList.spaceships[i].spaceshipObject.parentSpaceObject.planetIndex;
                     // In the mid range, ships whose parent sits at system level in the target's
                     // system are offered. Closer in, ships tied to the target planet are offered.
-                    if (distanceFromTarget > 2.992E+10f)
+                    if (distanceFromTarget > Constants.PlanetNeighborhood)
                     {
                         if (solarSystemID == currentTarget.solarSystemIndex && targetPlanetID < 0)
                         {
@@ -754,7 +754,7 @@ public class Universe
             }
         }
 
-        if (distanceFromTarget < 1.4959999E+14f)
+        if (distanceFromTarget < Constants.InterstellarSpace)
         {
             bool showPlanets = false;
             bool showSatellites = false;

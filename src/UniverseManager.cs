@@ -58,7 +58,7 @@ public class UniverseManager : MonoBehaviour {
 		Universe.observableUniverse.transform.localScale = Vector3.one * Globals.Scale;
 		// The threshold skips contraction and colour shift while the Lorentz factor is within
 		// 0.00005 of 1.
-		if (Globals.lorentzFactor > 1.00005) {
+		if (Globals.lorentzFactor > Constants.lorentzFactorThreshold) {
 			Vector3 lorentzTransformScale = Vector3.one;
 			Universe.relativisticSpace.transform.up = Globals.spaceshipDirection;
 			// Space is squashed only along the travel axis, which the previous line aligned with

@@ -265,7 +265,7 @@ public class Utils {
 		string text = null;
 		// These are exactly the reference masses; matching them prints scientific notation instead
 		// of a ratio of 1.00.
-		if (mass == 1.9891e30f || mass == 1.8986e27f || mass == 5.9736e24f || mass == 7.3477e22f) {
+		if (mass == Constants.Msun || mass == Constants.Mjupiter || mass == Constants.Mearth || mass == Constants.Mmoon) {
 			double value = Math.Log10(mass);
 			double doubleMultiple = Math.Pow (10, value)/Math.Pow(10, (int)value);
 			text = string.Format ("{0:f2}x10^{1:f0} kg", doubleMultiple, value);
@@ -274,15 +274,15 @@ public class Utils {
 			fontSize = fontSize*7/10;
 			// Each threshold is 0.1 of the next reference mass, widened to double.
 			if (mass > 1.989100052673832e29) {
-				text = string.Format ("{0:f2} M<size={1:d}>Sun</size>", mass/1.9891e30f, fontSize);
+				text = string.Format ("{0:f2} M<size={1:d}>Sun</size>", mass/Constants.Msun, fontSize);
 			} else if (mass > 5.973599910017327e25) {
-				text = string.Format ("{0:f2} M<size={1:d}>Jupiter</size>", mass/1.8986e27f, fontSize);
+				text = string.Format ("{0:f2} M<size={1:d}>Jupiter</size>", mass/Constants.Mjupiter, fontSize);
 			} else if (mass > 5.9735999100173274e23) {
-				text = string.Format ("{0:f2} M<size={1:d}>Earth</size>", mass/5.9736e24f, fontSize);
+				text = string.Format ("{0:f2} M<size={1:d}>Earth</size>", mass/Constants.Mearth, fontSize);
 			} else if (mass > 7.347699803608592e20) {
-				text = string.Format ("{0:f2} M<size={1:d}>Moon</size>", mass/7.3477e22f, fontSize);
+				text = string.Format ("{0:f2} M<size={1:d}>Moon</size>", mass/Constants.Mmoon, fontSize);
 			} else {
-				text = string.Format ("{0:f9} M<size={1:d}>Moon</size>", mass/7.3477e22f, fontSize);
+				text = string.Format ("{0:f9} M<size={1:d}>Moon</size>", mass/Constants.Mmoon, fontSize);
 			}
 		}
 		return text;
@@ -295,12 +295,12 @@ public class Utils {
 			text = string.Format ("{0:f0} million ly", distance/Constants.Mly);
 		} else if (distance > Constants.Mly) {
 			text = string.Format ("{0:f2} million ly", distance/Constants.Mly);
-		} else if (distance > 1.49599985598464e14f) {
+		} else if (distance > Constants.InterstellarSpace) {
 			text = string.Format ("{0:f2} ly", distance/Constants.ly);
 		} else if (distance > 1.49599997132800e12f) {
-			text = string.Format ("{0:f2} AU", distance/1.49599993856E11f);
+			text = string.Format ("{0:f2} AU", distance/Constants.AU);
 		} else if (distance > 1.49599993856e9f) {
-			text = string.Format ("{0:f3} AU", distance/1.49599993856E11f);
+			text = string.Format ("{0:f3} AU", distance/Constants.AU);
 		} else if (distance > 1e6f) {
 			text = string.Format ("{0:f0} km", distance/1000);
 		} else if (distance > 1e5f) {
