@@ -1,6 +1,6 @@
 // The host's stand-in for the two Unity scenes, which are not in the repository: it creates the
 // objects and components the scripts look up, in the child order their GetChild calls use, and
-// fills the inspector fields they read (see SCENE.md). Missing art (meshes, textures, sprites) is
+// fills the inspector fields they read. Missing art (meshes, textures, sprites) is
 // simply absent. Scripts run Start when the player loop starts them, so this only builds; objects
 // the scene keeps hidden are created inactive. The buttons carry a Text naming them, so that the
 // host's printed screen shows which ones are visible, and each control holds what its On Click or

@@ -1,4 +1,4 @@
-// J17-J20: free flight, engine and direction, warp, hiding the ship and the cockpit, through the
+// Free flight, engine and direction, warp, hiding the ship and the cockpit, through the
 // host's scene and player loop, then the rules they rest on.
 using System;
 using UnityEngine;

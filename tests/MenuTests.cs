@@ -1,4 +1,5 @@
-// J2 (back to the menu, exit), J3, J4, J21, J22, J24, J25 through the host's scene and player loop.
+// The menus through the host's scene and player loop: back to the menu and exit, mode selection,
+// campaign progress, settings, music, screenshots, ads, credits, fps and version.
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// J13-J16 through the host's scene and player loop: the spaceship design screen, launch windows,
+// Through the host's scene and player loop: the spaceship design screen, launch windows,
 // missions from Earth (their phases, status lines and positions) and the artificial satellites.
 using System;
 using System.Collections.Generic;

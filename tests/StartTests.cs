@@ -1,4 +1,5 @@
-// J1, J2 and the planet motion the boot rests on (J6), through the host's scene and player loop.
+// The loading screen, leaving the main menu, and the planet motion the boot rests on, through the
+// host's scene and player loop.
 using System;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// J23: the store without a reachable store, campaign unlocks and their keeping across a restart.
+// The store without a reachable store, campaign unlocks and their keeping across a restart.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// J5-J12 through the host's scene and player loop: time, planet motion, camera and target, target
+// Through the host's scene and player loop: time, planet motion, camera and target, target
 // info, the object info screen, links, Lagrange points and cinematic mode.
 using System;
 using System.IO;
@@ -44,7 +44,6 @@ public class ViewTests
         return output.ToString();
     }
 
-    // J5
     [Fact]
     public void TheDateRunsWithTheClockTheSliderAndTheDirectionButton()
     {
@@ -128,7 +127,6 @@ public class ViewTests
         Assert.Empty(PlayerLoop.exceptions);
     }
 
-    // J6
     [Fact]
     public void TheSceneFollowsTheKeplerElementsAtTheGameDate()
     {
@@ -192,7 +190,6 @@ public class ViewTests
         Assert.False(Host.Find("Skybox").activeSelf);
     }
 
-    // J7
     [Fact]
     public void ATapSelectsABodyAndDragScrollAndKeysMoveTheCamera()
     {
@@ -227,7 +224,6 @@ public class ViewTests
         Assert.Empty(PlayerLoop.exceptions);
     }
 
-    // J8
     [Fact]
     public void TheTargetInfoListsWhatSuitsEachKindOfBody()
     {
@@ -250,7 +246,6 @@ public class ViewTests
         shows("Proxima Centauri b", "Mass: 1.07 M<size=9>Earth</size> | T = 234 K = -38 °F = -39 °C");
     }
 
-    // J9
     [Fact]
     public void TheInfoScreenShowsTheTargetsDataAndGoesBack()
     {
@@ -290,7 +285,6 @@ public class ViewTests
         Assert.Empty(PlayerLoop.exceptions);
     }
 
-    // J10
     [Fact]
     public void TheLinkButtonsOpenTheTargetsAddressesOnly()
     {
@@ -306,7 +300,6 @@ public class ViewTests
         Assert.Equal("OpenURL: https://en.wikipedia.org/wiki/Proxima_Centauri_d\n", Typed(host, "press Canvas/main/WikipediaButton/Button").Replace("\r", ""));
     }
 
-    // J11
     [Fact]
     public void TheLagrangeButtonCyclesThePointsAndMovesTheCamera()
     {
@@ -340,7 +333,6 @@ public class ViewTests
         Assert.Null(Line(host, "LagrangeSelection/Point"));
     }
 
-    // J12
     [Fact]
     public void CinematicModeBlanksTheInfoTextsAndComesBack()
     {
@@ -367,7 +359,7 @@ public class ViewTests
         Assert.Equal(CinematicModeStatus.Inactive, Globals.cinematicModeStatus);
     }
 
-    // GAPS.md section 4, Utils.cs:379: the star colours as the game shows them.
+    // Utils.getStarColor: the star colours as the game shows them.
     [Fact]
     public void HotStarsShineBluishAndCoolStarsOrange()
     {
