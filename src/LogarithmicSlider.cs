@@ -59,21 +59,19 @@ public class LogarithmicSlider
 
         //Draw the slider value line
         Vector2[] points;
-        // This local shadows the public field and holds the end margin in pixels, not a slider
-        // value.
-        int sliderValue = (int)(heightDest * xMarginFactor);
+        int marginXSize = (int)(heightDest * xMarginFactor);
         points = new Vector2[2];
         // The marker starts as a short stub one tenth of the height long. drawSlider later moves
         // only its second point.
-        points[0] = new Vector2(x + sliderValue, (y - 0.75f * heightDest));
-        points[1] = new Vector2(x + sliderValue + heightDest / 10, (y - 0.75f * heightDest));
+        points[0] = new Vector2(x + marginXSize, (y - 0.75f * heightDest));
+        points[1] = new Vector2(x + marginXSize + heightDest / 10, (y - 0.75f * heightDest));
         sliderValueLine = VectorLine.SetLine(Color.red, points);
         sliderValueLine.SetWidth(0.46f * heightDest);
         sliderValueLine.Draw();
 
         //Draw the slider base line
-        points[0] = new Vector2(x + sliderValue, y - heightDest);
-        points[1] = new Vector2(x + width - sliderValue, y - heightDest);
+        points[0] = new Vector2(x + marginXSize, y - heightDest);
+        points[1] = new Vector2(x + width - marginXSize, y - heightDest);
         horizontalLine = VectorLine.SetLine(sliderColor, points);
         horizontalLine.SetWidth(1.5f);
         horizontalLine.Draw();
@@ -86,7 +84,7 @@ public class LogarithmicSlider
         mantissaEndValue = (int)(endValue / System.Math.Pow(10, endExponent) + 0.5);
 
         //Position in horizontal axis where the ticks will be drawn
-        double stepSize = (width - 2 * sliderValue) / ((endExponent - startExponent) + System.Math.Log10(mantissaEndValue));
+        double stepSize = (width - 2 * marginXSize) / ((endExponent - startExponent) + System.Math.Log10(mantissaEndValue));
 
         //Calculated number of steps
         //Magnitude numbers (powers of 10)
@@ -110,7 +108,7 @@ public class LogarithmicSlider
         for (int exponent = startExponent; exponent <= endExponent; exponent++)
         {
             //Get the absolute X position
-            stepPositionX[i] = (int)(x + sliderValue + exponent * stepSize);
+            stepPositionX[i] = (int)(x + marginXSize + exponent * stepSize);
 
             //Draw major ticks
             points[0] = new Vector2(stepPositionX[i], (y - heightDest));
@@ -124,7 +122,7 @@ public class LogarithmicSlider
             for (int mantissa = 1; (mantissa < 9 && exponent < endExponent) || (mantissa < mantissaEndValue && exponent == endExponent); mantissa++)
             {
                 // log10(1 + mantissa) places the tick for the value mantissa+1 within the decade.
-                int minorTickPosition = (int)(x + sliderValue + exponent * stepSize + stepSize * System.Math.Log10(1 + mantissa));
+                int minorTickPosition = (int)(x + marginXSize + exponent * stepSize + stepSize * System.Math.Log10(1 + mantissa));
 
                 points[0] = new Vector2(minorTickPosition, (y - heightDest));
 
@@ -273,17 +271,17 @@ public class LogarithmicSlider
         // percent is the fraction of log10(max) reached. A result of 0 gives green, 0.5 gives
         // yellow and 1 gives red.
         float percent = (float)(sliderLogValue / logMaxSliderValue);
-        Color sliderColor;
+        Color markerColor;
 
         int marginXSize = (int)(height * xMarginFactor);
 
         if (percent < 0.5)
         {
-            sliderColor = new Color(2 * percent, 1, 0);
+            markerColor = new Color(2 * percent, 1, 0);
         }
         else
         {
-            sliderColor = new Color(1, 2 * (1 - percent), 0);
+            markerColor = new Color(1, 2 * (1 - percent), 0);
         }
 
         // Mathf.Max keeps the marker at least one tenth of the height long, so it stays visible at
@@ -292,7 +290,7 @@ public class LogarithmicSlider
 
         sliderValueLine.points2[1] = new Vector2(pos, (y - 0.75f * height));
 
-        sliderValueLine.SetColor(sliderColor);
+        sliderValueLine.SetColor(markerColor);
         sliderValueLine.Draw();
     }
 
