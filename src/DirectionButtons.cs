@@ -102,7 +102,7 @@ public class DirectionButtons : MonoBehaviour {
 
 			// When the parent is orbital space or a star system, the clockwise icons switch to
 			// their star variants.
-			bool hideOutwardInwardOption = Universe.spaceCameraComponent.targetComponent.spaceshipObject.getParent ().objectType == spaceObjectType.ORBITAL_SPACE ||
+			bool useStarIconClockwise = Universe.spaceCameraComponent.targetComponent.spaceshipObject.getParent ().objectType == spaceObjectType.ORBITAL_SPACE ||
 				Universe.spaceCameraComponent.targetComponent.spaceshipObject.getParent ().objectType == spaceObjectType.STAR_SYSTEM;
 
 			// The destination object is read without a null check, so a visible free-flight ship
@@ -112,7 +112,7 @@ public class DirectionButtons : MonoBehaviour {
 			
 			// Beyond 1.496e14 (in the simulation's distance unit), clockwise, counterclockwise,
 			// normal and antinormal choices are all removed from the picker.
-			bool hideNormalAntinormal = Universe.spaceCameraComponent.targetComponent.spaceshipObject.distanceFromParent > 1.496e+14f;
+			bool farFromParent = Universe.spaceCameraComponent.targetComponent.spaceshipObject.distanceFromParent > 1.496e+14f;
 
 			// While a target is being selected, every direction control is hidden.
 			if (Globals.selectSpaceshipTarget)
@@ -124,14 +124,14 @@ public class DirectionButtons : MonoBehaviour {
 			else if (Globals.directionSelection)
 			{
 				// Each clockwise pair shows at most one variant, and neither when
-				// hideNormalAntinormal is set.
-				dirSel_Clockwise.SetActive (!hideOutwardInwardOption && !hideNormalAntinormal);
-				dirSel_Clockwise_Star.SetActive (hideOutwardInwardOption && !hideNormalAntinormal);
-				dirSel_CounterClockwise.SetActive (!hideOutwardInwardOption && !hideNormalAntinormal);
-				dirSel_CounterClockwise_Star.SetActive (hideOutwardInwardOption && !hideNormalAntinormal);
+				// farFromParent is set.
+				dirSel_Clockwise.SetActive (!useStarIconClockwise && !farFromParent);
+				dirSel_Clockwise_Star.SetActive (useStarIconClockwise && !farFromParent);
+				dirSel_CounterClockwise.SetActive (!useStarIconClockwise && !farFromParent);
+				dirSel_CounterClockwise_Star.SetActive (useStarIconClockwise && !farFromParent);
 				
-				dirSel_Normal.SetActive (!hideNormalAntinormal);
-				dirSel_Antinormal.SetActive (!hideNormalAntinormal);
+				dirSel_Normal.SetActive (!farFromParent);
+				dirSel_Antinormal.SetActive (!farFromParent);
 				dirSel_Outward.SetActive (!useStatIconDestination);
 				dirSel_Outward_Star.SetActive (useStatIconDestination);
 				dirSel_Inward.SetActive (!useStatIconDestination);
@@ -183,10 +183,10 @@ public class DirectionButtons : MonoBehaviour {
 	
 				// Star variants are picked by parent type for clockwise icons but by destination
 				// type for inward and outward icons.
-				currDir_Clockwise.SetActive (showClockwise && !hideOutwardInwardOption);
-				currDir_Clockwise_Star.SetActive (showClockwise && hideOutwardInwardOption);
-				currDir_CounterClockwise.SetActive (showCounterClockwise && !hideOutwardInwardOption);
-				currDir_CounterClockwise_Star.SetActive (showCounterClockwise && hideOutwardInwardOption);
+				currDir_Clockwise.SetActive (showClockwise && !useStarIconClockwise);
+				currDir_Clockwise_Star.SetActive (showClockwise && useStarIconClockwise);
+				currDir_CounterClockwise.SetActive (showCounterClockwise && !useStarIconClockwise);
+				currDir_CounterClockwise_Star.SetActive (showCounterClockwise && useStarIconClockwise);
 				currDir_Outward.SetActive (showOutward && !useStatIconDestination);
 				currDir_Outward_Star.SetActive (showOutward && useStatIconDestination);
 				currDir_Inward.SetActive (showInward && !useStatIconDestination);
