@@ -13,37 +13,37 @@ public class ModeSelectionMenu : MonoBehaviour
 
     void Start()
     {
-        int unlockedSystems = Universe.getTotalUnlockedPlanets();
-        int totalSystems = Universe.getTotalPlanets();
+        int unlockedPlanets = Universe.getTotalUnlockedPlanets();
+        int totalPlanets = Universe.getTotalPlanets();
         // 100f makes the division floating point. For example, 7 of 20 unlocked gives 35.00 and is
         // shown in yellow.
-        float progress = 100f * unlockedSystems / totalSystems;
+        float progress = 100f * unlockedPlanets / totalPlanets;
 
         // Child indices 2→1 and 4 depend on the hierarchy order of the menu prefab. Reordering its
         // children breaks this lookup.
-        GameObject restoreContainer = this.transform.GetChild(2).gameObject.transform.GetChild(1).gameObject;
+        GameObject planetariumContainer = this.transform.GetChild(2).gameObject.transform.GetChild(1).gameObject;
 
-        planetariumButton = restoreContainer.GetComponentInChildren<UnityEngine.UI.Button>();
-        planetariumText = restoreContainer.GetComponentInChildren<UnityEngine.UI.Text>();
+        planetariumButton = planetariumContainer.GetComponentInChildren<UnityEngine.UI.Button>();
+        planetariumText = planetariumContainer.GetComponentInChildren<UnityEngine.UI.Text>();
 
         campaignProgress = this.transform.GetChild(4).gameObject.GetComponentInChildren<UnityEngine.UI.Text>();
 
         if (progress < 30)
         {
-            campaignProgress.text = "Progress: <color=red>" + string.Format("{0:f2}", progress) + " %</color>" + " (" + unlockedSystems + " / " + totalSystems + ")";
+            campaignProgress.text = "Progress: <color=red>" + string.Format("{0:f2}", progress) + " %</color>" + " (" + unlockedPlanets + " / " + totalPlanets + ")";
         }
         else if (progress < 60)
         {
-            campaignProgress.text = "Progress: <color=yellow>" + string.Format("{0:f2}", progress) + " %</color>" + " (" + unlockedSystems + " / " + totalSystems + ")";
+            campaignProgress.text = "Progress: <color=yellow>" + string.Format("{0:f2}", progress) + " %</color>" + " (" + unlockedPlanets + " / " + totalPlanets + ")";
         }
         else if (progress < 100)
         {
-            campaignProgress.text = "Progress: <color=green>" + string.Format("{0:f2}", progress) + " %</color>" + " (" + unlockedSystems + " / " + totalSystems + ")";
+            campaignProgress.text = "Progress: <color=green>" + string.Format("{0:f2}", progress) + " %</color>" + " (" + unlockedPlanets + " / " + totalPlanets + ")";
         }
         else
         {
             // At 100% the whole line is coloured green, not only the percentage.
-            campaignProgress.text = "<color=green>" + "Progress: " + string.Format("{0:f2}", progress) + " %" + " (" + unlockedSystems + " / " + totalSystems + ")</color>";
+            campaignProgress.text = "<color=green>" + "Progress: " + string.Format("{0:f2}", progress) + " %" + " (" + unlockedPlanets + " / " + totalPlanets + ")</color>";
         }
     }
 
