@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class FreeFlightButton : MonoBehaviour  {
 
-	private GameObject freeFlightMode;
+	private GameObject freeFlightButton;
 	private GameObject freeFlightShuttle;
 	/// <summary>
 	/// Child indices 1 to 9 follow the ship order of these fields.
@@ -43,7 +43,7 @@ public class FreeFlightButton : MonoBehaviour  {
 	// Use this for initialization
 	void Start () 
 	{
-		freeFlightMode = transform.GetChild (0).gameObject;
+		freeFlightButton = transform.GetChild (0).gameObject;
 		freeFlightShuttle = transform.GetChild (1).gameObject;
 		freeFlightFalcon = transform.GetChild (2).gameObject;
 		freeFlightFerry = transform.GetChild (3).gameObject;
@@ -93,7 +93,7 @@ public class FreeFlightButton : MonoBehaviour  {
 			freeFlightSelected = false;
 		}
 
-		freeFlightMode.SetActive (visible);
+		freeFlightButton.SetActive (visible);
 		if (freeFlightSelected)
 		{
 			// Premium ship buttons stay interactable even without the full version; the Buy

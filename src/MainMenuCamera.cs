@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class MainMenuCamera : MonoBehaviour {
 
-    GameObject targetObject;
+    GameObject pivotObject;
     SpaceSurface targetSurface;
     GameObject parentStar;
     GameObject targetGameObject;
@@ -16,7 +16,7 @@ public class MainMenuCamera : MonoBehaviour {
     void Start () {
         Universe.mainMenuCamera = this.gameObject;
         Universe.mainMenuCameraComponent = this.GetComponent<MainMenuCamera>();
-        targetObject = this.gameObject.transform.GetChild(0).gameObject;
+        pivotObject = this.gameObject.transform.GetChild(0).gameObject;
         parentStar = this.gameObject.transform.GetChild(1).gameObject;
         // Deactivated after the children and registration are captured; music is fetched
         // afterwards on the now inactive object.
@@ -55,8 +55,8 @@ public class MainMenuCamera : MonoBehaviour {
     {
         SpaceObject obj = Universe.getRandomPlanet();
         targetGameObject = obj.getSurfaceInstance();
-        targetGameObject.transform.SetParent(targetObject.transform);
-        targetObject.transform.localRotation = Quaternion.identity;
+        targetGameObject.transform.SetParent(pivotObject.transform);
+        pivotObject.transform.localRotation = Quaternion.identity;
         targetSurface = targetGameObject.GetComponent<SpaceSurface>();
         targetSurface.initObjectInfo(this.gameObject.layer, obj, parentStar);
         parentStar.SetActive(true);
@@ -68,7 +68,7 @@ public class MainMenuCamera : MonoBehaviour {
     /// </summary>
     public void ClearObject()
     {
-        Destroy(targetObject.gameObject.transform.GetChild(0).gameObject);
-        targetObject.transform.Rotate(0f, -200f, 0f);
+        Destroy(pivotObject.gameObject.transform.GetChild(0).gameObject);
+        pivotObject.transform.Rotate(0f, -200f, 0f);
     }
 }

@@ -8,7 +8,7 @@ using UnityEngine;
 public class ObjectInfoCamera : MonoBehaviour
 {
 
-    GameObject targetObject;
+    GameObject pivotObject;
     SpaceSurface targetSurface;
     GameObject parentStar;
     AudioSource music;
@@ -18,7 +18,7 @@ public class ObjectInfoCamera : MonoBehaviour
     {
         Universe.objectInfoCamera = this.gameObject;
         Universe.objectInfoCameraComponent = this.GetComponent<ObjectInfoCamera>();
-        targetObject = this.gameObject.transform.GetChild(0).gameObject;
+        pivotObject = this.gameObject.transform.GetChild(0).gameObject;
         parentStar = this.gameObject.transform.GetChild(1).gameObject;
         this.gameObject.SetActive(false);
 
@@ -53,7 +53,7 @@ public class ObjectInfoCamera : MonoBehaviour
     /// </summary>
     public void LoadObject(GameObject target)
     {
-        target.transform.SetParent(targetObject.transform);
+        target.transform.SetParent(pivotObject.transform);
         targetSurface = target.GetComponent<SpaceSurface>();
         targetSurface.initObjectInfo(this.gameObject.layer, Universe.spaceCameraComponent.targetComponent, parentStar);
         // A star needs no parent star beside it, so the parent star is hidden only for stars.
@@ -72,6 +72,6 @@ public class ObjectInfoCamera : MonoBehaviour
     /// </summary>
     public void ClearObject()
     {
-        Destroy(targetObject.gameObject.transform.GetChild(0).gameObject);
+        Destroy(pivotObject.gameObject.transform.GetChild(0).gameObject);
     }
 }
