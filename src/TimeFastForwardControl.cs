@@ -41,26 +41,26 @@ public class TimeFastForwardControl : MonoBehaviour {
 				fastForwardButtonActive.SetActive(true);
 				if(Universe.spaceCameraComponent.targetComponent.objectType == spaceObjectType.SPACESHIP) {
 					Spaceship spaceship = Universe.spaceCameraComponent.targetComponent.spaceshipObject;
-					long timeToStop;
+					long timeSinceLastEvent;
 					long timeToArrive;
 					if(Universe.spaceCameraComponent.targetComponent.spaceshipObject.freeFlightMode) {
 						if(spaceship.periapsisDate < spaceship.apoapsisDate) {
 							timeToArrive = (spaceship.periapsisDate-Globals.date).Ticks;
-							// Time left after reaching the nearer apsis until the other one; the
-							// smaller of this and the time to arrive sets the cap.
-							timeToStop = (spaceship.apoapsisDate-spaceship.periapsisDate).Ticks - timeToArrive;
+							// The apsides are half an orbit apart, so this is the time since the
+							// last apsis; the smaller of this and the time to arrive sets the cap.
+							timeSinceLastEvent = (spaceship.apoapsisDate-spaceship.periapsisDate).Ticks - timeToArrive;
 						} else {
 							timeToArrive = (spaceship.apoapsisDate-Globals.date).Ticks;
-							timeToStop = (spaceship.periapsisDate-spaceship.apoapsisDate).Ticks - timeToArrive;
+							timeSinceLastEvent = (spaceship.periapsisDate-spaceship.apoapsisDate).Ticks - timeToArrive;
 						}
 					} else {
-						timeToStop = Globals.date.Ticks-spaceship.currentTrajectory.startDate.Ticks;
+						timeSinceLastEvent = Globals.date.Ticks-spaceship.currentTrajectory.startDate.Ticks;
 						timeToArrive = spaceship.currentTrajectory.endDate.Ticks-Globals.date.Ticks;
 					}
-					if(timeToStop < timeToArrive) {
+					if(timeSinceLastEvent < timeToArrive) {
 						// Ticks times 1e-7 gives seconds used as the time scale, so at most one
 						// event-interval passes per real second.
-						maxTimeScale = (long)(timeToStop*Constants.ticksToS);
+						maxTimeScale = (long)(timeSinceLastEvent*Constants.ticksToS);
 					} else {
 						maxTimeScale = (long)(timeToArrive*Constants.ticksToS);
 					}
