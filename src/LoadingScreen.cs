@@ -25,11 +25,9 @@ public class LoadingScreen : MonoBehaviour
         textLoading = transform.gameObject.transform.GetChild(0).GetComponent<Text>();
         textPercentage = transform.gameObject.transform.GetChild(1).GetComponent<Text>();
         quotes = transform.gameObject.transform.GetChild(2).gameObject;
-        int n = quotes.transform.childCount;
-        // Random.Range with int bounds excludes the max, so i is always a valid child index; with
+        // Random.Range with int bounds excludes the max, so the index is always a valid child; with
         // no quote children GetChild throws.
-        int i = UnityEngine.Random.Range(0, n);
-        quotes.transform.GetChild(i).gameObject.SetActive(true);
+        quotes.transform.GetChild(UnityEngine.Random.Range(0, quotes.transform.childCount)).gameObject.SetActive(true);
     }
 
     // Update is called once per frame
