@@ -23,15 +23,11 @@ public class UniverseManager : MonoBehaviour {
 		Universe.spaceshipManager = GetComponentInParent<SpaceshipManager>();
 		// Satellites default to off (0) and the other layers to on (1); any non-zero stored value
 		// counts as enabled.
-		int config_satellites = PlayerPrefs.GetInt("config_satellites", 0);
-		int config_stars = PlayerPrefs.GetInt("config_stars", 1);
-		int config_clouds = PlayerPrefs.GetInt("config_clouds", 1);
-		int config_galaxies = PlayerPrefs.GetInt("config_galaxies", 1);
-		Globals.config_satellites = config_satellites != 0 ? true : false;
+		Globals.config_satellites = PlayerPrefs.GetInt("config_satellites", 0) != 0;
 		Globals.config_trajectory = (ConfigDetail)PlayerPrefs.GetInt("config_trajectory", 1);
-		Globals.config_stars = config_stars != 0 ? true : false;
-		Globals.config_clouds = config_clouds != 0 ? true : false;
-		Globals.config_galaxies = config_galaxies != 0 ? true : false;
+		Globals.config_stars = PlayerPrefs.GetInt("config_stars", 1) != 0;
+		Globals.config_clouds = PlayerPrefs.GetInt("config_clouds", 1) != 0;
+		Globals.config_galaxies = PlayerPrefs.GetInt("config_galaxies", 1) != 0;
 	}
 
 	// Update is called once per frame
