@@ -140,7 +140,7 @@ public class Universe
         int targetSolarSystem = -1;
         int targetPlanet = -1;
         int targetStar = -1;
-        int targetOriginPlanet = -1, targetOriginStar = -1, targetDestinationPlanet = -1, targetDestinationStar = -1;
+        int targetOriginSolarSystem = -1, targetOriginPlanet = -1, targetDestinationSolarSystem = -1, targetDestinationPlanet = -1;
 
         if (spaceCameraComponent.targetComponent != null)
         {
@@ -149,10 +149,10 @@ public class Universe
             targetStar = target.starIndex;
             if (target.objectType == spaceObjectType.SPACESHIP && !target.spaceshipObject.freeFlightMode)
             {
-                targetOriginPlanet = target.spaceshipObject.originObject.solarSystemIndex;
-                targetOriginStar = target.spaceshipObject.originObject.planetIndex;
-                targetDestinationPlanet = target.spaceshipObject.destinationObject.solarSystemIndex;
-                targetDestinationStar = target.spaceshipObject.destinationObject.planetIndex;
+                targetOriginSolarSystem = target.spaceshipObject.originObject.solarSystemIndex;
+                targetOriginPlanet = target.spaceshipObject.originObject.planetIndex;
+                targetDestinationSolarSystem = target.spaceshipObject.destinationObject.solarSystemIndex;
+                targetDestinationPlanet = target.spaceshipObject.destinationObject.planetIndex;
             }
             if (target != previousTarget)
             {
@@ -172,7 +172,7 @@ public class Universe
             for (int i = 0; i < nSolarSystems; i++)
             {
                 bool activate = false;
-                if (i == targetSolarSystem || i == targetDestinationPlanet || i == targetOriginPlanet)
+                if (i == targetSolarSystem || i == targetDestinationSolarSystem || i == targetOriginSolarSystem)
                 {
                     activate = true;
                 }
@@ -189,7 +189,7 @@ public class Universe
                             // Satellites are shown only around the focused planet and the ship's
                             // origin and destination planets. Other planets' moons are hidden when
                             // the target changes.
-                            if (k == targetPlanet || k == targetDestinationStar || k == targetOriginStar)
+                            if (k == targetPlanet || k == targetDestinationPlanet || k == targetOriginPlanet)
                             {
                                 for (int l = 0; l < solarSystems[i].stars[j].planets[k].nsatellites; l++)
                                 {
@@ -228,7 +228,7 @@ public class Universe
                     {
                         solarSystems[i].planets[k].planetObject.SetActive(true);
                         solarSystems[i].planets[k].planetObjectComponent.updatePosition();
-                        if (k == targetPlanet || k == targetDestinationStar || k == targetOriginStar)
+                        if (k == targetPlanet || k == targetDestinationPlanet || k == targetOriginPlanet)
                         {
                             for (int l = 0; l < solarSystems[i].planets[k].nsatellites; l++)
                             {
@@ -409,8 +409,8 @@ public class Universe
                         // the world origin. It therefore depends on the world having been
                         // recentered onto the target.
                         Vector3 bodyCenterToCameraOffset = spaceCameraComponent.transform.position;
-                        Vector3 starToObjectDistance = targetSatellite.transform.position - star.transform.position;
-                        bodyCenterToCameraOffset = Vector3.Cross(bodyCenterToCameraOffset.normalized, starToObjectDistance);
+                        Vector3 starToSatellite = targetSatellite.transform.position - star.transform.position;
+                        bodyCenterToCameraOffset = Vector3.Cross(bodyCenterToCameraOffset.normalized, starToSatellite);
                         if (bodyCenterToCameraOffset.magnitude / Globals.Scale < targetSatellite.radius)
                         {
                             sourceToCameraLineBlocked = true;
@@ -652,13 +652,13 @@ public class Universe
                 }
                 else
                 {
-                    int solarSystemID = spaceshipList.spaceships[i].spaceshipObject.parentSpaceObject.solarSystemIndex;
-                    int targetPlanetID = spaceshipList.spaceships[i].spaceshipObject.parentSpaceObject.planetIndex;
+                    int parentSolarSystemID = spaceshipList.spaceships[i].spaceshipObject.parentSpaceObject.solarSystemIndex;
+                    int parentPlanetID = spaceshipList.spaceships[i].spaceshipObject.parentSpaceObject.planetIndex;
                     // In the mid range, ships whose parent sits at system level in the target's
                     // system are offered. Closer in, ships tied to the target planet are offered.
                     if (distanceFromTarget > Constants.PlanetNeighborhood)
                     {
-                        if (solarSystemID == currentTarget.solarSystemIndex && targetPlanetID < 0)
+                        if (parentSolarSystemID == currentTarget.solarSystemIndex && parentPlanetID < 0)
                         {
                             check = true;
                         }
@@ -667,7 +667,7 @@ public class Universe
                     {
                         if (spaceshipList.spaceships[i].spaceshipObject.spaceshipObject.freeFlightMode)
                         {
-                            if (solarSystemID == currentTarget.solarSystemIndex && targetPlanetID == currentTarget.planetIndex)
+                            if (parentSolarSystemID == currentTarget.solarSystemIndex && parentPlanetID == currentTarget.planetIndex)
                             {
                                 check = true;
                             }
@@ -676,9 +676,9 @@ public class Universe
                         {
                             int originPlanetID = spaceshipList.spaceships[i].spaceshipObject.spaceshipObject.originObject.planetIndex;
                             int destinationPlanetID = spaceshipList.spaceships[i].spaceshipObject.spaceshipObject.destinationObject.planetIndex;
-                            if (solarSystemID == currentTarget.solarSystemIndex)
+                            if (parentSolarSystemID == currentTarget.solarSystemIndex)
                             {
-                                if (targetPlanetID == currentTarget.planetIndex || originPlanetID == currentTarget.planetIndex || destinationPlanetID == currentTarget.planetIndex)
+                                if (parentPlanetID == currentTarget.planetIndex || originPlanetID == currentTarget.planetIndex || destinationPlanetID == currentTarget.planetIndex)
                                 {
                                     if (spaceshipList.spaceships[i].spaceshipObject.spaceshipObject.spaceshipModelType == SpaceshipModelType.ArtificialSatellite)
                                     {
