@@ -291,8 +291,8 @@ public class SpaceObject : MonoBehaviour
         float dist = 0;
         if (objectType == spaceObjectType.STAR)
         {
-            Vector3 tmp = transform.position - Universe.spaceCameraComponent.transform.position;
-            dist = tmp.magnitude / Globals.Scale;
+            Vector3 cameraToBody = transform.position - Universe.spaceCameraComponent.transform.position;
+            dist = cameraToBody.magnitude / Globals.Scale;
         }
         else
         {
@@ -312,14 +312,14 @@ public class SpaceObject : MonoBehaviour
             double cosValue = Math.Cos(trueAnomaly + argPeriapsis);
             double sinValue = Math.Sin(trueAnomaly + argPeriapsis);
 
-            Vector3 tmp = new Vector3(0, 0, 0);
+            Vector3 newPosition = new Vector3(0, 0, 0);
             // Standard rotation by node, inclination and argument of periapsis, offset by the
             // parent's position; y is the out-of-plane axis in Unity's y-up frame.
-            tmp.x = (float)(distanceFromStar * (cosAscendingNode * cosValue - sinAscendingNode * sinValue * cosInclination) + parentSpaceObject.gameObject.transform.localPosition.x);
-            tmp.y = (float)(distanceFromStar * sinInclination * sinValue + parentSpaceObject.gameObject.transform.localPosition.y);
-            tmp.z = (float)(distanceFromStar * (sinAscendingNode * cosValue + cosAscendingNode * sinValue * cosInclination) + parentSpaceObject.gameObject.transform.localPosition.z);
+            newPosition.x = (float)(distanceFromStar * (cosAscendingNode * cosValue - sinAscendingNode * sinValue * cosInclination) + parentSpaceObject.gameObject.transform.localPosition.x);
+            newPosition.y = (float)(distanceFromStar * sinInclination * sinValue + parentSpaceObject.gameObject.transform.localPosition.y);
+            newPosition.z = (float)(distanceFromStar * (sinAscendingNode * cosValue + cosAscendingNode * sinValue * cosInclination) + parentSpaceObject.gameObject.transform.localPosition.z);
 
-            transform.localPosition = tmp;
+            transform.localPosition = newPosition;
 
 
             // The orbit line is hidden in full cinematic mode, when the camera is more than 20
@@ -340,7 +340,7 @@ public class SpaceObject : MonoBehaviour
             {
                 trajectory.enable();
                 // The trajectory receives the offset from the parent, not the world position.
-                trajectory.update(trueAnomaly, tmp - parentSpaceObject.gameObject.transform.localPosition);
+                trajectory.update(trueAnomaly, newPosition - parentSpaceObject.gameObject.transform.localPosition);
                 trajectory.draw();
             }
         }
@@ -348,17 +348,17 @@ public class SpaceObject : MonoBehaviour
         // TOO HIDE COLLISIONS AT DISTANCE IN PLANETS AND SATELLITES
         if (objectType == spaceObjectType.PLANET || objectType == spaceObjectType.SATELLITE)
         {
-            SphereCollider tmp = surfaceObject.GetComponent<SphereCollider>();
+            SphereCollider surfaceCollider = surfaceObject.GetComponent<SphereCollider>();
             // The collider is enabled only within 200 radii; for a body with a 6.4e6 m radius,
             // that is about 1.28e9 m.
             if ((dist / this.radius) > 200)
             {
 
-                tmp.enabled = false;
+                surfaceCollider.enabled = false;
             }
             else
             {
-                tmp.enabled = true;
+                surfaceCollider.enabled = true;
             }
         }
         else if (objectType == spaceObjectType.STAR)
@@ -453,15 +453,11 @@ public class SpaceObject : MonoBehaviour
     {
         double value = meanAnomaly0 + translation_w * ((time) % translationPeriodMilliseconds);
 
-        double f;
-
         // A single-step approximation of Kepler's equation, E ≈ M + e·sin M, which is accurate
         // only for small eccentricity. calculatePositionAndUpdate uses
         // Utils.calculateEccentricAnomaly instead.
         double eAnomaly = value + eccentricity * (Math.Sin(value));
-        f = Math.Atan2(Math.Sqrt(1 - eccentricity * eccentricity) * Math.Sin(eAnomaly), Math.Cos(eAnomaly) - eccentricity);
-
-        return f;
+        return Math.Atan2(Math.Sqrt(1 - eccentricity * eccentricity) * Math.Sin(eAnomaly), Math.Cos(eAnomaly) - eccentricity);
     }
 
     public double calculateMeanAnomaly(DateTime date)
@@ -472,22 +468,17 @@ public class SpaceObject : MonoBehaviour
 
     public double calculateMeanAnomaly(long time)
     {
-        double value = meanAnomaly0 + translation_w * ((time) % translationPeriodMilliseconds);
-        return value;
+        return meanAnomaly0 + translation_w * ((time) % translationPeriodMilliseconds);
     }
 
     public double calculateTrueAnomaly(double meanAnomalyTmp)
     {
         double value = meanAnomalyTmp;
 
-        double f;
-
         // The same one-step eccentric anomaly as the time-based overload; near e = 1 the true
         // anomaly error grows.
         double eAnomaly = value + eccentricity * (Math.Sin(value));
-        f = Math.Atan2(Math.Sqrt(1 - eccentricity * eccentricity) * Math.Sin(eAnomaly), Math.Cos(eAnomaly) - eccentricity);
-
-        return f;
+        return Math.Atan2(Math.Sqrt(1 - eccentricity * eccentricity) * Math.Sin(eAnomaly), Math.Cos(eAnomaly) - eccentricity);
     }
 
 
@@ -510,8 +501,7 @@ public class SpaceObject : MonoBehaviour
     // METERS
     public double calculateDistanceFromFocus(double trueAnomalyTmp)
     {
-        double distance = semimajorAxis * (1 - eccentricity * eccentricity) / (1 + eccentricity * Math.Cos(trueAnomalyTmp));
-        return distance;
+        return semimajorAxis * (1 - eccentricity * eccentricity) / (1 + eccentricity * Math.Cos(trueAnomalyTmp));
     }
 
     // INPUT: DateTime
@@ -519,8 +509,7 @@ public class SpaceObject : MonoBehaviour
     public Vector3 calculatePosition(DateTime date)
     {
 
-        double trueAnomaly = calculateTrueAnomaly(date);
-        return calculatePosition(trueAnomaly);
+        return calculatePosition(calculateTrueAnomaly(date));
     }
 
 
@@ -581,18 +570,18 @@ public class SpaceObject : MonoBehaviour
 
         double elementE = w * (1 + eccentricity * Math.Cos(meanAnomaly));
         double elementF = (1 + eccentricity) / (1 - eccentricity);
-        double sv1 = elementE * Math.Sqrt(elementF) / (Math.Pow(Math.Cos(Ek / 2), 2) + elementF * Math.Pow(Math.Sin(Ek / 2), 2));
+        double trueAnomalyRate = elementE * Math.Sqrt(elementF) / (Math.Pow(Math.Cos(Ek / 2), 2) + elementF * Math.Pow(Math.Sin(Ek / 2), 2));
 
         double cosValue = Math.Cos(trueAnomaly + argPeriapsis);
         double sinValue = Math.Sin(trueAnomaly + argPeriapsis);
         // The radius and its rate dr/dt = r e sin(v) dv/dt / (1 + e cos v) take the true anomaly
         // alone, as calculateDistanceFromFocus does.
         double distanceFromFocus = semimajorAxis * (1 - eccentricity * eccentricity) / (1 + eccentricity * Math.Cos(trueAnomaly));
-        double elementB = sv1 * distanceFromFocus * (eccentricity) * Math.Sin(trueAnomaly) / (1 + eccentricity * Math.Cos(trueAnomaly));
+        double radialSpeed = trueAnomalyRate * distanceFromFocus * (eccentricity) * Math.Sin(trueAnomaly) / (1 + eccentricity * Math.Cos(trueAnomaly));
 
-        speedVector.x = (float)(distanceFromFocus * (cosAscendingNode * (-sinValue) * sv1 - sinAscendingNode * cosValue * sv1 * cosInclination) + elementB * (cosAscendingNode * cosValue - sinAscendingNode * sinValue * cosInclination));
-        speedVector.y = (float)(distanceFromFocus * sinInclination * cosValue * sv1 + elementB * sinInclination * sinValue);
-        speedVector.z = (float)(distanceFromFocus * (sinAscendingNode * (-sinValue) * sv1 + cosAscendingNode * cosValue * sv1 * cosInclination) + elementB * (sinAscendingNode * cosValue + cosAscendingNode * sinValue * cosInclination));
+        speedVector.x = (float)(distanceFromFocus * (cosAscendingNode * (-sinValue) * trueAnomalyRate - sinAscendingNode * cosValue * trueAnomalyRate * cosInclination) + radialSpeed * (cosAscendingNode * cosValue - sinAscendingNode * sinValue * cosInclination));
+        speedVector.y = (float)(distanceFromFocus * sinInclination * cosValue * trueAnomalyRate + radialSpeed * sinInclination * sinValue);
+        speedVector.z = (float)(distanceFromFocus * (sinAscendingNode * (-sinValue) * trueAnomalyRate + cosAscendingNode * cosValue * trueAnomalyRate * cosInclination) + radialSpeed * (sinAscendingNode * cosValue + cosAscendingNode * sinValue * cosInclination));
 
         return speedVector;
     }
@@ -601,11 +590,11 @@ public class SpaceObject : MonoBehaviour
     {
         Vector3 vector = Vector3.zero;
 
-        // A step of 2π·1e-5 in mean anomaly; mean2 converts it to seconds, making this a forward
-        // difference in m/s.
-        double deltaTime = 2 * Math.PI * 0.00001; /// 602 ms very low precision
-        double mean2 = deltaTime / (translation_w * 1000);
-        double eccAnomaly = Utils.calculateEccentricAnomaly(meanAnomaly + deltaTime, eccentricity);
+        // A step of 2π·1e-5 in mean anomaly; timeStepSeconds is that step in seconds, making this a
+        // forward difference in m/s.
+        double meanAnomalyStep = 2 * Math.PI * 0.00001; /// 602 ms very low precision
+        double timeStepSeconds = meanAnomalyStep / (translation_w * 1000);
+        double eccAnomaly = Utils.calculateEccentricAnomaly(meanAnomaly + meanAnomalyStep, eccentricity);
         double f2 = (Math.Atan2(Math.Sqrt(1 - eccentricity * eccentricity) * Math.Sin(eccAnomaly), Math.Cos(eccAnomaly) - eccentricity));
 
 
@@ -623,9 +612,9 @@ public class SpaceObject : MonoBehaviour
         double yCoordinate2 = distanceFromFocus2 * sinInclination * sinValue;
         double zCoordinate2 = distanceFromFocus2 * (sinAscendingNode * cosValue + cosAscendingNode * sinValue * cosInclination);
 
-        vector.x = (float)((xCoordinate2 - xCoordinate) / mean2);
-        vector.y = (float)((yCoordinate2 - yCoordinate) / mean2);
-        vector.z = (float)((zCoordinate2 - zCoordinate) / mean2);
+        vector.x = (float)((xCoordinate2 - xCoordinate) / timeStepSeconds);
+        vector.y = (float)((yCoordinate2 - yCoordinate) / timeStepSeconds);
+        vector.z = (float)((zCoordinate2 - zCoordinate) / timeStepSeconds);
 
         return vector;
     }
@@ -641,11 +630,11 @@ public class SpaceObject : MonoBehaviour
         // VISIBLE MAGNITUDE
         if (objectType == spaceObjectType.PLANET || objectType == spaceObjectType.SATELLITE)
         {
-            Vector3 tmp = this.transform.position - Universe.spaceCameraComponent.transform.position;
-            Vector3 tmp2 = this.transform.localPosition - parentStar.transform.localPosition;
-            float d1 = tmp.magnitude / Globals.Scale;
-            float d2 = tmp2.magnitude;
-            float w = Vector3.Angle(tmp / d1, tmp2 / d2) * Mathf.PI / 180.0f;
+            Vector3 cameraToBody = this.transform.position - Universe.spaceCameraComponent.transform.position;
+            Vector3 starToBody = this.transform.localPosition - parentStar.transform.localPosition;
+            float d1 = cameraToBody.magnitude / Globals.Scale;
+            float d2 = starToBody.magnitude;
+            float w = Vector3.Angle(cameraToBody / d1, starToBody / d2) * Mathf.PI / 180.0f;
             // Lambert-sphere phase function; it is 1 at full phase (w = 0) and 0 at w = π, where
             // the Log10 below diverges.
             float phase = 2.0f / 3.0f * ((1 - (w / Mathf.PI)) * Mathf.Cos(w) + (1.0f / Mathf.PI) * Mathf.Sin(w));
@@ -660,8 +649,8 @@ public class SpaceObject : MonoBehaviour
         {
             if (objectType == spaceObjectType.STAR)
             {
-                Vector3 tmp = this.transform.position - Universe.spaceCameraComponent.transform.position;
-                float dist = tmp.magnitude / Globals.Scale;
+                Vector3 cameraToBody = this.transform.position - Universe.spaceCameraComponent.transform.position;
+                float dist = cameraToBody.magnitude / Globals.Scale;
                 apparentMagnitude = absoluteMagnitude - 5f * (1f - Mathf.Log10(dist / Constants.parsec));
             }
             else
