@@ -205,11 +205,11 @@ public class SpaceCamera : MonoBehaviour
                 if (Globals.selectedLagrangePoint != LagrangePoint.None &&
                     (targetComponent.objectType == spaceObjectType.PLANET || targetComponent.objectType == spaceObjectType.SATELLITE))
                 {
-                    Vector3 planet = targetComponent.getLagrangePoint(Globals.selectedLagrangePoint);
-                    angle_az = (float)Math.Atan2(planet.z, planet.x);
-                    angle_alt = Mathf.PI / 2f - Mathf.Acos(-planet.y / planet.magnitude);
+                    Vector3 lagrangeOffset = targetComponent.getLagrangePoint(Globals.selectedLagrangePoint);
+                    angle_az = (float)Math.Atan2(lagrangeOffset.z, lagrangeOffset.x);
+                    angle_alt = Mathf.PI / 2f - Mathf.Acos(-lagrangeOffset.y / lagrangeOffset.magnitude);
                     // Scale is chosen so the Lagrange point sits at the current camera distance.
-                    Globals.Scale = distanceFromTarget / planet.magnitude;
+                    Globals.Scale = distanceFromTarget / lagrangeOffset.magnitude;
                 }
                 else if (Vaz != 0f || Vzoom != 0f)
                 {
@@ -295,12 +295,12 @@ public class SpaceCamera : MonoBehaviour
         double angle_az_1 = angle_az - az;
         // The position uses the angles from before this drag; the new angles take effect on the
         // next positioning.
-        Vector3 cameraOffset = new Vector3((float)(distanceFromTarget * Math.Cos(angle_az) * Math.Sin(angle_alt + (Math.PI / 2.0d))),
+        Vector3 cameraPosition = new Vector3((float)(distanceFromTarget * Math.Cos(angle_az) * Math.Sin(angle_alt + (Math.PI / 2.0d))),
                                (float)(distanceFromTarget * Math.Cos(angle_alt + (Math.PI / 2.0d))),
                                (float)(distanceFromTarget * Math.Sin(angle_az) * Math.Sin(angle_alt + (Math.PI / 2.0d))));
         angle_alt = (float)angle_alt_1;
         angle_az = (float)angle_az_1;
-        transform.position = cameraOffset;
+        transform.position = cameraPosition;
         transform.LookAt(this.cameraOffset);
     }
 
