@@ -38,7 +38,6 @@ public class TimeManager : MonoBehaviour
     private void calculateLocalTime()
     {
         double distance = 0;
-        Vector3 auxVec;
 
         //Get position of the Sun w.r.t the camera target
         if(Universe.spaceCameraComponent.targetComponent != null && Universe.spaceCameraComponent.target != null)
@@ -66,8 +65,7 @@ public class TimeManager : MonoBehaviour
                     //Check if it is on Down or Up trip
                     if(sc.currentTrajectory == null)//Origin
                     {
-                        auxVec = Universe.earth.transform.localPosition;
-                        distance = auxVec.magnitude;
+                        distance = Universe.earth.transform.localPosition.magnitude;
                     }
                     else if (sc.currentTrajectory.isLinearTrajectory())//Up/Down trip
                     {
@@ -75,16 +73,14 @@ public class TimeManager : MonoBehaviour
                         {
                             if (sc.currentTrajectory.getParentGameObject() == sc.originObject.gameObject)//On its way to the destination
                             {
-                                auxVec = sc.originObject.transform.localPosition - Universe.earth.transform.localPosition;
-                                distance = auxVec.magnitude;
+                                distance = (sc.originObject.transform.localPosition - Universe.earth.transform.localPosition).magnitude;
                                 // R is added when moving away from the origin and subtracted on
                                 // the return, so the distance follows the ship along the line.
                                 distance += sc.currentTrajectory.R;
                             }
                             else //On the way back to Earth
                             {
-                                auxVec = sc.destinationObject.transform.localPosition - Universe.earth.transform.localPosition;
-                                distance = auxVec.magnitude;
+                                distance = (sc.destinationObject.transform.localPosition - Universe.earth.transform.localPosition).magnitude;
                                 distance -= sc.currentTrajectory.R;
                             }
                         }
@@ -92,14 +88,12 @@ public class TimeManager : MonoBehaviour
                         {
                             if (sc.currentTrajectory.getParentGameObject() == sc.destinationObject.gameObject)//On its way to Earth
                             {
-                                auxVec = sc.destinationObject.transform.localPosition - Universe.earth.transform.localPosition;
-                                distance = auxVec.magnitude;
+                                distance = (sc.destinationObject.transform.localPosition - Universe.earth.transform.localPosition).magnitude;
                                 distance += sc.currentTrajectory.R;
                             }
                             else //On the way away
                             {
-                                auxVec = sc.originObject.transform.localPosition - Universe.earth.transform.localPosition;
-                                distance = auxVec.magnitude;
+                                distance = (sc.originObject.transform.localPosition - Universe.earth.transform.localPosition).magnitude;
                                 distance -= sc.currentTrajectory.R;
                             }
                         }
@@ -133,15 +127,13 @@ public class TimeManager : MonoBehaviour
                     }
                     else
                     {
-                        auxVec = Universe.earth.transform.localPosition;
-                        distance = auxVec.magnitude;
+                        distance = Universe.earth.transform.localPosition.magnitude;
                     }
                 }
             }
             else
             {
-                auxVec = Universe.earth.transform.localPosition;
-                distance = auxVec.magnitude;
+                distance = Universe.earth.transform.localPosition.magnitude;
             }
             
             //Delta time in seconds
@@ -151,13 +143,13 @@ public class TimeManager : MonoBehaviour
             {
                 // distance/c in seconds, times 1000 to ms, truncated, times 10,000 to ticks; 3e8
                 // gives about -1000 ms, -10,000,000 ticks.
-                long timeSun = (long)(-1000*distance/Constants.c)*Constants.millisecondsToTicks;
+                long lightDelayTicks = (long)(-1000*distance/Constants.c)*Constants.millisecondsToTicks;
 
                 // Keeps AddTicks from going below DateTime.MinValue; past that, localDate becomes
                 // MinValue.
-                if (-timeSun < Globals.date.Ticks)
+                if (-lightDelayTicks < Globals.date.Ticks)
                 {
-                    Globals.localDate = Globals.date.AddTicks(timeSun);
+                    Globals.localDate = Globals.date.AddTicks(lightDelayTicks);
                 }
                 else
                 {
