@@ -94,11 +94,11 @@ public class LabelObject : MonoBehaviour {
                         scale = cameraDistance;
                     } else if (parentComponent.solarSystemIndex != 1 || targetSolarSystem == 2) { //hide alpha cen b label from sun's position
                         float thisSystemDistance = parentObject.transform.localPosition.magnitude;
-                        float galacticCenterDistance = 9.4607306e+17f;
+                        float sunSystemDistance = 9.4607306e+17f;
                         if (targetSolarSystem != 0 && parentComponent.solarSystemIndex != 0) {
-                            galacticCenterDistance = (parentObject.transform.localPosition - Universe.solarSystems[0].barycenter.transform.localPosition).magnitude;
+                            sunSystemDistance = (parentObject.transform.localPosition - Universe.solarSystems[0].barycenter.transform.localPosition).magnitude;
                         }
-                        if (((cameraDistance > 5f * thisSystemDistance) || (cameraDistance > 5f * galacticCenterDistance))) {
+                        if (((cameraDistance > 5f * thisSystemDistance) || (cameraDistance > 5f * sunSystemDistance))) {
                             scale = 0;
                         } else {
                             distance = diff.magnitude / Globals.Scale;

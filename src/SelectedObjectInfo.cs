@@ -58,7 +58,7 @@ public class SelectedObjectInfo : MonoBehaviour {
 				if(target.spaceshipObject.freeFlightMode) {
 					// A ship counts as in interstellar space only when its parent is a star system
 					// and it is farther than InterstellarSpace from it.
-					bool leavingSolarSystem = target.spaceshipObject.spaceshipObject.parentSpaceObject.objectType == spaceObjectType.STAR_SYSTEM && target.spaceshipObject.distanceFromParent > Constants.InterstellarSpace;
+					bool inInterstellarSpace = target.spaceshipObject.spaceshipObject.parentSpaceObject.objectType == spaceObjectType.STAR_SYSTEM && target.spaceshipObject.distanceFromParent > Constants.InterstellarSpace;
 					// Bussard ramjets never show "Out of fuel" and show no percentage, since their
 					// branch skips the MaxDeltaV ratio.
 					if(target.spaceshipObject.usedDeltaV < target.spaceshipObject.MaxDeltaV || target.spaceshipObject.spaceshipModelType == SpaceshipModelType.BussardRamjet) {
@@ -81,7 +81,7 @@ public class SelectedObjectInfo : MonoBehaviour {
 					} else {
 						textSelectedObjectInfo.text += "\n<color=red>Out of fuel</color>";
 					}
-					if(leavingSolarSystem) {
+					if(inInterstellarSpace) {
 						textSelectedObjectInfo.text += "\nIn interstellar space";
 					} else {
 						textSelectedObjectInfo.text += "\nIn orbit around " + target.spaceshipObject.spaceshipObject.parentSpaceObject.name;
@@ -97,10 +97,10 @@ public class SelectedObjectInfo : MonoBehaviour {
 					// contraction, weighted by how far the position lines up with the ship's
 					// direction of travel.
 					if(Globals.lorentzFactor > Constants.lorentzFactorThreshold) {
-						// Dividing by r gives a unit vector, so this value is a cosine in [-1, 1],
-						// not a distance; r of zero would divide by zero.
-						float spaceshipRealDistance = Vector3.Dot(target.spaceshipObject.positionFromParent/r, Globals.spaceshipDirection);
-						r *= (1f-Globals.lengthContraction*Mathf.Abs(spaceshipRealDistance));
+						// Dividing by r gives a unit vector, so this value is a cosine in [-1, 1];
+						// r of zero would divide by zero.
+						float alignmentCosine = Vector3.Dot(target.spaceshipObject.positionFromParent/r, Globals.spaceshipDirection);
+						r *= (1f-Globals.lengthContraction*Mathf.Abs(alignmentCosine));
 					}
 					// For bodies the distance is measured from the surface; a star system parent
 					// has no radius to subtract.
@@ -109,13 +109,13 @@ public class SelectedObjectInfo : MonoBehaviour {
 					}
 					textSelectedObjectInfo.text += "\n  Distance from " + target.spaceshipObject.spaceshipObject.parentSpaceObject.name + ": " + Utils.distanceToString(r);
 					Vector3 velocity = new Vector3((float)target.spaceshipObject.Vx, (float)target.spaceshipObject.Vy, (float)target.spaceshipObject.Vz);
-					if(!leavingSolarSystem) {
+					if(!inInterstellarSpace) {
 						double v = target.spaceshipObject.escapeVelocity;
 						textSelectedObjectInfo.text += "\n  Escape Velocity: " + Utils.speedToString(v);
 						// Circular speed is escape speed divided by sqrt(2), e.g. 11.2 km/s escape
 						// gives about 7.92 km/s.
-						double co = v/System.Math.Sqrt(2.0);
-						textSelectedObjectInfo.text += "\n  Circular Velocity: " + Utils.speedToString(co);
+						double circularVelocity = v/System.Math.Sqrt(2.0);
+						textSelectedObjectInfo.text += "\n  Circular Velocity: " + Utils.speedToString(circularVelocity);
 						// Periapsis and apoapsis are listed only for eccentricity under 0.98;
 						// near-parabolic orbits would push the apoapsis denominator 1 - e toward
 						// zero.
