@@ -10,8 +10,8 @@ public class Planet {
     public GameObject planetObject;
     public SpaceObject planetObjectComponent;
 
-    public void LoadPlanet(GameObject parent) {
-        planetObject = parent;
+    public void LoadPlanet(GameObject planetGameObject) {
+        planetObject = planetGameObject;
         planetObjectComponent = planetObject.GetComponent<SpaceObject>();
         nsatellites = planetObjectComponent.nChildren;
         satellites = new Satellite[nsatellites];

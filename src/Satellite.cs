@@ -7,8 +7,8 @@ public class Satellite {
     public GameObject satelliteObject;
     public SpaceObject satelliteObjectComponent;
 
-    public void LoadSatellite(GameObject parent) {
-        satelliteObject = parent;
+    public void LoadSatellite(GameObject satelliteGameObject) {
+        satelliteObject = satelliteGameObject;
         satelliteObjectComponent = satelliteObject.GetComponent<SpaceObject>();
     }
 }

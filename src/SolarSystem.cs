@@ -18,8 +18,8 @@ public class SolarSystem {
 
     public Color color = new Color(0, 255, 0);
 
-    public void LoadSolarSystem(GameObject parentObject) {
-        solarSystemObject = parentObject;
+    public void LoadSolarSystem(GameObject systemGameObject) {
+        solarSystemObject = systemGameObject;
 
         name = solarSystemObject.name;
         solarSystemComponent = solarSystemObject.GetComponent<StarSystemObject>();

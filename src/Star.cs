@@ -10,9 +10,9 @@ public class Star {
 
 
 	//Load part of the solar system (star and all of its planets)
-	public void LoadStar(GameObject parent) {
-		starObject = parent;
-		starComponent = parent.GetComponent<SpaceObject> ();
+	public void LoadStar(GameObject starGameObject) {
+		starObject = starGameObject;
+		starComponent = starGameObject.GetComponent<SpaceObject> ();
 		nplanets = starComponent.nChildren;
 		planets = new Planet[nplanets];
 		for (int i = 0; i < nplanets; i++) {
