@@ -4,9 +4,9 @@ using UnityEngine;
 public class StarSystemObject : MonoBehaviour {
 	public string starClass;
 	/// <summary>
-	/// Kept only for existing data; nothing shown reads it.
+	/// The number of stars; SolarSystem sizes its star list from it.
 	/// </summary>
-	public short nstars; //Obsolete
+	public short nstars;
 	public short nplanets;
 	public float distanceFromSun;
 	public float rightAscension;
