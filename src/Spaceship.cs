@@ -196,17 +196,15 @@ public class Spaceship {
 		}
 
 		// Update Spaceship relative Position using Euler
-		SpaceObject parentSpaceObjectCopy = spaceshipObject.parentSpaceObject;
+		SpaceObject newParent = spaceshipObject.parentSpaceObject;
 		SolarSystem solarSystem = Universe.solarSystems[spaceshipObject.solarSystemIndex];
-		// Despite its name, this holds the plain distance to the parent, not its square, and every
-		// threshold it is compared with is a distance.
-		float distSqr = positionFromParent.magnitude;
+		float distance = positionFromParent.magnitude;
 
 		// Atmospheric drag?
 		atmosphericDrag = 0f;
 		if(spaceshipObject.parentSpaceObject.objectType == spaceObjectType.PLANET || spaceshipObject.parentSpaceObject.objectType == spaceObjectType.SATELLITE) {
 			if(spaceshipObject.parentSpaceObject.hasAtmosphere()) {
-				float relativeDist = distSqr / spaceshipObject.parentSpaceObject.radius;
+				float relativeDist = distance / spaceshipObject.parentSpaceObject.radius;
 				// Drag applies only in a thin shell just above the body's radius. The remap below
 				// makes relativeDist 1 at the surface and 0 at the top of the shell. For example,
 				// a ratio of 1.0078393 gives about 0.5, and 0.25 after squaring.
@@ -238,36 +236,36 @@ public class Spaceship {
 		if(spaceshipObject.parentSpaceObject.objectType == spaceObjectType.STAR_SYSTEM) {
 			// Within this distance, star and planet spheres are tested at 90% of their Hill
 			// radius. A later match overwrites an earlier one, so a planet wins over a star.
-			if(distSqr < Constants.InterstellarSpace) {
+			if(distance < Constants.InterstellarSpace) {
 				for(int i=0; i<solarSystem.nstars; i++) {
 					if((spaceshipObject.transform.localPosition - solarSystem.stars[i].starObject.transform.localPosition).magnitude < 0.9 * solarSystem.stars[i].starComponent.realHillSphereRadius) {
-						parentSpaceObjectCopy = solarSystem.stars[i].starComponent;
+						newParent = solarSystem.stars[i].starComponent;
 					}
 				}
 
 				// Planet SOI?
 				for(int i=0; i<solarSystem.nplanets; i++) {
 					if((spaceshipObject.transform.localPosition - solarSystem.planets[i].planetObject.transform.localPosition).magnitude < 0.9 * solarSystem.planets[i].planetObjectComponent.realHillSphereRadius) {
-						parentSpaceObjectCopy = solarSystem.planets[i].planetObjectComponent;
+						newParent = solarSystem.planets[i].planetObjectComponent;
 					}
 				}
 			} else {
 				// In another SOI
 				float mindDist = distanceFromParent;
 				for(int i=0; i<Universe.nSolarSystems; i++) {
-					distSqr = (spaceshipObject.transform.localPosition - Universe.solarSystems[i].solarSystemObject.transform.localPosition).magnitude;
-					if(distSqr < mindDist) {
-						parentSpaceObjectCopy = Universe.solarSystems[i].barycenter;
-						mindDist = distSqr;
+					distance = (spaceshipObject.transform.localPosition - Universe.solarSystems[i].solarSystemObject.transform.localPosition).magnitude;
+					if(distance < mindDist) {
+						newParent = Universe.solarSystems[i].barycenter;
+						mindDist = distance;
 					}
 				}
 			}
-		} else if((vMag > escapeVelocity && distSqr > 0.99 * spaceshipObject.parentSpaceObject.realHillSphereRadius) || distSqr > spaceshipObject.parentSpaceObject.realHillSphereRadius) {
+		} else if((vMag > escapeVelocity && distance > 0.99 * spaceshipObject.parentSpaceObject.realHillSphereRadius) || distance > spaceshipObject.parentSpaceObject.realHillSphereRadius) {
 			// Gets out of the parent SOI implies going to a smaller SOI
-			parentSpaceObjectCopy = spaceshipObject.parentSpaceObject.parentSpaceObject;
+			newParent = spaceshipObject.parentSpaceObject.parentSpaceObject;
 		} else {
 			// Inside SOI?
-			parentSpaceObjectCopy = spaceshipObject.parentSpaceObject;
+			newParent = spaceshipObject.parentSpaceObject;
 
 			// Is it going to a child SOI?
 			if(spaceshipObject.parentSpaceObject.objectType == spaceObjectType.PLANET) {
@@ -276,7 +274,7 @@ public class Spaceship {
 				// Satellite SOI?
 				for(int i=0; i<planet.nsatellites; i++) {
 					if((spaceshipObject.transform.localPosition - planet.satellites[i].satelliteObject.transform.localPosition).magnitude < 0.9 * planet.satellites[i].satelliteObjectComponent.realHillSphereRadius) {
-						parentSpaceObjectCopy = planet.satellites[i].satelliteObjectComponent;
+						newParent = planet.satellites[i].satelliteObjectComponent;
 					}
 				}
 			} else if(spaceshipObject.parentSpaceObject.objectType == spaceObjectType.STAR) {
@@ -285,14 +283,14 @@ public class Spaceship {
 				// Planet SOI?
 				for(int i=0; i<star.nplanets; i++) {
 					if((spaceshipObject.transform.localPosition - star.planets[i].planetObject.transform.localPosition).magnitude < 0.9 * star.planets[i].planetObjectComponent.realHillSphereRadius) {
-						parentSpaceObjectCopy = star.planets[i].planetObjectComponent;
+						newParent = star.planets[i].planetObjectComponent;
 					}
 				}
 			}
 		}
 
 		// Is it changing SOI?
-		if(parentSpaceObjectCopy != spaceshipObject.parentSpaceObject) {
+		if(newParent != spaceshipObject.parentSpaceObject) {
 			inStableTrajectory = false;
 			hasChangedParent = true;
 			// Directions that are relative to the old parent's orbit no longer apply, so they fall
@@ -304,8 +302,8 @@ public class Spaceship {
 			Vector3 change;
 			// Velocity is re-expressed in the new frame. Entering a child subtracts the child's
 			// orbital velocity; leaving to the grandparent adds the old parent's velocity.
-			if(parentSpaceObjectCopy.parentSpaceObject == spaceshipObject.parentSpaceObject) {
-				change = -1f * parentSpaceObjectCopy.calculateOrbitalSpeed();
+			if(newParent.parentSpaceObject == spaceshipObject.parentSpaceObject) {
+				change = -1f * newParent.calculateOrbitalSpeed();
 			} else {
 				change = spaceshipObject.parentSpaceObject.calculateOrbitalSpeed();
 			}
@@ -316,14 +314,14 @@ public class Spaceship {
 			// A destination equal to the old parent follows the ship to the new parent, so
 			// distanceFromTarget keeps pointing at something in frame.
 			if(destinationObject == spaceshipObject.parentSpaceObject) {
-				destinationObject = parentSpaceObjectCopy;
+				destinationObject = newParent;
 			}
 
 			// Rebasing keeps the world position unchanged. The offset from the old parent plus the
 			// old parent's position, minus the new parent's position, is the new offset.
-			positionFromParent = positionFromParent + spaceshipObject.parentSpaceObject.transform.localPosition - parentSpaceObjectCopy.transform.localPosition;
-			spaceshipObject.parentSpaceObject = parentSpaceObjectCopy;
-			spaceshipObject.setIndex(parentSpaceObjectCopy.solarSystemIndex, parentSpaceObjectCopy.starIndex, parentSpaceObjectCopy.planetIndex, parentSpaceObjectCopy.satelliteIndex);
+			positionFromParent = positionFromParent + spaceshipObject.parentSpaceObject.transform.localPosition - newParent.transform.localPosition;
+			spaceshipObject.parentSpaceObject = newParent;
+			spaceshipObject.setIndex(newParent.solarSystemIndex, newParent.starIndex, newParent.planetIndex, newParent.satelliteIndex);
 
 			Px = positionFromParent.x;
 			Py = positionFromParent.y;
@@ -593,29 +591,29 @@ public class Spaceship {
 	void updatePositionFreeFlightWarp() {
 
 		// Always aim for the destination
-		double acceleration = 0.0;
+		double warpSpeed = 0.0;
 		// Seconds since warp began; it drives both ramps below.
 		double elapsedtime = (Globals.date.Ticks - Globals.warpDate.Ticks)* Constants.ticksToS; // In seconds
 		float deltaTime = (float)(Globals.timeIncrement * Constants.ticksToS);
 
 		switch(Globals.warpState) {
 		case WarpState.Warp_On:
-			acceleration = Constants.DefaultWarpSpeed; // 10 times speed of light
+			warpSpeed = Constants.DefaultWarpSpeed; // 10 times speed of light
 			break;
 		case WarpState.Warp_Starting:
 			// The exponential ramp hits the cap once elapsed time reaches ln(2997924352), about
 			// 21.8 s.
-			acceleration = Math.Exp(elapsedtime);
-			if(acceleration >= Constants.DefaultWarpSpeed) {
-				acceleration = Constants.DefaultWarpSpeed;
+			warpSpeed = Math.Exp(elapsedtime);
+			if(warpSpeed >= Constants.DefaultWarpSpeed) {
+				warpSpeed = Constants.DefaultWarpSpeed;
 				Globals.warpState = WarpState.Warp_On;
 			}
 			break;
 		case WarpState.Warp_Stopping:
 			// The decay falls to 0.1 after about 24 s and then snaps to zero, ending warp.
-			acceleration = Constants.DefaultWarpSpeed * Math.Exp(-elapsedtime);
-			if(acceleration <= 0.1) {
-				acceleration = 0;
+			warpSpeed = Constants.DefaultWarpSpeed * Math.Exp(-elapsedtime);
+			if(warpSpeed <= 0.1) {
+				warpSpeed = 0;
 				Globals.warpState = WarpState.Warp_Off;
 			}
 			break;
@@ -628,50 +626,50 @@ public class Spaceship {
 		Vector3 spaceshipForward = spaceshipModelObject.transform.forward;
 		// Velocity is assigned, not added, so the ship moves at exactly this speed along its nose
 		// with no gravity.
-		Vx = acceleration * spaceshipForward.x;
-		Vy = acceleration * spaceshipForward.y;
-		Vz = acceleration * spaceshipForward.z;
+		Vx = warpSpeed * spaceshipForward.x;
+		Vy = warpSpeed * spaceshipForward.y;
+		Vz = warpSpeed * spaceshipForward.z;
 
 		// Disable engine
 		Globals.engineOn = false;
 		Globals.engineAlwaysOn = false;
 
-		SpaceObject parentSpaceObjectCopy = spaceshipObject.parentSpaceObject;
+		SpaceObject newParent = spaceshipObject.parentSpaceObject;
 		SolarSystem solarSystem = Universe.solarSystems[spaceshipObject.solarSystemIndex];
-		float distSqr = positionFromParent.magnitude;
+		float distance = positionFromParent.magnitude;
 
 		// Does it go to other SOI?
 		if(spaceshipObject.parentSpaceObject.objectType == spaceObjectType.STAR_SYSTEM) {
-			if(distSqr < Constants.InterstellarSpace) {
+			if(distance < Constants.InterstellarSpace) {
 				for(int i=0; i<solarSystem.nstars; i++) {
 					if((spaceshipObject.transform.localPosition - solarSystem.stars[i].starObject.transform.localPosition).magnitude < 0.9 * solarSystem.stars[i].starComponent.realHillSphereRadius) {
-						parentSpaceObjectCopy = solarSystem.stars[i].starComponent;
+						newParent = solarSystem.stars[i].starComponent;
 					}
 				}
 
 				// Planet SOI?
 				for(int i=0; i<solarSystem.nplanets; i++) {
 					if((spaceshipObject.transform.localPosition - solarSystem.planets[i].planetObject.transform.localPosition).magnitude < 0.9 * solarSystem.planets[i].planetObjectComponent.realHillSphereRadius) {
-						parentSpaceObjectCopy = solarSystem.planets[i].planetObjectComponent;
+						newParent = solarSystem.planets[i].planetObjectComponent;
 					}
 				}
 			} else {
 				// In another SOI
 				float mindDist = distanceFromParent;
 				for(int i=0; i<Universe.nSolarSystems; i++) {
-					distSqr = (spaceshipObject.transform.localPosition - Universe.solarSystems[i].solarSystemObject.transform.localPosition).magnitude;
-					if(distSqr < mindDist) {
-						parentSpaceObjectCopy = Universe.solarSystems[i].barycenter;
-						mindDist = distSqr;
+					distance = (spaceshipObject.transform.localPosition - Universe.solarSystems[i].solarSystemObject.transform.localPosition).magnitude;
+					if(distance < mindDist) {
+						newParent = Universe.solarSystems[i].barycenter;
+						mindDist = distance;
 					}
 				}
 			}
-		} else if(distSqr > spaceshipObject.parentSpaceObject.realHillSphereRadius) {
+		} else if(distance > spaceshipObject.parentSpaceObject.realHillSphereRadius) {
 			// Gets out of the parent SOI implies going to a smaller SOI
-			parentSpaceObjectCopy = spaceshipObject.parentSpaceObject.parentSpaceObject;
+			newParent = spaceshipObject.parentSpaceObject.parentSpaceObject;
 		} else {
 			// Inside SOI?
-			parentSpaceObjectCopy = spaceshipObject.parentSpaceObject;
+			newParent = spaceshipObject.parentSpaceObject;
 
 			// Is it going to a child SOI?
 			if(spaceshipObject.parentSpaceObject.objectType == spaceObjectType.PLANET) {
@@ -680,7 +678,7 @@ public class Spaceship {
 				// Satellite SOI?
 				for(int i=0; i<planet.nsatellites; i++) {
 					if((spaceshipObject.transform.localPosition - planet.satellites[i].satelliteObject.transform.localPosition).magnitude < 0.9 * planet.satellites[i].satelliteObjectComponent.realHillSphereRadius) {
-						parentSpaceObjectCopy = planet.satellites[i].satelliteObjectComponent;
+						newParent = planet.satellites[i].satelliteObjectComponent;
 					}
 				}
 			} else if(spaceshipObject.parentSpaceObject.objectType == spaceObjectType.STAR) {
@@ -689,21 +687,21 @@ public class Spaceship {
 				// Planet SOI?
 				for(int i=0; i<star.nplanets; i++) {
 					if((spaceshipObject.transform.localPosition - star.planets[i].planetObject.transform.localPosition).magnitude < 0.9 * star.planets[i].planetObjectComponent.realHillSphereRadius) {
-						parentSpaceObjectCopy = star.planets[i].planetObjectComponent;
+						newParent = star.planets[i].planetObjectComponent;
 					}
 				}
 			}
 		}
 
 		// Is it changing SOI?
-		if(parentSpaceObjectCopy != spaceshipObject.parentSpaceObject) {
+		if(newParent != spaceshipObject.parentSpaceObject) {
 			if(destinationObject == spaceshipObject.parentSpaceObject) {
-				destinationObject = parentSpaceObjectCopy;
+				destinationObject = newParent;
 			}
 
-			positionFromParent = positionFromParent + spaceshipObject.parentSpaceObject.transform.localPosition - parentSpaceObjectCopy.transform.localPosition;
-			spaceshipObject.parentSpaceObject = parentSpaceObjectCopy;
-			spaceshipObject.setIndex(parentSpaceObjectCopy.solarSystemIndex, parentSpaceObjectCopy.starIndex, parentSpaceObjectCopy.planetIndex, parentSpaceObjectCopy.satelliteIndex);
+			positionFromParent = positionFromParent + spaceshipObject.parentSpaceObject.transform.localPosition - newParent.transform.localPosition;
+			spaceshipObject.parentSpaceObject = newParent;
+			spaceshipObject.setIndex(newParent.solarSystemIndex, newParent.starIndex, newParent.planetIndex, newParent.satelliteIndex);
 
 			Px = positionFromParent.x;
 			Py = positionFromParent.y;
