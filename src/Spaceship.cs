@@ -786,42 +786,42 @@ public class Spaceship {
 
 			// The angle still to go until apoapsis (and until periapsis, next line) is wrapped
 			// into [0, 2π).
-			double minMeanDate1 = (spaceshipObject.meanAnomaly - meanAnomalyAtApoapsis) % (2 * Math.PI);
-			double minMeanDate2 = (spaceshipObject.meanAnomaly - meanAnomalyAtPeriapsis) % (2 * Math.PI);
-			if(minMeanDate1 < 0) {
-				minMeanDate1 += Constants.PIx2;
+			double meanAnomalyToApoapsis = (spaceshipObject.meanAnomaly - meanAnomalyAtApoapsis) % (2 * Math.PI);
+			double meanAnomalyToPeriapsis = (spaceshipObject.meanAnomaly - meanAnomalyAtPeriapsis) % (2 * Math.PI);
+			if(meanAnomalyToApoapsis < 0) {
+				meanAnomalyToApoapsis += Constants.PIx2;
 			}
-			if(minMeanDate2 < 0) {
-				minMeanDate2 += Constants.PIx2;
+			if(meanAnomalyToPeriapsis < 0) {
+				meanAnomalyToPeriapsis += Constants.PIx2;
 			}
-			double minDate1;
-			double minDate2;
+			double secondsToApoapsis;
+			double secondsToPeriapsis;
 			if(spaceshipObject.translation_w > 0) {
 				// translation_w is per millisecond, so the extra 1000 gives seconds. For example,
 				// π rad at |w| = 1.078e-6 gives about 2,915 s.
-				minDate1 = minMeanDate1 / (spaceshipObject.translation_w * 1000.0);
-				minDate2 = minMeanDate2 / (spaceshipObject.translation_w * 1000.0);
+				secondsToApoapsis = meanAnomalyToApoapsis / (spaceshipObject.translation_w * 1000.0);
+				secondsToPeriapsis = meanAnomalyToPeriapsis / (spaceshipObject.translation_w * 1000.0);
 			} else {
-				minDate1 = minMeanDate1 / (-spaceshipObject.translation_w * 1000.0);
-				minDate2 = minMeanDate2 / (-spaceshipObject.translation_w * 1000.0);
+				secondsToApoapsis = meanAnomalyToApoapsis / (-spaceshipObject.translation_w * 1000.0);
+				secondsToPeriapsis = meanAnomalyToPeriapsis / (-spaceshipObject.translation_w * 1000.0);
 			}
 
 			// Planetary distribution?
 			if(destinationObject.parentSpaceObject == spaceshipObject.parentSpaceObject) {
 				if(destinationObject.semimajorAxis > spaceshipObject.semimajorAxis) {
-					Vector3 spaceshipPosition = spaceshipObject.calculatePosition(Globals.date.AddSeconds(minDate1));
-					Vector3 position = destinationObject.calculatePosition(Globals.date.AddSeconds(minDate1));
+					Vector3 spaceshipPosition = spaceshipObject.calculatePosition(Globals.date.AddSeconds(secondsToApoapsis));
+					Vector3 position = destinationObject.calculatePosition(Globals.date.AddSeconds(secondsToApoapsis));
 					distanceAtApoapsis = (spaceshipPosition - position).magnitude;
 					distanceAtPeriapsis = Constants.Runiverse;
 				} else {
-					Vector3 spaceshipPosition = spaceshipObject.calculatePosition(Globals.date.AddSeconds(minDate2));
-					Vector3 position = destinationObject.calculatePosition(Globals.date.AddSeconds(minDate2));
+					Vector3 spaceshipPosition = spaceshipObject.calculatePosition(Globals.date.AddSeconds(secondsToPeriapsis));
+					Vector3 position = destinationObject.calculatePosition(Globals.date.AddSeconds(secondsToPeriapsis));
 					distanceAtPeriapsis = (spaceshipPosition - position).magnitude;
 					distanceAtApoapsis = Constants.Runiverse;
 				}
 			}
-			periapsisDate = Globals.date.AddSeconds(minDate2);
-			apoapsisDate = Globals.date.AddSeconds(minDate1);
+			periapsisDate = Globals.date.AddSeconds(secondsToPeriapsis);
+			apoapsisDate = Globals.date.AddSeconds(secondsToApoapsis);
 		} else {
 			// A zero rate means no orbit, so both dates are pushed to MaxValue.
 			if(spaceshipObject.translation_w == 0) {
@@ -836,7 +836,7 @@ public class Spaceship {
 		// This is reset every call; it stays null when no phase window contains the current date.
 		currentTrajectory = null;
 		float dist;
-		bool disableLiftOffTrajectories;
+		bool hideTrajectories;
 		bool hideSpaceship;
 
 		if(freeFlightMode == true) {
@@ -845,10 +845,10 @@ public class Spaceship {
 			}
 		} else {
 			if(spaceshipLaunched == true) {
-				disableLiftOffTrajectories = false;
+				hideTrajectories = false;
 				hideSpaceship = false;
 				if(Globals.cinematicModeStatus == CinematicModeStatus.Full ) {
-					disableLiftOffTrajectories = true;
+					hideTrajectories = true;
 				}
 				spaceshipFlying = true;
 				spaceshipModelObject.transform.localPosition.Set(0, 0, 0);
@@ -856,11 +856,11 @@ public class Spaceship {
 				// Show the spaceship model
 				if(Universe.spaceCameraComponent.targetComponent.objectType == spaceObjectType.SPACESHIP && Universe.spaceCameraComponent.getDistaceFromTarget() < 100f * spaceshipObject.radius) {
 					// Always show spaceship if its the spaceship you are controling at close distances
-					disableLiftOffTrajectories = true;
+					hideTrajectories = true;
 				}
 				if(Universe.spaceCameraComponent.targetComponent != this.spaceshipObject) {
 					if(Globals.cinematicModeStatus != CinematicModeStatus.Off || spaceshipObject.spaceshipObject.spaceshipModelType == SpaceshipModelType.ArtificialSatellite) {
-						disableLiftOffTrajectories = true;
+						hideTrajectories = true;
 					}
 				}
 				// Show/Hide satellites
@@ -967,7 +967,7 @@ public class Spaceship {
 
 					// All paths are hidden in full cinematic mode, close to the ship, for other
 					// ships under cinematic mode or for satellites, and after landing.
-					if(disableLiftOffTrajectories == true || currentDateTicks >= landingTrajectory.endDate.Ticks) {
+					if(hideTrajectories == true || currentDateTicks >= landingTrajectory.endDate.Ticks) {
 						// Not interested in lift-off trajectory
 						liftOffTrajectory.disable();
 						launchTrajectory.disable();
@@ -1174,7 +1174,7 @@ public class Spaceship {
 		// Coordinate ticks since transit started; negative before it starts.
 		long elapsedTicks = Globals.date.Ticks - transitTrajectory.startDate.Ticks;
 		long t;
-		long t2 = 0;
+		long lightDelayTicks = 0;
 
 		if(elapsedTicks < 0) {
 			starshipElapsedTime = (long)(elapsedTicks * Constants.ticksToMs);
@@ -1211,8 +1211,8 @@ public class Spaceship {
 		starshipElapsedTime *= Constants.millisecondsToTicks;
 		// The light delay from Earth is cast to whole seconds before conversion to ticks, so
 		// fractions of a second drop.
-		t2 = (long)((originObject.transform.localPosition - Universe.earth.transform.localPosition).magnitude / Constants.c) * Constants.secondsToTicks;
-		spaceshipDate = transitTrajectory.startDate.AddTicks(starshipElapsedTime - t2); 
+		lightDelayTicks = (long)((originObject.transform.localPosition - Universe.earth.transform.localPosition).magnitude / Constants.c) * Constants.secondsToTicks;
+		spaceshipDate = transitTrajectory.startDate.AddTicks(starshipElapsedTime - lightDelayTicks); 
 	}
 
 	void createLiftOffTrajectory() {
