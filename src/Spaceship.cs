@@ -1230,8 +1230,7 @@ public class Spaceship {
 		startingRadius = originObject.radius + spaceshipModelOffset;
 		// The path begins about 0.3° back along the launch arc, at the radius raised by the model
 		// offset.
-		double deltaArgPeriapsis = 0.005235987964042449;
-		deltaArgPeriapsis = -deltaArgPeriapsis; /* Antiparallel trajectory so phaseEnd > phaseIni*/
+		double deltaArgPeriapsis = -0.005235987964042449; /* Antiparallel trajectory so phaseEnd > phaseIni*/
 		cosOmegat2 = Math.Cos(launchTrajectory.phaseIni + launchTrajectory.argPeriapsis + deltaArgPeriapsis);
 		sinOmegat2 = Math.Sin(launchTrajectory.phaseIni + launchTrajectory.argPeriapsis + deltaArgPeriapsis);
 		tempStartPosition.x = (float)(startingRadius * (launchTrajectory.cosAscendingNode * cosOmegat2 - launchTrajectory.sinAscendingNode * sinOmegat2 * launchTrajectory.cosInclination));
@@ -1375,7 +1374,7 @@ public class Spaceship {
 		double argPeriapsis0 = 0.0;
 		double longAscendingNode0 = 0.0;
 		double inclinationFromTarget = 0.0;
-		double phaseStartingp1p2 = 0.0;
+		double startPhase = 0.0;
 		loadSpaceshipParameters();
 		freeFlightMode = false;
 
@@ -1414,13 +1413,13 @@ public class Spaceship {
 					// It's the same SOI
 					inclinationFromTarget = SpaceshipDesignScreen.orbitInclination * Constants.degToRad + originObject.axialTilt;
 					if(originObject.objectType == spaceObjectType.PLANET) {
-						phaseStartingp1p2 = originObject.longAscendingNode + originObject.argPeriapsis + originObject.calculateTrueAnomaly(liftOffDate) + Math.PI * 126.0 / 180.0;
+						startPhase = originObject.longAscendingNode + originObject.argPeriapsis + originObject.calculateTrueAnomaly(liftOffDate) + Math.PI * 126.0 / 180.0;
 						// Bodies tilted beyond 135° orbit the other way.
 						if(originObject.axialTilt > 135.0 * Constants.degToRad) {
-							phaseStartingp1p2 = -phaseStartingp1p2;
+							startPhase = -startPhase;
 						}
 					} else {
-						phaseStartingp1p2 = originObject.parentSpaceObject.longAscendingNode + originObject.parentSpaceObject.argPeriapsis + originObject.parentSpaceObject.calculateTrueAnomaly(liftOffDate) + Math.PI * 126.0 / 180.0;
+						startPhase = originObject.parentSpaceObject.longAscendingNode + originObject.parentSpaceObject.argPeriapsis + originObject.parentSpaceObject.calculateTrueAnomaly(liftOffDate) + Math.PI * 126.0 / 180.0;
 					}
 					if(originObject.objectType == spaceObjectType.SATELLITE) {
 						longAscendingNode0 = originObject.parentSpaceObject.longAscendingNode;
@@ -1428,8 +1427,8 @@ public class Spaceship {
 						longAscendingNode0 = originObject.longAscendingNode;
 					}
 
-					phaseStartingp1p2 -= longAscendingNode0;
-					launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, originObject.radius + SpaceshipDesignScreen.orbitAltitude, inclinationFromTarget, phaseStartingp1p2, longAscendingNode0, 1, false);
+					startPhase -= longAscendingNode0;
+					launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, originObject.radius + SpaceshipDesignScreen.orbitAltitude, inclinationFromTarget, startPhase, longAscendingNode0, 1, false);
 					double mu = Constants.G * originObject.mass;
 					double orbitRadius0 = originObject.radius + SpaceshipDesignScreen.orbitAltitude;
 					double P0 = Constants.PIx2 * Math.Sqrt(orbitRadius0 * orbitRadius0 * orbitRadius0 / mu);
@@ -1443,7 +1442,7 @@ public class Spaceship {
 
 					// The parking orbit is circular and starts opposite the launch phase, with one
 					// parking-orbit period.
-					transitTrajectory.createStableTrajectory(spaceshipObject, originObject, orbitRadius0, 0, inclinationFromTarget, phaseStartingp1p2 + Math.PI, longAscendingNode0, launchTrajectory.endDate, P0, false);
+					transitTrajectory.createStableTrajectory(spaceshipObject, originObject, orbitRadius0, 0, inclinationFromTarget, startPhase + Math.PI, longAscendingNode0, launchTrajectory.endDate, P0, false);
 					transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate;
 					transitTrajectory.startAccelerationV2 = transitTrajectory.endDate;
 
@@ -1455,18 +1454,18 @@ public class Spaceship {
 					if(originSatelliteIndex < 0) {
 						SpaceObject planet1 = originObject;
 						SpaceObject planet2 = destinationObject;
-						phaseStartingp1p2 = planet2.calculateTrueAnomaly(captureDate);
+						startPhase = planet2.calculateTrueAnomaly(captureDate);
 						inclinationFromTarget = destinationObject.inclination; // Se incorpora a la misma orbita en la que orbita el objetivo
-						argPeriapsis0 = phaseStartingp1p2 + planet2.argPeriapsis;
+						argPeriapsis0 = startPhase + planet2.argPeriapsis;
 						longAscendingNode0 = destinationObject.longAscendingNode; // La misma orbita que el destino
 						launchTrajectory.createTrajectory(planet1, planet1, planet1, launchDate, transitDate, planet1.radius * 1.015678644, planet1.radius * 1.065, inclinationFromTarget, argPeriapsis0, longAscendingNode0, 1, false);
 						launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / Constants.launchAcceleration / 1e-7/*nanoseconds*/));
 						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/Constants.g0/Constants.ticksToS));
 						launchTrajectory.invertedStartingRoll = true;
 
-						phaseStartingp1p2 = argPeriapsis0 + Math.PI;
+						startPhase = argPeriapsis0 + Math.PI;
 						double L1DistFromP1 = SpaceshipTrajectory.calculateL1(planet1, planet2, argPeriapsis0 - planet2.argPeriapsis);
-						transitTrajectory.createTrajectory(planet1, planet1, planet1, transitDate, captureDate, planet1.radius * 1.065, L1DistFromP1, inclinationFromTarget, phaseStartingp1p2, longAscendingNode0, transitSpeedFactor, false);
+						transitTrajectory.createTrajectory(planet1, planet1, planet1, transitDate, captureDate, planet1.radius * 1.065, L1DistFromP1, inclinationFromTarget, startPhase, longAscendingNode0, transitSpeedFactor, false);
 						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / Constants.g0/Constants.ticksToS));
 						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / Constants.g0/Constants.ticksToS));
 						transitTrajectory.destinationName = originObject.name + "-" + destinationObject.name + " L1";
@@ -1478,10 +1477,10 @@ public class Spaceship {
 						} else {
 							orbitRadius2 = planet2.radius + SpaceshipDesignScreen.orbitAltitude;
 						}
-						captureTrajectory.createTrajectory(planet2, planet2, planet2, captureDate, landingDate, L1DistFromP1, orbitRadius2, inclinationFromTarget, phaseStartingp1p2, longAscendingNode0, captureSpeedFactor, true);
+						captureTrajectory.createTrajectory(planet2, planet2, planet2, captureDate, landingDate, L1DistFromP1, orbitRadius2, inclinationFromTarget, startPhase, longAscendingNode0, captureSpeedFactor, true);
 						captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / Constants.g0/Constants.ticksToS));
 						captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / Constants.g0/Constants.ticksToS));
-						phaseStartingp1p2 += Math.PI;
+						startPhase += Math.PI;
 						// A slow transit (factor below 0.5) flips a different set of orientation
 						// flags.
 						if(transitSpeedFactor < Constants.speedFactorLimit) {
@@ -1503,7 +1502,7 @@ public class Spaceship {
 							double mu = Constants.G * destinationObject.mass;
 							double orbitRadius = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
 							double P = Constants.PIx2 * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
-							landingTrajectory.createStableTrajectory(spaceshipObject, destinationObject, orbitRadius, 0, inclinationFromTarget, phaseStartingp1p2, longAscendingNode0, landingDate, P, true);
+							landingTrajectory.createStableTrajectory(spaceshipObject, destinationObject, orbitRadius, 0, inclinationFromTarget, startPhase, longAscendingNode0, landingDate, P, true);
 							landingTrajectory.invertedStartingYaw = true;
 							// Orbit insertion is open-ended, so the mission never ends.
 							arrivalDate = landingTrajectory.endDate = DateTime.MaxValue;
@@ -1511,9 +1510,9 @@ public class Spaceship {
 					} else if(destinationSatelliteIndex < 0) { // Goes to an orbit of a planet
 						SpaceObject planet1 = originObject;
 						SpaceObject planet2 = destinationObject;
-						phaseStartingp1p2 = planet1.calculateTrueAnomaly(captureDate);
+						startPhase = planet1.calculateTrueAnomaly(captureDate);
 						inclinationFromTarget = planet1.inclination;
-						argPeriapsis0 = phaseStartingp1p2 + planet1.argPeriapsis + Math.PI;
+						argPeriapsis0 = startPhase + planet1.argPeriapsis + Math.PI;
 						longAscendingNode0 = planet1.longAscendingNode;
 						launchTrajectory.createTrajectory(planet1, planet1, planet1, launchDate, transitDate, planet1.radius * 1.015678644, planet1.radius * 1.065, inclinationFromTarget, argPeriapsis0, longAscendingNode0, 1, false);
 						launchTrajectory.invertedStartingRoll = true;
@@ -1521,25 +1520,25 @@ public class Spaceship {
 						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/Constants.g0/Constants.ticksToS));
 						launchTrajectory.invertedStartingRoll = true;
 
-						phaseStartingp1p2 = argPeriapsis0 + Math.PI;
+						startPhase = argPeriapsis0 + Math.PI;
 						double hillSpherePlanet2OrbitPlanet1 = Utils.calculateHillSphere(planet2, planet1);
-						transitTrajectory.createTrajectory(planet1, planet1, planet1, transitDate, captureDate, planet1.radius * 1.065, hillSpherePlanet2OrbitPlanet1, inclinationFromTarget, phaseStartingp1p2, longAscendingNode0, transitSpeedFactor, false);
+						transitTrajectory.createTrajectory(planet1, planet1, planet1, transitDate, captureDate, planet1.radius * 1.065, hillSpherePlanet2OrbitPlanet1, inclinationFromTarget, startPhase, longAscendingNode0, transitSpeedFactor, false);
 						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / Constants.g0/Constants.ticksToS));
 						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / Constants.g0/Constants.ticksToS));
 						transitTrajectory.destinationName = destinationObject.name + "-" + originObject.name + " L1";
 						// The capture start is the moon's orbital distance minus that Hill
 						// distance.
-						hillSpherePlanet2OrbitPlanet1 = planet1.calculateDistanceFromFocus(phaseStartingp1p2 - planet1.argPeriapsis) - hillSpherePlanet2OrbitPlanet1;
+						hillSpherePlanet2OrbitPlanet1 = planet1.calculateDistanceFromFocus(startPhase - planet1.argPeriapsis) - hillSpherePlanet2OrbitPlanet1;
 						double orbitRadius2;
 						if(mission == MissionType.Landing) {
 							orbitRadius2 = planet2.radius * 1.015678644;
 						} else {
 							orbitRadius2 = planet2.radius + SpaceshipDesignScreen.orbitAltitude;
 						}
-						captureTrajectory.createTrajectory(planet2, planet2, planet2, captureDate, landingDate, hillSpherePlanet2OrbitPlanet1, orbitRadius2, inclinationFromTarget, phaseStartingp1p2, longAscendingNode0, captureSpeedFactor, true);
+						captureTrajectory.createTrajectory(planet2, planet2, planet2, captureDate, landingDate, hillSpherePlanet2OrbitPlanet1, orbitRadius2, inclinationFromTarget, startPhase, longAscendingNode0, captureSpeedFactor, true);
 						captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / Constants.g0/Constants.ticksToS));
 						captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / Constants.g0/Constants.ticksToS));
-						phaseStartingp1p2 += Math.PI;
+						startPhase += Math.PI;
 						if(transitSpeedFactor < Constants.speedFactorLimit) {
 							transitTrajectory.invertedStartingRoll = true;
 							transitTrajectory.invertYaw = true;
@@ -1556,7 +1555,7 @@ public class Spaceship {
 							double mu = Constants.G * destinationObject.mass;
 							double orbitRadius = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
 							double P = Constants.PIx2 * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
-							landingTrajectory.createStableTrajectory(spaceshipObject, destinationObject, orbitRadius, 0, inclinationFromTarget, phaseStartingp1p2, longAscendingNode0, landingDate, P, true);
+							landingTrajectory.createStableTrajectory(spaceshipObject, destinationObject, orbitRadius, 0, inclinationFromTarget, startPhase, longAscendingNode0, landingDate, P, true);
 							landingTrajectory.invertedStartingYaw = true;
 							arrivalDate = landingTrajectory.endDate = DateTime.MaxValue;
 						}
@@ -1567,23 +1566,23 @@ public class Spaceship {
 						} else {
 							orbitCenter = Universe.solarSystems[originSolarSystemIndex].barycenter;
 						}
-						double hillSphere3 = Utils.calculateHillSphere(orbitCenter, destinationObject);
+						double destinationHillSphere = Utils.calculateHillSphere(orbitCenter, destinationObject);
 						bool changeSignRoll = false;
 						bool changeSignYaw = false;
-						double hillSpherePlanet1OrbitPlanet2 = Utils.calculateHillSphere(originObject.parentSpaceObject, originObject);
+						double originHillSphere = Utils.calculateHillSphere(originObject.parentSpaceObject, originObject);
 						Vector3 startPos = originObject.calculatePosition(transitDate);
 						Vector3 endPos = destinationObject.calculatePosition(captureDate);
 
-						phaseStartingp1p2 = originObject.calculateTrueAnomaly(transitDate);
+						startPhase = originObject.calculateTrueAnomaly(transitDate);
 						double dist1 = startPos.magnitude;
 						double dist2 = endPos.magnitude;
 						// Outbound endpoints are pulled in and out by the Hill radii, so the
 						// transfer joins the sphere edges. For example, startPos at 1e11 m with a 1e9
 						// m Hill radius scales by 0.99.
 						if(dist1 > dist2) {						
-							double dist1Scale = 1.0 - hillSpherePlanet1OrbitPlanet2 / startPos.magnitude;
+							double dist1Scale = 1.0 - originHillSphere / startPos.magnitude;
 							startPos *= (float)dist1Scale;
-							double dist2Scale = 1.0 + hillSphere3 / endPos.magnitude;
+							double dist2Scale = 1.0 + destinationHillSphere / endPos.magnitude;
 							endPos *= (float)dist2Scale;
 
 							transitTrajectory.createTrajectory(orbitCenter, startPos, endPos, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
@@ -1592,8 +1591,8 @@ public class Spaceship {
 							transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / Constants.g0/Constants.ticksToS));
 							transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / Constants.g0/Constants.ticksToS));
 
-							dist1 -= hillSpherePlanet1OrbitPlanet2;
-							dist2 += hillSphere3;
+							dist1 -= originHillSphere;
+							dist2 += destinationHillSphere;
 							changeSignYaw = transitTrajectory.retrograde;
 							if(transitSpeedFactor < Constants.speedFactorLimit) {
 								transitTrajectory.invertYaw = true;
@@ -1604,15 +1603,15 @@ public class Spaceship {
 							}
 
 							argPeriapsis0 = transitTrajectory.phaseIni + transitTrajectory.argPeriapsis;
-							launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, hillSpherePlanet1OrbitPlanet2, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, 1, changeSignYaw);
+							launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, originHillSphere, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, 1, changeSignYaw);
 							launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / Constants.launchAcceleration / 1e-7/*nanoseconds*/));
 							launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/Constants.launchAcceleration/Constants.ticksToS));
 							launchTrajectory.invertedStartingRoll = true;
 							argPeriapsis0 = transitTrajectory.phaseEnd + transitTrajectory.argPeriapsis;
 						} else {							
-							double dist1Scale = 1.0 + hillSpherePlanet1OrbitPlanet2 / startPos.magnitude;
+							double dist1Scale = 1.0 + originHillSphere / startPos.magnitude;
 							startPos *= (float)dist1Scale;
-							double dist2Scale = 1.0 - hillSphere3 / endPos.magnitude;
+							double dist2Scale = 1.0 - destinationHillSphere / endPos.magnitude;
 							endPos *= (float)dist2Scale;
 
 							transitTrajectory.createTrajectory(orbitCenter, startPos, endPos, transitDate, captureDate, transitSpeedFactor, TrajectoryType.orbitTrajectory);
@@ -1621,8 +1620,8 @@ public class Spaceship {
 							transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / Constants.g0/Constants.ticksToS));
 							transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / Constants.g0/Constants.ticksToS));
 
-							dist1 += hillSpherePlanet1OrbitPlanet2;
-							dist2 -= hillSphere3;
+							dist1 += originHillSphere;
+							dist2 -= destinationHillSphere;
 							transitTrajectory.invertedStartingRoll = true;
 							transitTrajectory.invertedStartingYaw = false;
 							changeSignRoll = true;
@@ -1631,21 +1630,20 @@ public class Spaceship {
 							}
 
 							argPeriapsis0 = transitTrajectory.phaseIni + transitTrajectory.argPeriapsis + Math.PI;
-							launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, hillSpherePlanet1OrbitPlanet2, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, 1, transitTrajectory.retrograde);
+							launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, originHillSphere, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, 1, transitTrajectory.retrograde);
 							launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / Constants.launchAcceleration / 1e-7/*nanoseconds*/));
 							launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/Constants.launchAcceleration/Constants.ticksToS));
 							launchTrajectory.invertedStartingRoll = true;
 							argPeriapsis0 = Math.PI + transitTrajectory.phaseEnd + transitTrajectory.argPeriapsis;
 						}
 
-						double MoonHillSphere = hillSphere3;
 						double orbitRadius2;
 						if(mission == MissionType.Landing) {
 							orbitRadius2 = destinationObject.radius * 1.015678644;
 						} else {
 							orbitRadius2 = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
 						}
-						captureTrajectory.createTrajectory(destinationObject, destinationObject, destinationObject, captureDate, landingDate, MoonHillSphere, orbitRadius2, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, captureSpeedFactor, false);
+						captureTrajectory.createTrajectory(destinationObject, destinationObject, destinationObject, captureDate, landingDate, destinationHillSphere, orbitRadius2, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, captureSpeedFactor, false);
 						captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / Constants.g0/Constants.ticksToS));
 						captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / Constants.g0/Constants.ticksToS));
 						if(changeSignRoll == false) {
@@ -1685,16 +1683,16 @@ public class Spaceship {
 						star = Universe.solarSystems[originSolarSystemIndex].barycenter;
 					}
 					double planet2HillSphere = Utils.calculateHillSphere(star, planet2);
-					double hillSpherePlanet1OrbitPlanet2 = Utils.calculateHillSphere(originObject.parentSpaceObject, originObject);
+					double originHillSphere = Utils.calculateHillSphere(originObject.parentSpaceObject, originObject);
 					Vector3 startPos = planet1.calculatePosition(transitDate);
 					Vector3 endPos = planet2.calculatePosition(captureDate);
-					phaseStartingp1p2 = planet1.calculateTrueAnomaly(transitDate);
+					startPhase = planet1.calculateTrueAnomaly(transitDate);
 					double dist1 = startPos.magnitude;
 					double dist2 = endPos.magnitude;
 					// The same sphere-edge scaling applies between planets; the branch picks the
 					// inner or outer direction.
 					if(dist1 > dist2) {
-						double dist1Scale = 1.0 - hillSpherePlanet1OrbitPlanet2 / startPos.magnitude;
+						double dist1Scale = 1.0 - originHillSphere / startPos.magnitude;
 						startPos *= (float)dist1Scale;
 						double dist2Scale = 1.0 + planet2HillSphere / endPos.magnitude;
 						endPos *= (float)dist2Scale;
@@ -1704,7 +1702,7 @@ public class Spaceship {
 						transitTrajectory.destinationName = destinationObject.name;
 						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / Constants.g0/Constants.ticksToS));
 						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / Constants.g0/Constants.ticksToS));
-						dist1 -= hillSpherePlanet1OrbitPlanet2;
+						dist1 -= originHillSphere;
 						dist2 += planet2HillSphere;
 						changeSignYaw = transitTrajectory.retrograde;
 						if(transitSpeedFactor < Constants.speedFactorLimit) {
@@ -1715,14 +1713,14 @@ public class Spaceship {
 							transitTrajectory.invertedStartingYaw = true;
 						}
 						argPeriapsis0 = transitTrajectory.phaseIni + transitTrajectory.argPeriapsis;
-						launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, hillSpherePlanet1OrbitPlanet2, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, 1, changeSignYaw);
+						launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, originHillSphere, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, 1, changeSignYaw);
 						launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / Constants.launchAcceleration / 1e-7/*nanoseconds*/));
 						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/Constants.launchAcceleration/Constants.ticksToS));
 						launchTrajectory.invertedStartingRoll = true;
 						argPeriapsis0 = transitTrajectory.phaseEnd + transitTrajectory.argPeriapsis;
 					} else {
 						// Use same orbit as the transition
-						double dist1Scale = 1.0 + hillSpherePlanet1OrbitPlanet2 / startPos.magnitude;
+						double dist1Scale = 1.0 + originHillSphere / startPos.magnitude;
 						startPos *= (float)dist1Scale;
 						double dist2Scale = 1.0 - planet2HillSphere / endPos.magnitude;
 						endPos *= (float)dist2Scale;
@@ -1732,7 +1730,7 @@ public class Spaceship {
 						transitTrajectory.destinationName = destinationObject.name;
 						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / Constants.g0/Constants.ticksToS));
 						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / Constants.g0/Constants.ticksToS));
-						dist1 += hillSpherePlanet1OrbitPlanet2;
+						dist1 += originHillSphere;
 						dist2 -= planet2HillSphere;
 						transitTrajectory.invertedStartingRoll = true;
 						transitTrajectory.invertedStartingYaw = false;
@@ -1741,20 +1739,19 @@ public class Spaceship {
 						}
 						changeSignRoll = true;
 						argPeriapsis0 = transitTrajectory.phaseIni + transitTrajectory.argPeriapsis + Math.PI;
-						launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, hillSpherePlanet1OrbitPlanet2, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, 1, transitTrajectory.retrograde);
+						launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, originHillSphere, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, 1, transitTrajectory.retrograde);
 						launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / Constants.launchAcceleration / 1e-7/*nanoseconds*/));
 						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/Constants.launchAcceleration/Constants.ticksToS));
 						launchTrajectory.invertedStartingRoll = true;
 						argPeriapsis0 = Math.PI + transitTrajectory.phaseEnd + transitTrajectory.argPeriapsis;
 					}
-					double planet2HillSphere2 = planet2HillSphere;
 					double orbitRadius2;
 					if(mission == MissionType.Landing) {
 						orbitRadius2 = destinationObject.radius * 1.015678644;
 					} else {
 						orbitRadius2 = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
 					}
-					captureTrajectory.createTrajectory(destinationObject, destinationObject, destinationObject, captureDate, landingDate, planet2HillSphere2, orbitRadius2, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, captureSpeedFactor, false);
+					captureTrajectory.createTrajectory(destinationObject, destinationObject, destinationObject, captureDate, landingDate, planet2HillSphere, orbitRadius2, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, captureSpeedFactor, false);
 					captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / Constants.g0/Constants.ticksToS));
 					captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / Constants.g0/Constants.ticksToS));
 					if(changeSignRoll == false) {
@@ -1789,20 +1786,20 @@ public class Spaceship {
 					} else {
 						orbitCenter = Universe.solarSystems[originSolarSystemIndex].barycenter;
 					}
-					double hillSphere3 = Utils.calculateHillSphere(orbitCenter, planet2);
+					double planet2HillSphere = Utils.calculateHillSphere(orbitCenter, planet2);
 					bool changeSignRoll = false;
 					bool changeSignYaw = false;
-					double hillSpherePlanet1OrbitPlanet2 = Utils.calculateHillSphere(originObject.parentSpaceObject, originObject);
+					double originHillSphere = Utils.calculateHillSphere(originObject.parentSpaceObject, originObject);
 					Vector3 startPos = planet1.calculatePosition(transitDate);
 					Vector3 endPos = planet2.calculatePosition(captureDate);
 					Vector3 pos3 = moon.calculatePosition(landingDate);
 					// Points from the moon back toward the planet, at the planet's Hill radius, so
 					// transit ends where capture begins.
-					pos3 *= (float)(-hillSphere3 / pos3.magnitude);
+					pos3 *= (float)(-planet2HillSphere / pos3.magnitude);
 					double dist1 = startPos.magnitude;
 					double dist2 = endPos.magnitude;
 					if(dist1 > dist2) {
-						double dist1Scale = 1.0 - hillSpherePlanet1OrbitPlanet2 / startPos.magnitude;
+						double dist1Scale = 1.0 - originHillSphere / startPos.magnitude;
 						startPos = startPos * (float)dist1Scale;
 						endPos = endPos + pos3;
 
@@ -1811,8 +1808,8 @@ public class Spaceship {
 						transitTrajectory.destinationName = destinationObject.parentSpaceObject.name;
 						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / Constants.g0/Constants.ticksToS));
 						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / Constants.g0/Constants.ticksToS));
-						dist1 -= hillSpherePlanet1OrbitPlanet2;
-						dist2 += hillSphere3;
+						dist1 -= originHillSphere;
+						dist2 += planet2HillSphere;
 						changeSignYaw = transitTrajectory.retrograde;
 						if(transitSpeedFactor < Constants.speedFactorLimit) {
 							transitTrajectory.invertYaw = true;
@@ -1822,12 +1819,12 @@ public class Spaceship {
 							transitTrajectory.invertedStartingYaw = true;
 						}
 						argPeriapsis0 = transitTrajectory.phaseIni + transitTrajectory.argPeriapsis;
-						launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, hillSpherePlanet1OrbitPlanet2, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, 1, changeSignYaw);
+						launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, originHillSphere, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, 1, changeSignYaw);
 						launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / Constants.launchAcceleration / 1e-7/*nanoseconds*/));
 						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/Constants.launchAcceleration/Constants.ticksToS));
 						launchTrajectory.invertedStartingRoll = true;
 					} else {
-						double dist1Scale = 1.0 + hillSpherePlanet1OrbitPlanet2 / startPos.magnitude;
+						double dist1Scale = 1.0 + originHillSphere / startPos.magnitude;
 						startPos = startPos * (float)dist1Scale;
 						endPos = endPos + pos3;
 
@@ -1836,8 +1833,8 @@ public class Spaceship {
 						transitTrajectory.destinationName = destinationObject.parentSpaceObject.name;
 						transitTrajectory.stopAccelerationV1 = transitTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalTransitDeltaV1 / Constants.g0/Constants.ticksToS));
 						transitTrajectory.startAccelerationV2 = transitTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalTransitDeltaV2 / Constants.g0/Constants.ticksToS));
-						dist1 += hillSpherePlanet1OrbitPlanet2;
-						dist2 += hillSphere3;
+						dist1 += originHillSphere;
+						dist2 += planet2HillSphere;
 						transitTrajectory.invertedStartingRoll = true;
 						transitTrajectory.invertedStartingYaw = false;
 						if(transitSpeedFactor < Constants.speedFactorLimit) {
@@ -1845,7 +1842,7 @@ public class Spaceship {
 						}
 						changeSignRoll = true;
 						argPeriapsis0 = transitTrajectory.phaseIni + transitTrajectory.argPeriapsis + Math.PI;
-						launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, hillSpherePlanet1OrbitPlanet2, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, 1, transitTrajectory.retrograde);
+						launchTrajectory.createTrajectory(originObject, originObject, originObject, launchDate, transitDate, originObject.radius * 1.015678644, originHillSphere, transitTrajectory.inclination, argPeriapsis0, transitTrajectory.longAscendingNode, 1, transitTrajectory.retrograde);
 						launchTrajectory.stopAccelerationV1 = launchTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.minLaunchDeltaV1 / Constants.launchAcceleration / 1e-7/*nanoseconds*/));
 						launchTrajectory.startAccelerationV2 = launchTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.minLaunchDeltaV2/Constants.launchAcceleration/Constants.ticksToS));
 						launchTrajectory.invertedStartingRoll = true;
@@ -1859,7 +1856,7 @@ public class Spaceship {
 					argPeriapsis0 = moon.calculateTrueAnomaly(landingDate) + moon.argPeriapsis + Math.PI;
 					inclinationFromTarget = moon.inclination;
 					longAscendingNode0 = moon.longAscendingNode;
-					captureTrajectory.createTrajectory(planet2, planet2, planet2, captureDate, landingDate, hillSphere3, orbitRadius2, moon.inclination, argPeriapsis0, moon.longAscendingNode, captureSpeedFactor, false);
+					captureTrajectory.createTrajectory(planet2, planet2, planet2, captureDate, landingDate, planet2HillSphere, orbitRadius2, moon.inclination, argPeriapsis0, moon.longAscendingNode, captureSpeedFactor, false);
 					captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / Constants.g0/Constants.ticksToS));
 					captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / Constants.g0/Constants.ticksToS));
 					if(transitTrajectory.invertYaw == true || transitTrajectory.invertedStartingYaw == true) {
@@ -1904,14 +1901,14 @@ public class Spaceship {
 			launchTrajectory.invertedStartingRoll = false;
 
 			// Deceleration
-			double hillSphereCentauri = Utils.calculateHillSphere(destinationObject.parentSpaceObject, destinationObject);
+			double destinationHillSphere = Utils.calculateHillSphere(destinationObject.parentSpaceObject, destinationObject);
 			double orbitRadius2;
 			if(mission == MissionType.Landing) {
 				orbitRadius2 = destinationObject.radius * 1.015678644;
 			} else {
 				orbitRadius2 = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
 			}
-			captureTrajectory.createTrajectory(destinationObject, destinationObject, destinationObject, captureDate, landingDate, hillSphereCentauri, orbitRadius2, inclinationFromTarget, argPeriapsis0 + Math.PI, longAscendingNode0, captureSpeedFactor, false);
+			captureTrajectory.createTrajectory(destinationObject, destinationObject, destinationObject, captureDate, landingDate, destinationHillSphere, orbitRadius2, inclinationFromTarget, argPeriapsis0 + Math.PI, longAscendingNode0, captureSpeedFactor, false);
 			captureTrajectory.stopAccelerationV1 = captureTrajectory.startDate.AddTicks((long)(SpaceshipDesignScreen.finalCaptureDeltaV1 / Constants.g0/Constants.ticksToS));
 			captureTrajectory.startAccelerationV2 = captureTrajectory.endDate.AddTicks((long)(-SpaceshipDesignScreen.finalCaptureDeltaV2 / Constants.g0/Constants.ticksToS));
 			captureTrajectory.invertedStartingYaw = true;
@@ -1921,9 +1918,9 @@ public class Spaceship {
 			positionFromDepartment.y = 0;
 			positionFromDepartment.z = (float)(hillSphereOrbitStar1 * launchTrajectory.sinAscendingNode);
 			Vector3 positionFromDestination = Vector3.zero;
-			positionFromDestination.x = (float)(hillSphereCentauri * captureTrajectory.cosAscendingNode);
+			positionFromDestination.x = (float)(destinationHillSphere * captureTrajectory.cosAscendingNode);
 			positionFromDestination.y = 0;
-			positionFromDestination.z = (float)(hillSphereCentauri * captureTrajectory.sinAscendingNode);
+			positionFromDestination.z = (float)(destinationHillSphere * captureTrajectory.sinAscendingNode);
 			// The start speed is the circular speed at the origin's Hill radius, with the distance
 			// taken out of scene scale.
 			double speed = Math.Sqrt(Constants.G * originObject.mass / (hillSphereOrbitStar1/ Globals.Scale));
@@ -1941,8 +1938,7 @@ public class Spaceship {
 				double mu = Constants.G * destinationObject.mass;
 				double orbitRadius = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
 				double P = Constants.PIx2 * Math.Sqrt(orbitRadius * orbitRadius * orbitRadius / mu);
-				double orbitRadius5 = destinationObject.radius + SpaceshipDesignScreen.orbitAltitude;
-				landingTrajectory.createStableTrajectory(spaceshipObject, destinationObject, orbitRadius5, 0, inclinationFromTarget, argPeriapsis0, longAscendingNode0, landingDate, P, false);
+				landingTrajectory.createStableTrajectory(spaceshipObject, destinationObject, orbitRadius, 0, inclinationFromTarget, argPeriapsis0, longAscendingNode0, landingDate, P, false);
 				landingTrajectory.invertedStartingYaw = true;
 				arrivalDate = landingTrajectory.endDate = DateTime.MaxValue;
 			}
