@@ -62,11 +62,11 @@ public class BasicTrajectory
 		sinA = new double[NUMBER_ANGLES];
 		cosA = new double[NUMBER_ANGLES];
 		// Sines and cosines are cached once; recalculate reuses them on every call.
-		for (int watchdog = 0; watchdog < NUMBER_ANGLES; watchdog++)
+		for (int i = 0; i < NUMBER_ANGLES; i++)
 		{
-			double angle = watchdog * (2d * Math.PI) / NUMBER_ANGLES;
-			sinA[watchdog] = Math.Sin(angle);
-			cosA[watchdog] = Math.Cos(angle);
+			double angle = i * (2d * Math.PI) / NUMBER_ANGLES;
+			sinA[i] = Math.Sin(angle);
+			cosA[i] = Math.Cos(angle);
 		}
 
 		recalculate(spaceObject);
@@ -79,23 +79,23 @@ public class BasicTrajectory
 		if (Mathf.Abs((float)spaceObject.eccentricity) < 0.99f)
 		{ // Planets, hyperbolic trajectories of spaceships are not rendered
 
-			double w = Math.Sin(spaceObject.argPeriapsis); // argument of periapsis w
-			double W = Math.Cos(spaceObject.argPeriapsis);
+			double sinArgPeriapsis = Math.Sin(spaceObject.argPeriapsis);
+			double cosArgPeriapsis = Math.Cos(spaceObject.argPeriapsis);
 
 			// Calculate the trajectory:
-			for (int watchdog = 0; watchdog < NUMBER_ANGLES; watchdog++)
+			for (int i = 0; i < NUMBER_ANGLES; i++)
 			{
 				// Conic radius r = a(1 - e^2) / (1 + e cos v); e.g. a = 1, e = 0.5, v = 0 gives
 				// 0.5.
-				double a = spaceObject.semimajorAxis * (1 - spaceObject.eccentricity * spaceObject.eccentricity) / (1 + spaceObject.eccentricity * cosA[watchdog]); // radial coordinate
+				double r = spaceObject.semimajorAxis * (1 - spaceObject.eccentricity * spaceObject.eccentricity) / (1 + spaceObject.eccentricity * cosA[i]); // radial coordinate
 				// Rotates the anomaly by the argument of periapsis using angle-sum identities.
-				double xt = sinA[watchdog] * W + w * cosA[watchdog];
-				double yt = cosA[watchdog] * W - sinA[watchdog] * w;
+				double sinArgLatitude = sinA[i] * cosArgPeriapsis + sinArgPeriapsis * cosA[i];
+				double cosArgLatitude = cosA[i] * cosArgPeriapsis - sinA[i] * sinArgPeriapsis;
 				// Convert to heliocentric ecliptic frame:
-				points3D[watchdog].x = (float)(a * (spaceObject.cosAscendingNode * yt - spaceObject.sinAscendingNode * xt * spaceObject.cosInclination));
-				points3D[watchdog].y = (float)(a * (spaceObject.sinInclination * xt));
-				points3D[watchdog].z = (float)(a * (spaceObject.sinAscendingNode * yt + spaceObject.cosAscendingNode * xt * spaceObject.cosInclination));
-				line.points3[watchdog] = points3D[watchdog];
+				points3D[i].x = (float)(r * (spaceObject.cosAscendingNode * cosArgLatitude - spaceObject.sinAscendingNode * sinArgLatitude * spaceObject.cosInclination));
+				points3D[i].y = (float)(r * (spaceObject.sinInclination * sinArgLatitude));
+				points3D[i].z = (float)(r * (spaceObject.sinAscendingNode * cosArgLatitude + spaceObject.cosAscendingNode * sinArgLatitude * spaceObject.cosInclination));
+				line.points3[i] = points3D[i];
 			}
 			// Closing the loop
 			points3D[NUMBER_ANGLES] = points3D[0];
@@ -118,21 +118,21 @@ public class BasicTrajectory
 			int trueAnomalyTrail = (int)(spaceObject.trueAnomaly * NUMBER_ANGLES / (2d * Math.PI));
 
 
-			double w = Math.Sin(spaceObject.argPeriapsis); // argument of periapsis omega
-			double W = Math.Cos(spaceObject.argPeriapsis);
+			double sinArgPeriapsis = Math.Sin(spaceObject.argPeriapsis);
+			double cosArgPeriapsis = Math.Cos(spaceObject.argPeriapsis);
 
-			for (int watchdog = 0; watchdog < NUMBER_ANGLES; watchdog++)
+			for (int i = 0; i < NUMBER_ANGLES; i++)
 			{
-				if (watchdog != trueAnomalyTrail || watchdog == 0)
+				if (i != trueAnomalyTrail || i == 0)
 				{
-					double a = spaceObject.semimajorAxis * (1 - spaceObject.eccentricity * spaceObject.eccentricity) / (1 + spaceObject.eccentricity * cosA[watchdog]);
-					double xt = sinA[watchdog] * W + w * cosA[watchdog];
-					double yt = cosA[watchdog] * W - sinA[watchdog] * w;
+					double r = spaceObject.semimajorAxis * (1 - spaceObject.eccentricity * spaceObject.eccentricity) / (1 + spaceObject.eccentricity * cosA[i]);
+					double sinArgLatitude = sinA[i] * cosArgPeriapsis + sinArgPeriapsis * cosA[i];
+					double cosArgLatitude = cosA[i] * cosArgPeriapsis - sinA[i] * sinArgPeriapsis;
 					// Convert to heliocentric ecliptic frame:
-					points3D[watchdog].x = (float)(a * (spaceObject.cosAscendingNode * yt - spaceObject.sinAscendingNode * xt * spaceObject.cosInclination));
-					points3D[watchdog].y = (float)(a * (spaceObject.sinInclination * xt));
-					points3D[watchdog].z = (float)(a * (spaceObject.sinAscendingNode * yt + spaceObject.cosAscendingNode * xt * spaceObject.cosInclination));
-					line.points3[watchdog] = points3D[watchdog];
+					points3D[i].x = (float)(r * (spaceObject.cosAscendingNode * cosArgLatitude - spaceObject.sinAscendingNode * sinArgLatitude * spaceObject.cosInclination));
+					points3D[i].y = (float)(r * (spaceObject.sinInclination * sinArgLatitude));
+					points3D[i].z = (float)(r * (spaceObject.sinAscendingNode * cosArgLatitude + spaceObject.cosAscendingNode * sinArgLatitude * spaceObject.cosInclination));
+					line.points3[i] = points3D[i];
 				}
 			}
 			// Closing the loop

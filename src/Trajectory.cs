@@ -297,16 +297,16 @@ public class Trajectory {
 	/// </summary>
 	public Vector3 getDirectionVector(double trueAnomaly) {
 		double magnitude;
-		double cosval;
-		double sinval;
+		double cosDerivative;
+		double sinDerivative;
 		trueAnomaly += argPeriapsis;
 		magnitude = semimajorAxis * (1 - eccentricity * eccentricity) / (1 + eccentricity * Math.Cos(trueAnomaly - argPeriapsis));
 		
-		cosval = -Math.Sin(trueAnomaly);
-		sinval = Math.Cos(trueAnomaly);
-		directionVector.x = (float)(magnitude * (cosAscendingNode * cosval - sinAscendingNode * sinval * cosInclination));
-		directionVector.y = (float)(magnitude * (sinInclination * sinval));
-		directionVector.z = (float)(magnitude * (sinAscendingNode * cosval + cosAscendingNode * sinval * cosInclination));
+		cosDerivative = -Math.Sin(trueAnomaly);
+		sinDerivative = Math.Cos(trueAnomaly);
+		directionVector.x = (float)(magnitude * (cosAscendingNode * cosDerivative - sinAscendingNode * sinDerivative * cosInclination));
+		directionVector.y = (float)(magnitude * (sinInclination * sinDerivative));
+		directionVector.z = (float)(magnitude * (sinAscendingNode * cosDerivative + cosAscendingNode * sinDerivative * cosInclination));
 		return directionVector;
 	}
 }
