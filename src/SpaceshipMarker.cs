@@ -12,14 +12,14 @@ public class SpaceshipMarker : MonoBehaviour {
 	GameObject parentObject;
 	SpaceObject parentComponent;
 	SpriteRenderer spriteRender;
-	Spaceship spaceshipComponent;
+	Spaceship spaceship;
 
 	void Start () {
 		parentObject = transform.parent.gameObject;
 		parentComponent = parentObject.GetComponent<SpaceObject>();
 		spriteRender = gameObject.GetComponent<SpriteRenderer>();
 		// Assumes the parent has a SpaceObject with a spaceship set; otherwise Update throws.
-		spaceshipComponent = parentComponent.spaceshipObject;
+		spaceship = parentComponent.spaceshipObject;
 	}
 
 	void Update () {
@@ -28,7 +28,7 @@ public class SpaceshipMarker : MonoBehaviour {
 		// Shown when cinematic mode is off, or when this craft is the camera target and cinematic
 		// mode is not Full.
 		if (((cinematicModeStatus == CinematicModeStatus.Off) || ((Universe.spaceCameraComponent.targetComponent == parentComponent) && (cinematicModeStatus != CinematicModeStatus.Full))) &&
-			((spaceshipComponent.spaceshipModelType == SpaceshipModelType.ArtificialSatellite) ? ((distance > (200 * parentComponent.radius)) && (distance < (50 * parentComponent.semimajorAxis))) : ((distance > (200 * parentComponent.radius)) && (distance < Constants.InterstellarNeighborhood))))
+			((spaceship.spaceshipModelType == SpaceshipModelType.ArtificialSatellite) ? ((distance > (200 * parentComponent.radius)) && (distance < (50 * parentComponent.semimajorAxis))) : ((distance > (200 * parentComponent.radius)) && (distance < Constants.InterstellarNeighborhood))))
 		{
 				visible = true;
 		}
