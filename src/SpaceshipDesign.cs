@@ -195,10 +195,7 @@ public class SpaceshipDesign
 
 		double originMass, originRadius;
 
-		// Despite its name, this holds the planet at originPlanetIndex in the origin system.
-		Planet destinationPlanet = Universe.solarSystems[originSolarSystemIndex].getPlanet(originPlanetIndex);
-		
-		Planet originPlanet = null;
+		Planet originPlanet = Universe.solarSystems[originSolarSystemIndex].getPlanet(originPlanetIndex);
 		
 		SpaceObject spaceObject = Universe.solarSystems[originSolarSystemIndex].getObject(originPlanetIndex, originSatelliteIndex);
 		originMass = spaceObject.mass;
@@ -346,8 +343,8 @@ public class SpaceshipDesign
 			
 			// Between star systems, transit starts with escape speed from the star at the planet's
 			// orbit: sqrt(2·G·M/a).
-			parentMass = destinationPlanet.planetObjectComponent.parentSpaceObject.mass;
-			double semimajorAxis = destinationPlanet.planetObjectComponent.semimajorAxis;
+			parentMass = originPlanet.planetObjectComponent.parentSpaceObject.mass;
+			double semimajorAxis = originPlanet.planetObjectComponent.semimajorAxis;
 			
 			minTransitDeltaV1 = Math.Sqrt(2.0f * gravitationalConstant * parentMass/semimajorAxis);
 			
@@ -356,7 +353,7 @@ public class SpaceshipDesign
 			// Globals.Scale to get metres.
 			distanceMeter = vec2.magnitude / Globals.Scale;
 			
-			double gravity = Math.Sqrt(gravitationalConstant * destinationPlanet.planetObjectComponent.mass / originHillSphere);
+			double gravity = Math.Sqrt(gravitationalConstant * originPlanet.planetObjectComponent.mass / originHillSphere);
 
 			minTransitDeltaV2 = 0.0;
 			minTransitDeltaV = minTransitDeltaV1 + minTransitDeltaV2;
@@ -460,8 +457,6 @@ public class SpaceshipDesign
 				}
 				else
 				{
-					originPlanet = destinationPlanet;
-				
 					orbitInclination = destination.inclination;
 
 					// Going from a planet to its own moon: transit runs from just above the planet
@@ -469,11 +464,11 @@ public class SpaceshipDesign
 					// moon's gravity.
 					if (originSatelliteIndex < 0)
 					{
-						mu = gravitationalConstant * destinationPlanet.planetObjectComponent.mass;
-						originOrbitRadius = destinationPlanet.planetObjectComponent.radius * Constants.lowOrbitRadius;
+						mu = gravitationalConstant * originPlanet.planetObjectComponent.mass;
+						originOrbitRadius = originPlanet.planetObjectComponent.radius * Constants.lowOrbitRadius;
 						
 						parentRadius = destinationObjectTmp.semimajorAxis;
-						double transferOrbitRadius = parentRadius - Utils.calculateHillSphere(destinationPlanet.planetObjectComponent, destinationObjectTmp);
+						double transferOrbitRadius = parentRadius - Utils.calculateHillSphere(originPlanet.planetObjectComponent, destinationObjectTmp);
 						
 						destinationOrbitRadius = transferOrbitRadius;
 						
@@ -512,7 +507,7 @@ public class SpaceshipDesign
 					{
 						// Going from a moon to its planet: transit climbs out of the moon's Hill
 						// sphere, then capture descends in the planet's field. Here originPlanet
-						// is the planet, assigned above.
+						// is that planet.
 						parentRadius = Utils.calculateHillSphere(destinationObjectTmp, spaceObject);
 						
 						mu = gravitationalConstant * spaceObject.mass;
@@ -553,7 +548,7 @@ public class SpaceshipDesign
 						// Going from moon to moon around the same planet, the transfer is computed
 						// around the planet. It runs from the origin moon's orbit to the
 						// destination moon's orbit plus its Hill sphere.
-						parentRadius = Utils.calculateHillSphere(destinationPlanet.planetObjectComponent, destinationObjectTmp);
+						parentRadius = Utils.calculateHillSphere(originPlanet.planetObjectComponent, destinationObjectTmp);
 						
 						mu = gravitationalConstant * originPlanet.planetObjectComponent.mass;
 						originOrbitRadius = spaceObject.semimajorAxis;
@@ -597,17 +592,17 @@ public class SpaceshipDesign
 			else
 			{
 				destinationObjectTmp = Universe.solarSystems[destinationSolarSystemIndex].getObject(destinationPlanetIndex, destinationSatelliteIndex);
-				Planet parentPlanet = Universe.solarSystems[destinationSolarSystemIndex].getPlanet(destinationPlanetIndex);
+				Planet destinationPlanet = Universe.solarSystems[destinationSolarSystemIndex].getPlanet(destinationPlanetIndex);
 				
 				// Going between planets of one system, the transfer runs around the system's total
 				// mass. Each end is trimmed by that planet's Hill sphere, toward the other planet.
-				double destinationParentHillSphere = Utils.calculateHillSphere(Universe.solarSystems[destinationSolarSystemIndex].barycenter, parentPlanet.planetObjectComponent);
-				double destinationParentTilt = parentPlanet.planetObjectComponent.axialTilt;
+				double destinationParentHillSphere = Utils.calculateHillSphere(Universe.solarSystems[destinationSolarSystemIndex].barycenter, destinationPlanet.planetObjectComponent);
+				double destinationParentTilt = destinationPlanet.planetObjectComponent.axialTilt;
 				
 				mu = gravitationalConstant * Universe.solarSystems[destinationSolarSystemIndex].solarSystemComponent.totalMass;
-				originOrbitRadius = destinationPlanet.planetObjectComponent.semimajorAxis;
+				originOrbitRadius = originPlanet.planetObjectComponent.semimajorAxis;
 				
-				destinationOrbitRadius = parentPlanet.planetObjectComponent.semimajorAxis;
+				destinationOrbitRadius = destinationPlanet.planetObjectComponent.semimajorAxis;
 				
 				// For an outward transfer, the start moves outward and the end moves inward. For
 				// an inward transfer it is the reverse, so the ellipse always spans the gap
@@ -627,24 +622,24 @@ public class SpaceshipDesign
 
 				if (destinationSatelliteIndex < 0)
 				{
-					mu = gravitationalConstant * parentPlanet.planetObjectComponent.mass;
+					mu = gravitationalConstant * destinationPlanet.planetObjectComponent.mass;
 					originOrbitRadius = destinationParentHillSphere;
 
 					if (mission == MissionType.Orbit)
 					{
-						destinationOrbitRadius = parentPlanet.planetObjectComponent.radius + SpaceshipDesignScreen.orbitAltitude;
+						destinationOrbitRadius = destinationPlanet.planetObjectComponent.radius + SpaceshipDesignScreen.orbitAltitude;
 					}
 					else
 					{
-						destinationOrbitRadius = parentPlanet.planetObjectComponent.radius * Constants.landingOrbitRadius;
+						destinationOrbitRadius = destinationPlanet.planetObjectComponent.radius * Constants.landingOrbitRadius;
 					}
 					
 					calculateCaptureParameters();
 
 					if (mission == MissionType.Landing)
 					{
-						originOrbitRadius = parentPlanet.planetObjectComponent.radius * Constants.landingOrbitRadius;
-						destinationOrbitRadius = parentPlanet.planetObjectComponent.radius;
+						originOrbitRadius = destinationPlanet.planetObjectComponent.radius * Constants.landingOrbitRadius;
+						destinationOrbitRadius = destinationPlanet.planetObjectComponent.radius;
 						
 						calculateLandingParameters();
 					}
@@ -656,9 +651,9 @@ public class SpaceshipDesign
 				}
 				else
 				{
-					mu = gravitationalConstant * parentPlanet.planetObjectComponent.mass;
+					mu = gravitationalConstant * destinationPlanet.planetObjectComponent.mass;
 					originOrbitRadius = destinationParentHillSphere;
-					destinationOrbitRadius = destinationObjectTmp.semimajorAxis + Utils.calculateHillSphere(parentPlanet.planetObjectComponent, destinationObjectTmp);
+					destinationOrbitRadius = destinationObjectTmp.semimajorAxis + Utils.calculateHillSphere(destinationPlanet.planetObjectComponent, destinationObjectTmp);
 
 					calculateCaptureParameters();
 					
@@ -697,7 +692,7 @@ public class SpaceshipDesign
 		// The launch target radius depends on the route. Same object: the chosen orbit radius.
 		// Between a planet and its moon: 1.2 × the origin radius. Between star systems: the Hill
 		// sphere of the planet at originPlanetIndex. Otherwise: the origin's own Hill sphere.
-		double target_radius = (origin == destination ? orbitAltitude + origin.radius : (destinationSolarSystemIndex == originSolarSystemIndex && destinationPlanetIndex == originPlanetIndex && (destinationSatelliteIndex < 0 || originSatelliteIndex < 0)) ? originRadius * 1.2f : (destinationSolarSystemIndex != originSolarSystemIndex) ? Utils.calculateHillSphere(destinationPlanet.planetObjectComponent.parentSpaceObject, destinationPlanet.planetObjectComponent) : Utils.calculateHillSphere(spaceObject.parentSpaceObject, spaceObject));
+		double target_radius = (origin == destination ? orbitAltitude + origin.radius : (destinationSolarSystemIndex == originSolarSystemIndex && destinationPlanetIndex == originPlanetIndex && (destinationSatelliteIndex < 0 || originSatelliteIndex < 0)) ? originRadius * 1.2f : (destinationSolarSystemIndex != originSolarSystemIndex) ? Utils.calculateHillSphere(originPlanet.planetObjectComponent.parentSpaceObject, originPlanet.planetObjectComponent) : Utils.calculateHillSphere(spaceObject.parentSpaceObject, spaceObject));
 
 		// This is the speed needed to climb from the surface to liftOffRadius against gravity,
 		// from the energy difference 2GM(1/R - 1/r).
@@ -954,18 +949,16 @@ public class SpaceshipDesign
 		{
 			if (originSatelliteIndex >= 0 && destinationSatelliteIndex >= 0 && originSatelliteIndex != destinationSatelliteIndex)
 			{
-				// The names are crossed: destinationSpaceObject holds the origin satellite, and
-				// originSpaceObject holds the destination.
-				SpaceObject destinationSpaceObject = Universe.solarSystems[originSolarSystemIndex].getObject(originPlanetIndex, originSatelliteIndex);
-				SpaceObject originSpaceObject = Universe.solarSystems[destinationSolarSystemIndex].getObject(destinationPlanetIndex, destinationSatelliteIndex);
+				SpaceObject originSpaceObject = Universe.solarSystems[originSolarSystemIndex].getObject(originPlanetIndex, originSatelliteIndex);
+				SpaceObject destinationSpaceObject = Universe.solarSystems[destinationSolarSystemIndex].getObject(destinationPlanetIndex, destinationSatelliteIndex);
 
 				// The window is π/12 (15°), widened by (1+e)/(1-e) for each body. For example, e =
 				// 0.1 on both gives 15° × 1.222² ≈ 22.4°.
 				double launchWindowAngle = Mathf.PI / 12.0f;
-				launchWindowAngle *= (1.0 + destinationSpaceObject.eccentricity)/(1.0 - destinationSpaceObject.eccentricity);
 				launchWindowAngle *= (1.0 + originSpaceObject.eccentricity)/(1.0 - originSpaceObject.eccentricity);
+				launchWindowAngle *= (1.0 + destinationSpaceObject.eccentricity)/(1.0 - destinationSpaceObject.eccentricity);
 				
-				waitTime = Utils.calculateLaunchWaitTime(destinationSpaceObject, originSpaceObject, transitTime, liftOffTime + launchTime, launchWindowAngle, transitSpeedFactor);
+				waitTime = Utils.calculateLaunchWaitTime(originSpaceObject, destinationSpaceObject, transitTime, liftOffTime + launchTime, launchWindowAngle, transitSpeedFactor);
 			}
 			else
 			{
