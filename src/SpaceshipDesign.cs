@@ -883,8 +883,6 @@ public class SpaceshipDesign
 
 	private void calculateLandingParameters()
 	{
-		double landingTimeFactor = 0.7;
-		
 		minLandingDeltaV1 = Math.Abs(Math.Sqrt(mu/originOrbitRadius) * (Math.Sqrt(2.0f * destinationOrbitRadius/(originOrbitRadius + destinationOrbitRadius)) - 1.0f));
 
 		landingTime = Math.PI * Math.Sqrt(Math.Pow(originOrbitRadius + destinationOrbitRadius, 3.0f)/(8.0f * mu));
