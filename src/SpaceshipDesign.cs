@@ -290,8 +290,8 @@ public class SpaceshipDesign
 			deltaV = maxSpaceshipDeltaV;
 		}
 
-		double travelTime, surfaceTime;
-		double surfaceDistance, distanceMeter;
+		double travelTime, accelerationTime;
+		double accelerationDistance, distanceMeter;
 
 		double parentMass, parentRadius;
 
@@ -353,26 +353,26 @@ public class SpaceshipDesign
 			// Globals.Scale to get metres.
 			distanceMeter = vec2.magnitude / Globals.Scale;
 			
-			double gravity = Math.Sqrt(gravitationalConstant * originPlanet.planetObjectComponent.mass / originHillSphere);
+			double hillSphereSpeed = Math.Sqrt(gravitationalConstant * originPlanet.planetObjectComponent.mass / originHillSphere);
 
 			minTransitDeltaV2 = 0.0;
 			minTransitDeltaV = minTransitDeltaV1 + minTransitDeltaV2;
 			
 			if (spaceshipType == SpaceshipModelType.WarpShip)
 			{
-				surfaceTime = Math.Log(deltaV);
-				surfaceDistance = Math.Exp(surfaceTime);
+				accelerationTime = Math.Log(deltaV);
+				accelerationDistance = Math.Exp(accelerationTime);
 			}
 			else
 			{
-				// gravity is a speed, and this is its Lorentz factor. It stays close to 1 unless
-				// gravity nears c.
-				double correction_factor = 1.0/Math.Sqrt(1.0 - gravity*gravity/(speedOfLight*speedOfLight));
+				// This is the Lorentz factor of hillSphereSpeed. It stays close to 1 unless
+				// hillSphereSpeed nears c.
+				double correction_factor = 1.0/Math.Sqrt(1.0 - hillSphereSpeed*hillSphereSpeed/(speedOfLight*speedOfLight));
 				// This is the speed reached under constant 1 g proper acceleration over the trip,
-				// starting from the gravity speed. Multiplying by 0.9999 keeps the cap just under
+				// starting from hillSphereSpeed. Multiplying by 0.9999 keeps the cap just under
 				// that limit.
-				double term = 1.0/accelerationEarthSurface * (299792448.0 * Math.Sqrt(Math.Pow(distanceMeter*accelerationEarthSurface/(2.0*299792448.0*299792448.0)+correction_factor, 2.0) - 1.0) - gravity * correction_factor);
-				double term2 = accelerationEarthSurface * term + gravity * correction_factor;
+				double term = 1.0/accelerationEarthSurface * (299792448.0 * Math.Sqrt(Math.Pow(distanceMeter*accelerationEarthSurface/(2.0*299792448.0*299792448.0)+correction_factor, 2.0) - 1.0) - hillSphereSpeed * correction_factor);
+				double term2 = accelerationEarthSurface * term + hillSphereSpeed * correction_factor;
 				term2 /= Math.Sqrt(1.0 + term2*term2/(299792448.0*299792448.0));
 					
 				tmpDeltaV = term2 * 0.9999;
@@ -402,27 +402,27 @@ public class SpaceshipDesign
 				// hyperbolic motion is used.
 				if (deltaV < 299792.448*100.0)
 				{
-					// The speed is built up from gravity at 1 g. For example, deltaV = 1e5 and
-					// gravity = 0 give about 10197 s and about 5.1e8 m.
-					surfaceTime = (deltaV - gravity)/accelerationEarthSurface;
-					surfaceDistance = gravity * surfaceTime + 0.5 * accelerationEarthSurface * surfaceTime*surfaceTime;
+					// The speed is built up from hillSphereSpeed at 1 g. For example, deltaV = 1e5 and
+					// hillSphereSpeed = 0 give about 10197 s and about 5.1e8 m.
+					accelerationTime = (deltaV - hillSphereSpeed)/accelerationEarthSurface;
+					accelerationDistance = hillSphereSpeed * accelerationTime + 0.5 * accelerationEarthSurface * accelerationTime*accelerationTime;
 				}
 				else
 				{
 					term2 = deltaV;
-					term = 1.0/accelerationEarthSurface * (term2 / Math.Sqrt(1.0 - term2*term2/(299792448.0*299792448.0)) - gravity * correction_factor);
-					term2 = accelerationEarthSurface * term + gravity * correction_factor;
+					term = 1.0/accelerationEarthSurface * (term2 / Math.Sqrt(1.0 - term2*term2/(299792448.0*299792448.0)) - hillSphereSpeed * correction_factor);
+					term2 = accelerationEarthSurface * term + hillSphereSpeed * correction_factor;
 
-					surfaceDistance = 299792448.0 * 299792448.0/accelerationEarthSurface * (Math.Sqrt(1.0 + term2*term2/(299792448.0*299792448.0)) - correction_factor);
-					surfaceTime = term;
+					accelerationDistance = 299792448.0 * 299792448.0/accelerationEarthSurface * (Math.Sqrt(1.0 + term2*term2/(299792448.0*299792448.0)) - correction_factor);
+					accelerationTime = term;
 				}
 			}
 			
 			// The cruise distance is the total distance minus one accelerate leg and one brake
 			// leg. Both legs are added back as time on the next line.
-			travelTime = (distanceMeter - 2.0*surfaceDistance)/deltaV;
-			transitTime = travelTime + 2.0 * surfaceTime;
-			totalTravelTime = travelTime + 2.0 * surfaceTime + landingTime;
+			travelTime = (distanceMeter - 2.0*accelerationDistance)/deltaV;
+			transitTime = travelTime + 2.0 * accelerationTime;
+			totalTravelTime = travelTime + 2.0 * accelerationTime + landingTime;
 			
 			finalTransitDeltaV = deltaV;
 			finalLandingDeltaV = minLandingDeltaV;
@@ -1084,11 +1084,11 @@ public class SpaceshipDesign
 		double diffOrbitRadius = Math.Abs(destinationOrbitRadius - originOrbitRadius);
 		// This is the speed of a fall from rest through the radius difference at Earth surface
 		// gravity, sqrt(2·g·Δr). It caps deltaV for trips within one system.
-		double circleSpeed = Math.Sqrt(gravitationalAcceleration * 2.0 * diffOrbitRadius);
+		double freeFallSpeed = Math.Sqrt(gravitationalAcceleration * 2.0 * diffOrbitRadius);
 		
-		if (circleSpeed < maxSpaceshipDeltaV)
+		if (freeFallSpeed < maxSpaceshipDeltaV)
 		{
-			maxSpaceshipDeltaV = circleSpeed;
+			maxSpaceshipDeltaV = freeFallSpeed;
 		}
 		
 		if (deltaV > maxSpaceshipDeltaV)
@@ -1121,8 +1121,8 @@ public class SpaceshipDesign
 		double transitDeltaVDiff = deltaVDiff * transitTimeDiffFactor;
 		double captureDeltaVDiff = deltaVDiff * captureTimeDiffFactor;
 
-		// For example, deltaV equal to circleSpeed gives 4.
-		double tmpExhaustSpeed = 2.0 + 2.0 * deltaV/circleSpeed;
+		// For example, deltaV equal to freeFallSpeed gives 4.
+		double tmpExhaustSpeed = 2.0 + 2.0 * deltaV/freeFallSpeed;
 		
 		// Extra Δv shortens the phase time. For example, a minimum of 1000 plus 4000 extra with a
 		// divisor of 4 gives a factor of 0.5. No extra gives a factor of 1.
