@@ -332,8 +332,8 @@ public class Utils {
 	public static Color getStarColor(float temperature, float dopplerShift) {
 		// Values between 0 and 255
 		float redValue = 0;
-		float blueValue = 0;
 		float greenValue = 0;
+		float blueValue = 0;
 		float starTemperature = temperature*0.10352f*dopplerShift;
 
 		if (starTemperature < 650) {
@@ -347,36 +347,36 @@ public class Utils {
 		}
 
 		if (starTemperature > 650) {
-			greenValue = 255;
+			blueValue = 255;
 		} else if (starTemperature > 525) {
-			greenValue = 255-35*(650-starTemperature)/125;
+			blueValue = 255-35*(650-starTemperature)/125;
 		} else if (starTemperature > 400) {
-			greenValue = 220-75*(525-starTemperature)/125;
+			blueValue = 220-75*(525-starTemperature)/125;
 		} else if (starTemperature > 200) {
-			greenValue = 145-35*(400-starTemperature)/200;
+			blueValue = 145-35*(400-starTemperature)/200;
 		} else {
-			greenValue = 110*starTemperature/200;
+			blueValue = 110*starTemperature/200;
 		}
 
 		if (starTemperature < 650) {
 			if (starTemperature > 500) {
-				blueValue = 250-15*(650-starTemperature)/150;
+				greenValue = 250-15*(650-starTemperature)/150;
 			} else if (starTemperature > 400) {
-				blueValue = 235-35*(500-starTemperature)/100;
+				greenValue = 235-35*(500-starTemperature)/100;
 			} else if (starTemperature > 200) {
-				blueValue = 200;
+				greenValue = 200;
 			} else {
-				blueValue = 80+120*starTemperature/200;
+				greenValue = 80+120*starTemperature/200;
 			}
 		} else if (starTemperature < 1000) {
-			blueValue = 250-50*(starTemperature-650)/350;
+			greenValue = 250-50*(starTemperature-650)/350;
 		} else if (starTemperature < 10700) {
-			blueValue = 200-35*(starTemperature-1000)/4000;
+			greenValue = 200-35*(starTemperature-1000)/4000;
 		} else {
-			blueValue = 115;
+			greenValue = 115;
 		}
 
-		return new Color(redValue/255,blueValue/255,greenValue/255);
+		return new Color(redValue/255,greenValue/255,blueValue/255);
 	}
 
 	public static float calculateMagnitudeCorrection(float fpeak) {
