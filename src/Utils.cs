@@ -38,8 +38,7 @@ public class Utils {
 	}
 
 	public static string dateToString(DateTime date) {
-		DateTime temp_date = DateTime.SpecifyKind (date.ToLocalTime (), DateTimeKind.Local);
-		return temp_date.ToString("dd MMM yyyy HH:mm:ss \"GMT\"zzz");
+		return DateTime.SpecifyKind (date.ToLocalTime (), DateTimeKind.Local).ToString("dd MMM yyyy HH:mm:ss \"GMT\"zzz");
 	}
 
 	public static string getSpaceshipStatus(Spaceship spaceship) {
@@ -452,7 +451,7 @@ public class Utils {
 		double diffPosition;
 		// transferTime is in seconds, and this turns it into milliseconds to match translation_w,
 		// which is per millisecond.
-		double halfTransferTimeInMilis = transferTime*1000;
+		double transferTimeInMilis = transferTime*1000;
 
 		double requiredDiffAngularPosition;
 		if (epsilon == 0) { // Hohmann transfer
@@ -469,7 +468,7 @@ public class Utils {
 			}
 		}
 
-		diffPosition = totalOriginPosition - totalDestinationPosition - destinationAngularVelocity*halfTransferTimeInMilis + requiredDiffAngularPosition;
+		diffPosition = totalOriginPosition - totalDestinationPosition - destinationAngularVelocity*transferTimeInMilis + requiredDiffAngularPosition;
 		// These two checks fold the angle toward (-pi, pi] before dividing by the relative angular
 		// speed.
 		if (diffPosition < -Math.PI) {
@@ -510,10 +509,9 @@ public class Utils {
 
 		long launchWaitTimeInMilis;
 		
-		// Despite its name, this holds the parent's gravitational parameter G*M.
-		double safeRadius = originObject.parentSpaceObject.mass*(double)Constants.G;
+		double parentMu = originObject.parentSpaceObject.mass*(double)Constants.G;
 		double distance, transferTime;
-		DateTime auxDate = Globals.date;
+		DateTime launchDate = Globals.date;
 		double synodicPeriod;
 
 		double hillSphereThreshold = originObject.realHillSphereRadius;
@@ -525,28 +523,28 @@ public class Utils {
 		// Synodic period 2*pi/|w1 - w2|, in milliseconds. Equal angular speeds divide by zero.
 		synodicPeriod = Constants.PIx2/Math.Abs(originObject.translation_w- destinationObject.translation_w);
 
-		transferTime = Math.PI*1000*Math.Sqrt( Math.Pow(distance, 3.0)/(8.0*safeRadius) );
+		transferTime = Math.PI*1000*Math.Sqrt( Math.Pow(distance, 3.0)/(8.0*parentMu) );
 		launchWaitTimeInMilis = 0;
-		auxDate = Globals.date.AddMilliseconds(launchWaitTimeInMilis);
+		launchDate = Globals.date.AddMilliseconds(launchWaitTimeInMilis);
 		double recalculateDoubleTransferTime = transferTime;
 		// Fixed-point refinement: the destination is sampled at the arrival time, and that time
 		// depends on distance.
 		for (int i = 0; i < 5; i++) {
-			distance = originObject.calculatePosition(auxDate).magnitude + destinationObject.calculatePosition(auxDate.AddMilliseconds(recalculateDoubleTransferTime)).magnitude + hillSphereThreshold;
-			recalculateDoubleTransferTime = Math.PI*1000*Math.Sqrt( Math.Pow(distance, 3.0)/(8.0*safeRadius));
+			distance = originObject.calculatePosition(launchDate).magnitude + destinationObject.calculatePosition(launchDate.AddMilliseconds(recalculateDoubleTransferTime)).magnitude + hillSphereThreshold;
+			recalculateDoubleTransferTime = Math.PI*1000*Math.Sqrt( Math.Pow(distance, 3.0)/(8.0*parentMu));
 		}
 
-		double meanAnomalyOrigin = originObject.calculateTrueAnomaly(auxDate);
-		double meanAnomalyDestination2 = destinationObject.calculateTrueAnomaly(auxDate.AddMilliseconds(recalculateDoubleTransferTime));
+		double trueAnomalyOrigin = originObject.calculateTrueAnomaly(launchDate);
+		double trueAnomalyDestination = destinationObject.calculateTrueAnomaly(launchDate.AddMilliseconds(recalculateDoubleTransferTime));
 
-		totalOriginPosition = meanAnomalyOrigin + (originObject.argPeriapsis + originObject.longAscendingNode);
-		totalDestinationPosition2 = meanAnomalyDestination2 + (destinationObject.argPeriapsis + destinationObject.longAscendingNode);
+		totalOriginPosition = trueAnomalyOrigin + (originObject.argPeriapsis + originObject.longAscendingNode);
+		totalDestinationPosition2 = trueAnomalyDestination + (destinationObject.argPeriapsis + destinationObject.longAscendingNode);
 
 		diffPosition = totalOriginPosition - totalDestinationPosition2 - Math.PI;
 		diffPosition = Math.Abs(diffPosition);
 		diffPosition %= Constants.PIx2;
 
-		double minimumDistance = diffPosition;
+		double minimumDiffPosition = diffPosition;
 		long lowLaunchWindow = launchWaitTimeInMilis;
 
 		int count;
@@ -555,30 +553,29 @@ public class Utils {
 		for (count = 0; count < 2000; count++) {
 			double percent = count/2000.0;
 			launchWaitTimeInMilis = (long)(synodicPeriod*percent);
-			auxDate = Globals.date.AddMilliseconds(launchWaitTimeInMilis);
+			launchDate = Globals.date.AddMilliseconds(launchWaitTimeInMilis);
 			recalculateDoubleTransferTime = transferTime;
 			
 			for (int i = 0; i < 5; i++) {
-				distance =  originObject.calculatePosition(auxDate).magnitude + destinationObject.calculatePosition(auxDate.AddMilliseconds(recalculateDoubleTransferTime)).magnitude + hillSphereThreshold ;
-				recalculateDoubleTransferTime = Math.PI*1000*Math.Sqrt( Math.Pow(distance, 3.0f)/(8.0f*safeRadius) );
+				distance =  originObject.calculatePosition(launchDate).magnitude + destinationObject.calculatePosition(launchDate.AddMilliseconds(recalculateDoubleTransferTime)).magnitude + hillSphereThreshold ;
+				recalculateDoubleTransferTime = Math.PI*1000*Math.Sqrt( Math.Pow(distance, 3.0f)/(8.0f*parentMu) );
 			}
-			meanAnomalyOrigin = originObject.calculateTrueAnomaly(auxDate);
-			meanAnomalyDestination2 = destinationObject.calculateTrueAnomaly(auxDate.AddMilliseconds(recalculateDoubleTransferTime));
+			trueAnomalyOrigin = originObject.calculateTrueAnomaly(launchDate);
+			trueAnomalyDestination = destinationObject.calculateTrueAnomaly(launchDate.AddMilliseconds(recalculateDoubleTransferTime));
 
-			totalOriginPosition2 = meanAnomalyOrigin + (originObject.argPeriapsis + originObject.longAscendingNode);
-			totalDestinationPosition2 = meanAnomalyDestination2 + (destinationObject.argPeriapsis + destinationObject.longAscendingNode);
+			totalOriginPosition2 = trueAnomalyOrigin + (originObject.argPeriapsis + originObject.longAscendingNode);
+			totalDestinationPosition2 = trueAnomalyDestination + (destinationObject.argPeriapsis + destinationObject.longAscendingNode);
 
 			diffPosition = totalOriginPosition2 - totalDestinationPosition2 - Math.PI;
 			diffPosition = Math.Abs(diffPosition);
 			diffPosition %= Constants.PIx2;
 
-			if (diffPosition < minimumDistance) {
-				minimumDistance = diffPosition;
+			if (diffPosition < minimumDiffPosition) {
+				minimumDiffPosition = diffPosition;
 				lowLaunchWindow = launchWaitTimeInMilis;
 			}
 		}
-		launchWaitTimeInMilis = lowLaunchWindow;
-		return launchWaitTimeInMilis;
+		return lowLaunchWindow;
 	}
 
 	public static void calculateNextLaunchWindow(SpaceObject origin, SpaceObject destination) {
