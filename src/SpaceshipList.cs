@@ -307,33 +307,33 @@ public class SpaceshipList : MonoBehaviour {
 	/// </summary>
 	public void launchArtificialSatellites()
 	{
-		DateTime currentDate;
+		DateTime launchDate;
 		DateTime decomposeDate;
 		// MaxValue means the satellite is never removed; only Sputnik sets a real removal date.
 		decomposeDate = DateTime.MaxValue;
 
-		currentDate = DateTime.SpecifyKind(new DateTime(1998, 11, 20, 0, 0, 0), DateTimeKind.Utc);
+		launchDate = DateTime.SpecifyKind(new DateTime(1998, 11, 20, 0, 0, 0), DateTimeKind.Utc);
 		spaceships[nSpaceships] = new Spaceship();
-		spaceships[nSpaceships++].launchArtificialSatellite(Instantiate(ISS), Universe.earth, "ISS", currentDate, decomposeDate, 0.0, 6.783e+06, 0.0001945, 28.2003, 89.4809, 245.8628);
-		currentDate = DateTime.SpecifyKind(new DateTime(1990, 4, 24, 0, 0, 0), DateTimeKind.Utc);
+		spaceships[nSpaceships++].launchArtificialSatellite(Instantiate(ISS), Universe.earth, "ISS", launchDate, decomposeDate, 0.0, 6.783e+06, 0.0001945, 28.2003, 89.4809, 245.8628);
+		launchDate = DateTime.SpecifyKind(new DateTime(1990, 4, 24, 0, 0, 0), DateTimeKind.Utc);
 		spaceships[nSpaceships] = new Spaceship();
-		spaceships[nSpaceships++].launchArtificialSatellite(Instantiate(Hubble), Universe.earth, "Hubble", currentDate, decomposeDate, 0.0, 6.9175e+06, 0.000287, 28.47, 176.23, 82.61);
-		currentDate = DateTime.SpecifyKind(new DateTime(2018, 4, 18, 22, 51, 0), DateTimeKind.Utc);
+		spaceships[nSpaceships++].launchArtificialSatellite(Instantiate(Hubble), Universe.earth, "Hubble", launchDate, decomposeDate, 0.0, 6.9175e+06, 0.000287, 28.47, 176.23, 82.61);
+		launchDate = DateTime.SpecifyKind(new DateTime(2018, 4, 18, 22, 51, 0), DateTimeKind.Utc);
 		spaceships[nSpaceships] = new Spaceship();
-		spaceships[nSpaceships++].launchArtificialSatellite(Instantiate(TESS), Universe.earth, "TESS", currentDate, decomposeDate, 0.0, 2.4e+08, 0.55, 37.0, 0.0, 0.0);
-		currentDate = DateTime.SpecifyKind(new DateTime(2021, 3, 30, 0, 0, 0), DateTimeKind.Utc);
+		spaceships[nSpaceships++].launchArtificialSatellite(Instantiate(TESS), Universe.earth, "TESS", launchDate, decomposeDate, 0.0, 2.4e+08, 0.55, 37.0, 0.0, 0.0);
+		launchDate = DateTime.SpecifyKind(new DateTime(2021, 3, 30, 0, 0, 0), DateTimeKind.Utc);
 		spaceships[nSpaceships] = new Spaceship();
 		// Only this entry passes a non-zero fourth figure, and it orbits with a negative
 		// inclination argument.
-		spaceships[nSpaceships++].launchArtificialSatellite(Instantiate(JamesWebb), Universe.earth, "James Webb", currentDate, decomposeDate, 3.1558152e+07, 1.477978e+09, 0.0, -23.439, 0.0, 188.0);
-		currentDate = DateTime.SpecifyKind(new DateTime(2009, 3, 7, 3, 49, 57), DateTimeKind.Utc);
+		spaceships[nSpaceships++].launchArtificialSatellite(Instantiate(JamesWebb), Universe.earth, "James Webb", launchDate, decomposeDate, 3.1558152e+07, 1.477978e+09, 0.0, -23.439, 0.0, 188.0);
+		launchDate = DateTime.SpecifyKind(new DateTime(2009, 3, 7, 3, 49, 57), DateTimeKind.Utc);
 		spaceships[nSpaceships] = new Spaceship();
 		// Kepler is placed around the Sun rather than Earth.
-		spaceships[nSpaceships++].launchArtificialSatellite(Instantiate(Kepler), Universe.sun, "Kepler", currentDate, decomposeDate, 0.0, 1.5158967377428482e+11, 0.036116, 0.44747, -11.26064, 294.04);
-		currentDate = DateTime.SpecifyKind(new DateTime(1957, 10, 4, 0, 0, 0), DateTimeKind.Utc);
+		spaceships[nSpaceships++].launchArtificialSatellite(Instantiate(Kepler), Universe.sun, "Kepler", launchDate, decomposeDate, 0.0, 1.5158967377428482e+11, 0.036116, 0.44747, -11.26064, 294.04);
+		launchDate = DateTime.SpecifyKind(new DateTime(1957, 10, 4, 0, 0, 0), DateTimeKind.Utc);
 		decomposeDate = DateTime.SpecifyKind(new DateTime(1958, 1, 4, 0, 0, 0), DateTimeKind.Utc);
 		spaceships[nSpaceships] = new Spaceship();
-		spaceships[nSpaceships++].launchArtificialSatellite(Instantiate(Sputnik), Universe.earth, "Sputnik 1", currentDate, decomposeDate, 0.0, 6.955e+06, 0.05201, 65.1, 45.0, 20.0);
+		spaceships[nSpaceships++].launchArtificialSatellite(Instantiate(Sputnik), Universe.earth, "Sputnik 1", launchDate, decomposeDate, 0.0, 6.955e+06, 0.05201, 65.1, 45.0, 20.0);
 	}
 
 	/// <summary>

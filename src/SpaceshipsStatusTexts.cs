@@ -40,14 +40,14 @@ public class SpaceshipsStatusTexts : MonoBehaviour {
 		// DateTime.MaxValue.Ticks is the "no launch found" sentinel, checked again at the end of
 		// Update.
 		long nextLaunchTimeDifference = DateTime.MaxValue.Ticks;
-		bool isInFlight = false;
+		bool isFreeFlight = false;
 		bool displayLaunchWindowDropdown = false;
 		if(Universe.spaceshipList != null) {
 			if(Universe.spaceCameraComponent.targetComponent.objectType == spaceObjectType.SPACESHIP
 			   && Globals.cinematicModeStatus == CinematicModeStatus.Off) {
 				textSelectedSpaceship.text = Utils.dateToString(Universe.spaceCameraComponent.targetComponent.spaceshipObject.spaceshipDate);
 				spaceshipLabel.enabled = true;
-				isInFlight = Universe.spaceCameraComponent.targetComponent.spaceshipObject.freeFlightMode;
+				isFreeFlight = Universe.spaceCameraComponent.targetComponent.spaceshipObject.freeFlightMode;
 			} else {
 				textSelectedSpaceship.text = "";
 				spaceshipLabel.enabled = false;
@@ -71,7 +71,7 @@ public class SpaceshipsStatusTexts : MonoBehaviour {
 				textNextLaunchLine2.text = "";
 				textMinDistance.text = "";
 			}
-			if(isInFlight) {
+			if(isFreeFlight) {
 				if(Globals.selectSpaceshipTarget) {
 					textNextLaunchLine1.text = "<color=red>Select Target</color>";
 					textNextLaunchLine2.text = "";
